@@ -1,0 +1,33 @@
+/// <summary>
+/// Carries the text shown when a daily challenge is completed.
+/// </summary>
+public class DailyChallengeNotificationData : NotificationData
+{
+    private string m_description;
+    /// <summary>
+    /// Already-formatted text; the display adds the leading plus sign.
+    /// </summary>
+    private string m_rewardAmount;
+
+    public DailyChallengeNotificationData(string description, string rewardAmount)
+    {
+        m_description = description;
+        m_rewardAmount = rewardAmount;
+    }
+
+    public string Description
+    {
+        get
+        {
+            return m_description;
+        }
+    }
+
+    public string rewardAmount
+    {
+        get
+        {
+            return m_rewardAmount;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DontDestroyOnLoad : MonoBehaviour
+{
+    private void Awake()
+    {
+        // Unity applies this only to root objects.
+        DontDestroyOnLoad(gameObject);
+    }
+}

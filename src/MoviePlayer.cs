@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MoviePlayer : MonoBehaviour
+{
+    private void Play()
+    {
+
+    }
+
+    private void Stop()
+    {
+
+    }
+}

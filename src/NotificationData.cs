@@ -1,0 +1,7 @@
+/// <summary>
+/// Base type for queued notices; the queue chooses a display by the subclass.
+/// </summary>
+public class NotificationData
+{
+
+}
