@@ -29,7 +29,7 @@ public class AttractPanel : MonoBehaviour
 	    TransitionPanel.OnTransitionExited += OnTransitionExited;
 		// Operator precedence makes the editor always start the movie on enable, whatever the
 		// transition state.
-		if(m_init && TransitionPanel.Instance.State == TransitionPanel.TransitionState.Inactive || Application.isEditor)
+		if(m_init && TransitionPanel.Instance.State == TransitionPanel.TransitionState.None || Application.isEditor)
 		{
 			OnTransitionExited();
 		}

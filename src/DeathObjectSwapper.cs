@@ -61,7 +61,7 @@ public class DeathObjectSwapper : MonoBehaviour {
         }
 
         // Placed at current position plus m_offset in world space.
-        m_deathObject = ResourceFactory.InstantiateResource( m_deathObjectPrefab, false, ResourceFactory.Type.GAMEPLAY_EFFECTS );
+        m_deathObject = ResourceFactory.InstantiateResource( m_deathObjectPrefab, false, ResourceFactory.DefaultPoolSize );
         m_deathObject.transform.position = transform.position + m_offset;
         m_deathAnimator = m_deathObject.GetComponent<Animator>();
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GARVETEC_SHARED;
 
 /// <summary>
 /// Keeps the game state updated. For example, when datetimes pass by this class updates score multipliers.

@@ -55,7 +55,7 @@ public class GameplayPanel : MonoBehaviour {
 			Everyplay.FaceCamSetPreviewVisible (GameState.Instance.RecordType == GameState.EveryplayRecordType.FaceCam);
 
 			// Start FaceCam session if user requested any recording type with FaceCam.
-			if (GameState.Instance.RecordType != GameState.EveryplayRecordType.None) {
+			if (GameState.Instance.RecordType != GameState.EveryplayRecordType.NoFaceCam) {
 				Everyplay.FaceCamStartSession ();
 			}
 		}

@@ -413,7 +413,7 @@ public class HeroSelectPanel : MonoBehaviour
 		{
 			// Back works only when no transition is running, options is closed, and the back
 			// button is enabled.
-			if ( TransitionPanel.Instance.State == GenericTransitionPanel.State.Idle
+			if ( TransitionPanel.Instance.State == TransitionPanel.TransitionState.None
 				&& !PanelManager.Instance.GetPanel( "OptionsPanel" ).activeInHierarchy 
 				&& m_backButton.isEnabled )
 			{

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DailyChallenges;
-using CharacterUpgradePath;
 
 
 /// <summary>

@@ -55,7 +55,7 @@ public class MenuCharacter : MonoBehaviour
         ActivateWeaponTrails(false);
     }
 
-    private void OnUpgradeFinished(CharacterUpgradePath.UpgradeableDefinition definition, CharacterManager.Characters character)
+    private void OnUpgradeFinished(UpgradeableDefinition definition, CharacterManager.Characters character)
     {
         if (character != m_character)
         {
@@ -67,7 +67,7 @@ public class MenuCharacter : MonoBehaviour
     /// <summary>
     /// Not filtered by hero, so every enabled preview plays on any skill unlock.
     /// </summary>
-    private void OnSkillUnlocked(CharacterUpgradePath.UpgradeableDefinition definition)
+    private void OnSkillUnlocked(UpgradeableDefinition definition)
     {
         m_upgradeEffect.Play(true);
     }

@@ -406,7 +406,7 @@ public class MissionMapPanel : MonoBehaviour {
 		// Escape acts as the back button only when no transition is running and no modal panel is
 		// covering the map.
 		if (Input.GetKeyDown(KeyCode.Escape) &&
-			TransitionPanel.Instance.State == TransitionPanel.States.Gone &&
+			TransitionPanel.Instance.State == TransitionPanel.TransitionState.None &&
 			m_heroCommandButton.isEnabled &&
 			!(PanelManager.Instance.GetPanel("RechargeEnergyPanel").activeInHierarchy) &&
 			!(PanelManager.Instance.GetPanel("StorePopupPanel").activeInHierarchy) &&

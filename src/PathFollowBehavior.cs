@@ -1,4 +1,5 @@
 using UnityEngine;
+using AiStates;
 
 /// <summary>
 /// A path followbehavior component.

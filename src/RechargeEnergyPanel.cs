@@ -29,7 +29,7 @@ public class RechargeEnergyPanel : MonoBehaviour
 		if(GemTracker.Instance.Gems < RechargeCost)
 		{
 			StorePopupPanel.Display(StorePopupPanel.DisplayType.Shields, true);
-			SfxLibrary.Instance.VoPurchaseNotifications(PurchaseNotificationVoCase.NoGemsToRecharge);
+			SfxLibrary.Instance.VoPurchaseNotifications(0);
         }
 		else
 		{

@@ -18,7 +18,7 @@ public class SkillEffectPool< T > : Pool< T > where T : SkillEffect
 	protected override T InstantiateItem()
 	{
 		T skillEffect = SkillEffect.CreateSkillEffectObject< T >( m_colliderType );
-		skillEffect.Transform.parent = m_transform;
+		skillEffect.Transform.parent = cachedTransform;
 		// New items start inactive so they stay dormant until taken from the pool.
 		skillEffect.gameObject.SetActive( false );
 		
@@ -34,7 +34,7 @@ public class SkillEffectPool< T > : Pool< T > where T : SkillEffect
 	{
 		// Reparented under the pool so recycled effects no longer follow the character they were
 		// attached to.
-		item.Transform.parent = m_transform;
+		item.Transform.parent = cachedTransform;
 		item.gameObject.SetActive( false );
 	}
 }

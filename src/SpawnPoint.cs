@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using AiStates;
 using System.Collections.Generic;
 
 /// <summary>
@@ -235,10 +236,10 @@ public class SpawnPoint : MonoBehaviour
 			if (m_isPlayerControlled)
 			{
 				CharacterManager.Characters hero = GameState.CurrentHero;
-				if(MissionManager.Instance.CurrentMissionData.IsMelreLinMission)
+				if(MissionManager.Instance.CurrentMissionData.IsStanLeeMission)
 				{
 					Debug.Log("MELRELIN GUEST HERO!");
-					hero = CharacterManager.Characters.MelreLinGuest;
+					hero = CharacterManager.Characters.StanLeeGuest;
 				}
 
 				character = Character.SpawnCharacter(hero, transform.position, transform.rotation, false, false, false, false, true);
@@ -357,7 +358,7 @@ public class SpawnPoint : MonoBehaviour
 			aiController.MaximumChaseDistance = 9999.0f;
 		}
 		// Runs after the wave settings, so these values take precedence in such missions.
-		if(MissionManager.Instance.CurrentMissionData.IsMelreLinMission)
+		if(MissionManager.Instance.CurrentMissionData.IsStanLeeMission)
 		{
 			AiController aiController = character.GetComponent<AiController>();
 			if(aiController != null)

@@ -1,4 +1,3 @@
-using CharacterUpgradePath;
 
 /// <summary>
 /// Carries the upgraded stat and the localization key of the notice text.

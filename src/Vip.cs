@@ -1,4 +1,5 @@
 using UnityEngine;
+using AiStates;
 
 [AddComponentMenu("Hero Command/Maps/Objectives/VIP")]
 public class Vip : Objective 

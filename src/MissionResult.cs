@@ -1,0 +1,8 @@
+public enum MissionResult
+{
+	NONE,
+	Pending,
+	Complete,
+	Failed,
+	Incomplete
+}

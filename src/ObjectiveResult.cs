@@ -1,0 +1,6 @@
+public enum ObjectiveResult
+{
+	Incomplete,
+	Complete,
+	Failed
+}

@@ -1,0 +1,88 @@
+// Stand-in for the MiniJSON plug-in: JSON text to Hashtable, ArrayList, double, string, bool and null
+// and back. Parsing is handed on to System.Text.Json. Own code written from the game's calls.
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Text;
+using System.Text.Json;
+
+public static class MiniJSON
+{
+    /// <summary>Returns null for empty or malformed text.</summary>
+    public static object jsonDecode(string json)
+    {
+        if (string.IsNullOrEmpty(json)) return null;
+        try
+        {
+            using (JsonDocument doc = JsonDocument.Parse(json))
+                return Convert(doc.RootElement);
+        }
+        catch (JsonException) { return null; }
+    }
+
+    static object Convert(JsonElement e)
+    {
+        switch (e.ValueKind)
+        {
+            case JsonValueKind.Object:
+                Hashtable table = new Hashtable();
+                foreach (JsonProperty p in e.EnumerateObject()) table[p.Name] = Convert(p.Value);
+                return table;
+            case JsonValueKind.Array:
+                ArrayList list = new ArrayList();
+                foreach (JsonElement item in e.EnumerateArray()) list.Add(Convert(item));
+                return list;
+            case JsonValueKind.String: return e.GetString();
+            case JsonValueKind.Number: return e.GetDouble();
+            case JsonValueKind.True: return true;
+            case JsonValueKind.False: return false;
+            default: return null;
+        }
+    }
+
+    public static string jsonEncode(object json)
+    {
+        StringBuilder builder = new StringBuilder();
+        Encode(json, builder);
+        return builder.ToString();
+    }
+
+    static void Encode(object value, StringBuilder b)
+    {
+        if (value == null) { b.Append("null"); return; }
+        if (value is string s) { b.Append(JsonSerializer.Serialize(s)); return; }
+        if (value is bool flag) { b.Append(flag ? "true" : "false"); return; }
+        if (value is IDictionary dict)
+        {
+            b.Append('{');
+            bool first = true;
+            foreach (DictionaryEntry entry in dict)
+            {
+                if (!first) b.Append(',');
+                first = false;
+                Encode(entry.Key.ToString(), b);
+                b.Append(':');
+                Encode(entry.Value, b);
+            }
+            b.Append('}');
+            return;
+        }
+        if (value is IList list)
+        {
+            b.Append('[');
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (i > 0) b.Append(',');
+                Encode(list[i], b);
+            }
+            b.Append(']');
+            return;
+        }
+        if ((value.GetType().IsPrimitive && !(value is char)) || value is decimal)
+        {
+            b.Append(System.Convert.ToDouble(value, CultureInfo.InvariantCulture).ToString("R", CultureInfo.InvariantCulture));
+            return;
+        }
+        Encode(value.ToString(), b);
+    }
+}
