@@ -71,7 +71,7 @@ public class LiteVersionManager
 			progressData.numMissions = numMissions;
 		}
 		
-		Debug.Log("Set " + character + " lite version percentage to " + missionsComplete/numMissions);
+		Debug.Log("Set " + character + " lite version percentage to " + (numMissions > 0 ? missionsComplete / numMissions : 0));
 	}
 
 	//-------------------------------------------------------------

@@ -49,7 +49,7 @@ namespace UnityEngine
             s_roots.Clear(); s_destroyQueue.Clear(); s_scenes.Clear(); Errors.Clear();
             s_pendingLevel = null; s_pendingOperation = null;
             Resources.s_registered.Clear();
-            Time.Reset(); Input.Reset();
+            Time.Reset(); Input.Reset(); Physics.Reset(); Random.InitState(0);
             Application.loadedLevelName = "";
             SceneLoaded = null;
         }
@@ -154,7 +154,7 @@ namespace UnityEngine
         internal static object Invoke(MethodInfo m, object target, object[] args)
         {
             try { return m.Invoke(target, args); }
-            catch (TargetInvocationException e) { throw e.InnerException; }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
 
         /// <summary>Calls a message on a behaviour by name, as the engine does; exceptions are logged.</summary>

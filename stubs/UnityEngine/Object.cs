@@ -118,7 +118,7 @@ namespace UnityEngine
             m_components.Add(c);
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                    if (req != null && GetComponent(req) == null) AddComponent(req == typeof(Collider) ? typeof(BoxCollider) : req);
             if (activeInHierarchy) Engine.Added(c);
             return c;
         }

@@ -163,6 +163,15 @@ namespace UnityEngine
         internal static readonly List<string> s_layerNames = new List<string>();
         static readonly HashSet<(Collider, Collider)> s_ignored = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(int, int)> s_ignoredLayers = new HashSet<(int, int)>();
+
+        /// <summary>The project's layer collision matrix: colliders on these two layers never touch.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { s_ignoredLayers.Add((layer1, layer2)); s_ignoredLayers.Add((layer2, layer1)); }
+            else { s_ignoredLayers.Remove((layer1, layer2)); s_ignoredLayers.Remove((layer2, layer1)); }
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_ignoredLayers.Contains((layer1, layer2)); }
 
         internal static IEnumerable<Collider> Colliders()
         {
@@ -175,6 +184,8 @@ namespace UnityEngine
             if (ignore) { s_ignored.Add((a, b)); s_ignored.Add((b, a)); }
             else { s_ignored.Remove((a, b)); s_ignored.Remove((b, a)); }
         }
+
+        internal static void Reset() { s_ignored.Clear(); s_touching.Clear(); s_ignoredLayers.Clear(); }
 
         internal static bool GroundBelow(Collider self, float fromY, out float ground)
         {
@@ -199,7 +210,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || s_ignored.Contains((a, b))) continue;
+                    if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || s_ignored.Contains((a, b)) || s_ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     if (a.bounds.Intersects(b.bounds)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             foreach (var p in now) Send(p, s_touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");

@@ -218,7 +218,8 @@ namespace UnityEngine
     }
 
     /// <summary>Keeps parameters and triggers. The last triggered or played state is the current state;
-    /// its normalized time grows with time (StateLength seconds a loop), then it goes back to DefaultState.</summary>
+    /// its normalized time grows with time (StateLength seconds to reach 1); one length after it ends
+    /// the animator goes back to DefaultState.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> m_parameters = new Dictionary<string, object>();
@@ -238,7 +239,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_state != null && (Time.time - m_stateStart) * speed >= StateLength) m_state = null;
+                if (m_state != null && (Time.time - m_stateStart) * speed >= 2f * StateLength) m_state = null;
                 return m_state ?? DefaultState;
             }
         }

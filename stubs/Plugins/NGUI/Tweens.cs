@@ -37,7 +37,7 @@ public abstract class UITweener : MonoBehaviour
             m_direction = -m_direction;
         }
 
-        if (style == Style.Once && (m_factor >= 1f || m_factor <= 0f))
+        if (style == Style.Once && (m_direction > 0f ? m_factor >= 1f : m_factor <= 0f))
         {
             m_factor = Mathf.Clamp01(m_factor);
             Sample(m_factor, true);

@@ -1,0 +1,111 @@
+// The prefabs the game loads by path, built in code: characters, pickups, effects and the mission
+// reader setup, with the game's components and their fields set as the prefab files would hold them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using static Host;
+
+public static class Prefabs
+{
+    static readonly string[] Placeholders =
+    {
+        "Particles/DizzyStars", "Particles/CollectionFX", "Particles/Sand_Pillars_Dust_Burst", "Particles/RescueFX",
+        "Particles/AggroRadius", "UI/FloatingRescuePointer",
+    };
+
+    public static void RegisterAll()
+    {
+        SetUpLayers();
+        foreach (CharacterManager.Characters c in Enum.GetValues(typeof(CharacterManager.Characters)))
+        {
+            string path = CharacterManager.GetCharacterPrefabString(c);
+            if (!string.IsNullOrEmpty(path)) Character(path, c);
+        }
+        foreach (string path in Placeholders.Concat(SkillPrefabs(MiniJSON.jsonDecode(Resources.Load<TextAsset>("SkillDefinitions").text))).Distinct())
+        {
+            GameObject effect = Engine.NewPrefab(path);
+            effect.AddComponent<ParticleSystem>();
+            effect.AddComponent<LineRenderer>();
+        }
+
+        Engine.NewPrefab("_Exploder").AddComponent<Exploder.ExploderObject>();
+        MissionReaderSetup setup = Engine.NewPrefab("MissionReaderSetup").AddComponent<MissionReaderSetup>();
+        Set(setup, "m_statRequirementDefinitions", Resources.Load<TextAsset>("StatRequirements"));
+        Set(setup, "m_locationObjectiveConfigFiles", new TextAsset[0]);
+
+        GameObject rescue = Engine.NewPrefab("CivilianRescueTrigger");
+        rescue.AddComponent<SphereCollider>().isTrigger = true;
+        rescue.AddComponent<CivilianRescueTrigger>();
+
+        Pickup<HealthOrb>("Collectibles/HealthOrb");
+        Pickup<ExperienceOrb>("Collectibles/ExperienceOrb");
+        Pickup<Gem>("Collectibles/Gem");
+        Pickup<CollectibleShield>("Collectibles/ShieldCollectable");
+    }
+
+    /// <summary>Every "prefab" named in the skill definitions.</summary>
+    static IEnumerable<string> SkillPrefabs(object node)
+    {
+        if (node is Hashtable table)
+        {
+            foreach (DictionaryEntry entry in table)
+            {
+                if ((string)entry.Key == "prefab" && entry.Value is string path) yield return path;
+                foreach (string inner in SkillPrefabs(entry.Value)) yield return inner;
+            }
+        }
+        else if (node is ArrayList list) foreach (object item in list) foreach (string inner in SkillPrefabs(item)) yield return inner;
+    }
+
+    /// <summary>The project's layers and collision matrix: weapons touch only the other side.</summary>
+    static void SetUpLayers()
+    {
+        int hero = LayerMask.NameToLayer("Hero"), enemy = LayerMask.NameToLayer("Enemy");
+        int playerWeapon = LayerMask.NameToLayer("PlayerWeapon"), enemyWeapon = LayerMask.NameToLayer("EnemyWeapon");
+        Physics.IgnoreLayerCollision(playerWeapon, hero);
+        Physics.IgnoreLayerCollision(enemyWeapon, enemy);
+        Physics.IgnoreLayerCollision(playerWeapon, enemyWeapon);
+        Physics.IgnoreLayerCollision(playerWeapon, playerWeapon);
+        Physics.IgnoreLayerCollision(enemyWeapon, enemyWeapon);
+    }
+
+    public static GameObject Character(string path, CharacterManager.Characters c)
+    {
+        GameObject go = Engine.NewPrefab(path);
+        CharacterManager.CharacterType type = CharacterManager.GetCharacterType(c);
+        bool hero = type == CharacterManager.CharacterType.Hero;
+        go.tag = hero ? "Player" : "Untagged";
+        go.layer = LayerMask.NameToLayer(hero || type == CharacterManager.CharacterType.Civilian ? "Hero" : "Enemy");
+        CharacterController controller = go.AddComponent<CharacterController>();
+        controller.center = new Vector3(0f, 1f, 0f);
+        go.AddComponent<Animator>();
+        Character character = go.AddComponent<Character>();
+        Set(character, "m_characterClass", c);
+        Set(character, "m_deaths", new List<Character.Death>());
+        Set(character, "m_hologramDeaths", new List<Character.Death>());
+        GameObject mesh = new GameObject("Mesh");
+        mesh.transform.SetParent(go.transform, false);
+        Set(character, "m_meshRenderersToModify", new[] { mesh.AddComponent<SkinnedMeshRenderer>() });
+        if (!hero || c == CharacterManager.Characters.StanLeeGuest)
+        {
+            AiController ai = go.AddComponent<AiController>();
+            bool ranged = c.ToString().Contains("Caster") || c.ToString().Contains("Scythe") || c.ToString().Contains("Mage");
+            Set(ai, "m_fightingStyle", type == CharacterManager.CharacterType.Civilian ? AiController.FightingStyle.Coward : ranged ? AiController.FightingStyle.Ranged : AiController.FightingStyle.Melee);
+            Set(ai, "m_maxDesiredDistanceToEnemy", ranged ? 3f : 1.5f);
+            Set(ai, "m_aiSkillUsages", new AiSkillUsage[0]);
+            Set(ai, "m_attackPatterns", new AttackPattern[0]);
+            Set(ai, "m_pathFollowBehavior", new PathFollowBehavior());
+        }
+        return go;
+    }
+
+    static void Pickup<T>(string path) where T : Component
+    {
+        GameObject go = Engine.NewPrefab(path);
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<T>();
+    }
+}

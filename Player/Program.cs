@@ -1,0 +1,84 @@
+// The start: a short console program that does the engine's part. It builds the boot scene,
+// drives frames with the stand-in's loop and reads typed commands on standard input.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+    const string Help = "commands: click <object>, key <KeyCode>, hold <KeyCode> <seconds>, wait <seconds>, tap, state, quit";
+
+    public static void Main()
+    {
+        Start();
+        Console.WriteLine(Describe());
+        Console.WriteLine(Help);
+        string line;
+        while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim() == "quit") break;
+            try { Run(line); }
+            catch (Exception e) { Console.WriteLine(e.Message); }
+            Console.WriteLine(Describe());
+        }
+    }
+
+    /// <summary>Registers scenes and prefabs, loads the boot scene and runs until the UI's first panel shows.</summary>
+    public static void Start()
+    {
+        Scenes.RegisterAll();
+        Scenes.Boot();
+        for (int i = 0; i < 600 && !Booted(); i++) Engine.Step();
+    }
+
+    static bool Booted()
+    {
+        GameObject boot = GameObject.Find("Boot");
+        return PanelManager.Instance != null && boot == null && TransitionPanel.Instance.State == TransitionPanel.TransitionState.None;
+    }
+
+    public static void Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        switch (words[0])
+        {
+            case "click": Click(string.Join(" ", words.Skip(1))); Engine.RunFor(0.5f); break;
+            case "key": Hold(Key(words[1]), Engine.FrameTime); break;
+            case "hold": Hold(Key(words[1]), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "wait": Engine.RunFor(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "tap": Hold(KeyCode.Mouse0, Engine.FrameTime); break;
+            case "state": break;
+            default: Console.WriteLine(Help); break;
+        }
+    }
+
+    static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
+
+    static void Hold(KeyCode key, float seconds)
+    {
+        Input.Press(key);
+        Engine.RunFor(seconds);
+        Input.Release(key);
+        Engine.Step();
+    }
+
+    /// <summary>Clicks the active object of that name, a button where there is one, as NGUI delivers a click.</summary>
+    public static void Click(string name)
+    {
+        GameObject target = UnityEngine.Object.FindObjectsOfType<UIButton>().Select(b => b.gameObject).FirstOrDefault(g => g.name == name)
+            ?? GameObject.Find(name);
+        if (target == null) throw new ArgumentException("nothing active is named " + name);
+        UICamera.Notify(target, "OnClick", null);
+    }
+
+    /// <summary>The active panels and the texts of the active labels.</summary>
+    public static string Describe()
+    {
+        IEnumerable<string> panels = PanelManager.Instance == null ? new string[0]
+            : PanelManager.Instance.m_managedPanels.Where(p => p != null && p.activeInHierarchy).Select(p => p.name);
+        IEnumerable<string> labels = UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => !string.IsNullOrEmpty(l.text)).Select(l => l.name + "=" + l.text);
+        return "[panels] " + string.Join(", ", panels) + "\n[labels] " + string.Join(" | ", labels);
+    }
+}

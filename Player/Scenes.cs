@@ -1,0 +1,231 @@
+// The scenes and prefabs the start path needs, built in code from the game's own components, as the
+// scene files would hold them. Widgets and art are blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using static Host;
+
+public static class Scenes
+{
+    public const string UIScene = "UISceneLite";
+
+    /// <summary>Managed panels of the UI scene: object name and the game's class on it.</summary>
+    static readonly (string, Type)[] Panels =
+    {
+        ("TransitionPanel", typeof(TransitionPanel)), ("LoadingPanel", typeof(LoadingPanel)),
+        ("AttractPanel", typeof(AttractPanel)), ("LogoParadePanel", typeof(LogoParadePanel)),
+        ("InitialHeroSelectPanel", typeof(InitialHeroSelectPanel)), ("HeroCommandPanel", typeof(HeroCommandPanel)),
+        ("HeroSelectPanel", typeof(HeroSelectPanel)), ("MissionMapPanel", typeof(MissionMapPanel)),
+        ("RechargeEnergyPanel", typeof(RechargeEnergyPanel)), ("GameplayPanel", typeof(GameplayPanel)),
+        ("MissionObjectivesPanel", typeof(MissionObjectivesPanel)), ("MissionCompletePanel", typeof(MissionCompletePanel)),
+        ("MissionFailedPanel", typeof(MissionFailedPanel)), ("PausePanel", typeof(PausePanel)),
+        ("VungleMissionContinuePanel", typeof(VungleMissionContinuePanel)), ("TutorialMissionContinuePanel", typeof(TutorialMissionContinuePanel)),
+        ("HotspotCompletePanel", typeof(HotspotCompletePanel)), ("FullscreenAdPanel", typeof(FullscreenAdPanel)),
+        ("OptionsPanel", typeof(OptionsPanel)), ("CreditsPanel", typeof(CreditsPanel)), ("RedeemCodePanel", typeof(RedeemCodePanel)),
+        ("RegistrationPanel", typeof(RegistrationPanel)), ("StorePopupPanel", typeof(StorePopupPanel)),
+        ("HeroStatsPanel", typeof(StatsPanel)), ("SkillsPanel", typeof(SkillsPanel)), ("HeroesPanel", typeof(HeroesPanel)),
+        ("StorePanel", typeof(StorePanel)), ("AchievementsPanel", typeof(AchievementsPanel)),
+        ("HowToPlayPanel", typeof(LiteVersionHowToPlayPanel)), ("DialoguePanel", typeof(DialoguePanel)),
+        ("CutscenePanel", typeof(CutscenePanel)), ("MessageBoxOkPanel", typeof(MessageBoxOkPanel)),
+        ("NotEnoughPanel", typeof(NotEnoughPanel)), ("GemActionPanel", typeof(GemActionPanel)),
+        ("ConfirmHeroRecruitmentPanel", typeof(ConfirmHeroRecruitmentPanel)), ("HeroReportsPanel", typeof(HeroReportsPanel)),
+        ("DispatchHeroPanel", typeof(DispatchHeroPanel)), ("InputBlockerPanel", null),
+    };
+
+    /// <summary>Components that sit on children of a panel, as in the scene.</summary>
+    static readonly (string, Type)[] PanelChildren =
+    {
+        ("GameplayPanel", typeof(HudPanel)), ("GameplayPanel", typeof(ControlsPanel)),
+        ("MissionMapPanel", typeof(MissionConfirmDialog)), ("HeroCommandPanel", typeof(TabManager)),
+    };
+
+    public static readonly CharacterManager.Characters[] Heroes =
+    {
+        CharacterManager.Characters.CaptainSteamhammer, CharacterManager.Characters.Seer, CharacterManager.Characters.TheTwins,
+    };
+
+    public static void RegisterAll()
+    {
+        PrefabComponents["HeroesPanel.m_heroListItemPrefab"] = typeof(HeroListItem);
+        PrefabComponents["StatsPanel.m_upgradeListItemPrefab"] = typeof(CharacterUpgradeListItem);
+        PrefabComponents["SkillsPanel.m_upgradeListItemPrefab"] = typeof(CharacterSkillListItem);
+        PrefabComponents["HeroReportsPanel.m_heroReportEntryPrefab"] = typeof(HeroReportEntry);
+        PrefabComponents["SkillSelectionWidget.m_skillDragItemPrefab"] = typeof(SkillSelectionButton);
+        PrefabComponents["SkillSelectionWidget.m_skillSelectionTipPrefab"] = typeof(UILabel);
+        PrefabComponents["HudPanel.m_floatingLabelPrefab"] = typeof(FloatingLabel);
+        PrefabComponents["HudPanel.m_floatingWavesLabelPrefab"] = typeof(FloatingLabel);
+        PrefabComponents["HudPanel.m_floatingHealthBarPrefab"] = typeof(FloatingHealthBar);
+        PrefabComponents["HudPanel.m_floatingAllyLabelPrefab"] = typeof(NGUIWorldSpaceObject);
+        PrefabComponents["HudPanel.m_floatingDestructionLabelPrefab"] = typeof(NGUIWorldSpaceObject);
+        PrefabComponents["HudPanel.m_floatingCollectLabelPrefab"] = typeof(NGUIWorldSpaceObject);
+        PrefabComponents["HudPanel.m_floatingClosestEnemyPrefab"] = typeof(FollowClosestEnemy);
+        PrefabComponents["HudPanel.m_stanInvisibleCountdownBarPrefab"] = typeof(FloatingCountdownBar);
+        PrefabComponents["GameplayObjectivesContainer.m_gameplayObjectiveEntryPrefab"] = typeof(GameplayObjectiveEntry);
+        PrefabComponents["MissionMapPanel.m_hotspotPrefab"] = typeof(MissionMapHotspot);
+        PrefabComponents["AchievementsPanel.m_achievementListItemPrefab"] = typeof(AchievementListItem);
+        PrefabComponents["HeroSelectPanel.m_heroGridIconPrefab"] = typeof(HeroSelectGridIcon);
+        PrefabComponents["HeroSelectPanel.m_mysteryGridIconPrefab"] = typeof(UISprite);
+        PrefabComponents["HotspotCompletePanel.m_recruitItemPrefab"] = typeof(HeroRecruitmentGridItem);
+
+        LeftUnset.Add("MissionMapPanel.m_bossProgressIndicator");
+        Extras["ControlsPanel.m_basicAttackButton"] = new[] { typeof(UISprite), typeof(NGUIMouseEvents) };
+        Extras["ControlsPanel.m_skillButtons"] = new[] { typeof(UISprite), typeof(UIButton) };
+        Sizes["ControlsPanel.m_skillButtons"] = 4;
+        foreach ((string name, Type type) in Panels.Concat(PanelChildren)) if (type != null) Shared.Add(type);
+        Shared.Add(typeof(AudioMgr)); Shared.Add(typeof(SfxLibrary));
+        Engine.RegisterScene(UIScene, BuildUIScene);
+        Prefabs.RegisterAll();
+        Missions.RegisterAll();
+    }
+
+    /// <summary>The first scene: splash logo, then the splash that loads the UI scene; sound and loading kept across scenes.</summary>
+    public static void Boot()
+    {
+        GameObject root = Node("Boot", null, typeof(DontDestroyOnLoad));
+        root.SetActive(false);
+
+        GameObject audio = Node("AudioMgr", root.transform, typeof(AudioLowPassFilter), typeof(AudioMgr), typeof(SfxLibrary));
+        Node("AudioListener", audio.transform, typeof(AudioListener));
+        Fill(audio.GetComponent<SfxLibrary>(), root.transform);
+
+        GameObject splash = Node("SplashPanel", root.transform, typeof(SplashPanel));
+        splash.SetActive(false);
+        SplashPanel splashPanel = splash.GetComponent<SplashPanel>();
+        splashPanel.m_root = root;
+        Fill(splashPanel, root.transform);
+        splashPanel.m_ObbDownloadPanel.gameObject.SetActive(false);
+
+        GameObject logo = Node("SplashLogoPanel", root.transform, typeof(UIPanel), typeof(TweenAlpha), typeof(SplashLogoPanel));
+        TweenAlpha fade = logo.GetComponent<TweenAlpha>();
+        fade.from = 0f; fade.to = 1f; fade.duration = 0.5f; fade.enabled = false;
+        Set(logo.GetComponent<SplashLogoPanel>(), "m_alphaTween", fade);
+        Set(logo.GetComponent<SplashLogoPanel>(), "m_splashPanel", splash);
+
+        Activate(root);
+    }
+
+    static void BuildUIScene()
+    {
+        GameObject root = Node(UIScene, null, typeof(DontDestroyOnLoad));
+        root.SetActive(false);
+        Node("UICamera", root.transform, typeof(Camera), typeof(UICamera));
+
+        GameObject manager = Node("PanelManager", root.transform);
+        Dictionary<string, GameObject> panels = new Dictionary<string, GameObject>();
+        foreach ((string name, Type type) in Panels)
+        {
+            GameObject panel = type == null ? Node(name, manager.transform) : Node(name, manager.transform, typeof(UIPanel), type);
+            panel.SetActive(false);
+            panels[name] = panel;
+        }
+        foreach ((string name, Type type) in PanelChildren)
+            Node(type.Name, panels[name].transform, type);
+
+        BuildTransition(panels["TransitionPanel"]);
+        BuildAttract(panels["AttractPanel"], root);
+        BuildLogoParade(panels["LogoParadePanel"]);
+        BuildInitialHeroSelect(panels["InitialHeroSelectPanel"]);
+        BuildHeroCommand(panels["HeroCommandPanel"], panels);
+        BuildHeroSelect(panels["HeroSelectPanel"]);
+        BuildMissionMap(panels["MissionMapPanel"]);
+
+        foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
+            if (c.GetType().Assembly == typeof(GameState).Assembly) Fill(c, root.transform);
+
+        PanelManager panelManager = manager.AddComponent<PanelManager>();
+        panelManager.m_managedPanels = panels.Values.ToList();
+        panelManager.m_initialPanel = panels["AttractPanel"];
+        Activate(root);
+    }
+
+    static List<UITweener> Tweens(GameObject owner, string name, float duration, float from, float to)
+    {
+        TweenAlpha tween = Node(name, owner.transform, typeof(UIWidget), typeof(TweenAlpha)).GetComponent<TweenAlpha>();
+        tween.duration = duration; tween.from = from; tween.to = to; tween.enabled = false;
+        return new List<UITweener> { tween };
+    }
+
+    static void BuildTransition(GameObject panel)
+    {
+        TransitionPanel transition = panel.GetComponent<TransitionPanel>();
+        Set(transition, "m_enterTweens", Tweens(panel, "Enter", 0.25f, 0f, 1f).ToArray());
+        Set(transition, "m_exitTweens", Tweens(panel, "Exit", 0.25f, 1f, 0f).ToArray());
+    }
+
+    static void BuildAttract(GameObject panel, GameObject root)
+    {
+        AttractPanel attract = panel.GetComponent<AttractPanel>();
+        attract.m_videoGameObject = Node("Video", panel.transform, typeof(K2Video.VideoTexture));
+        attract.m_videoTexture = attract.m_videoGameObject.GetComponent<K2Video.VideoTexture>();
+        attract.audioManager = AudioMgr.Instance;
+    }
+
+    static void BuildLogoParade(GameObject panel)
+    {
+        LogoParadePanel parade = panel.GetComponent<LogoParadePanel>();
+        Set(parade, "m_enterTweens", Tweens(panel, "LogoEnter", 0.25f, 0f, 1f));
+        Set(parade, "m_exitTweens", Tweens(panel, "LogoExit", 0.25f, 1f, 0f));
+        Set(parade, "m_logoSpriteNames", new List<string> { "logo-publisher", "logo-studio" });
+    }
+
+    static void BuildInitialHeroSelect(GameObject panel)
+    {
+        List<UIProgressBar> bars = new List<UIProgressBar>();
+        foreach (CharacterManager.Characters hero in Heroes)
+        {
+            GameObject button = Node(hero + "Button", panel.transform, typeof(UISprite), typeof(UIButton), typeof(InitialHeroSelectButton));
+            Set(button.GetComponent<InitialHeroSelectButton>(), "m_character", hero);
+            bars.Add(Node(hero + "Progress", panel.transform, typeof(UIProgressBar)).GetComponent<UIProgressBar>());
+        }
+        Set(panel.GetComponent<InitialHeroSelectPanel>(), "m_liteVersionHeroProgress", bars.ToArray());
+    }
+
+    static void BuildHeroCommand(GameObject panel, Dictionary<string, GameObject> panels)
+    {
+        TabManager tabs = panel.GetComponentsInChildren<TabManager>(true)[0];
+        string[] tabPanels = { "HeroStatsPanel", "SkillsPanel", "HeroesPanel", "StorePanel" };
+        TabButton[] buttons = tabPanels.Select(name =>
+        {
+            GameObject button = Node(name + "Tab", tabs.transform, typeof(UISprite), typeof(UIButton), typeof(PanelTabButton));
+            Set(button.GetComponent<PanelTabButton>(), "m_panel", panels[name]);
+            return (TabButton)button.GetComponent<PanelTabButton>();
+        }).ToArray();
+        Set(tabs, "m_buttons", buttons);
+    }
+
+    static void BuildHeroSelect(GameObject panel)
+    {
+        HeroSelectPanel heroSelect = panel.GetComponent<HeroSelectPanel>();
+        Set(heroSelect, "m_listedHeroes", Heroes.ToList());
+        Set(heroSelect, "m_startingHeroes", Heroes.ToList());
+    }
+
+    /// <summary>One campaign a hero: a page a hotspot of the hero's location, in config order.</summary>
+    static void BuildMissionMap(GameObject panel)
+    {
+        MissionMapPanel map = panel.GetComponent<MissionMapPanel>();
+        List<HeroCampaignPair> pairs = new List<HeroCampaignPair>();
+        foreach (CharacterManager.Characters hero in Heroes)
+        {
+            GameObject campaignObject = Node(hero + "Campaign", panel.transform, typeof(HeroCampaign));
+            GameObject pagesObject = Node("Pages", campaignObject.transform, typeof(UICenterOnChild));
+            List<GameObject> pages = new List<GameObject>();
+            foreach (string hotspot in Missions.HotspotsOf(hero))
+            {
+                GameObject page = Node("Page" + pages.Count, pagesObject.transform, typeof(MissionMapPage));
+                page.transform.localPosition = new Vector3(1000f * pages.Count, 0f, 0f);
+                Set(Node(hotspot, page.transform, typeof(HotspotLocationPoint)).GetComponent<HotspotLocationPoint>(), "m_hotspotId", hotspot);
+                pages.Add(page);
+            }
+            HeroCampaign campaign = campaignObject.GetComponent<HeroCampaign>();
+            Set(campaign, "m_pages", pages.ToArray());
+            Set(campaign, "m_pageLabelStringIds", pages.Select((p, i) => hero.ToString().ToUpper() + "_PAGE_" + i).ToArray());
+            HeroCampaignPair pair = new HeroCampaignPair();
+            Set(pair, "m_hero", hero);
+            Set(pair, "m_campaign", campaign);
+            pairs.Add(pair);
+        }
+        Set(map, "m_heroCampaignPairs", pairs.ToArray());
+    }
+}
