@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -30,20 +33,71 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.Reload();
     }
 
+    /// <summary>The game's static fields as they stood before any game code ran.</summary>
+    static readonly List<KeyValuePair<FieldInfo, object>> s_initialStatics = typeof(GameState).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))))
+        .ToList();
+
     static void ResetStatics()
     {
-        foreach (Type t in typeof(GameState).Assembly.GetTypes())
+        foreach (var initial in s_initialStatics) initial.Key.SetValue(null, Copy(initial.Value));
+    }
+
+    /// <summary>A fresh collection with the same items, so that no test sees another's additions.</summary>
+    static object Copy(object value)
+    {
+        if (value is Array array) return array.Clone();
+        if (value is IDictionary dictionary)
         {
-            if (t.IsGenericTypeDefinition) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+            IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
+            foreach (DictionaryEntry entry in dictionary) copy[entry.Key] = entry.Value;
+            return copy;
         }
+        if (value is IList list)
+        {
+            IList copy = (IList)Activator.CreateInstance(value.GetType());
+            foreach (object item in list) copy.Add(item);
+            return copy;
+        }
+        return value;
     }
 
     public virtual void Dispose()
     {
         Engine.Reset();
         if (File.Exists(SaveFile)) File.Delete(SaveFile);
+    }
+}
+
+/// <summary>A game started as Player starts it, driven by Player's commands.</summary>
+public abstract class PlayerTest : GameTest
+{
+    /// <summary>From the attract reel past the logo parade to the initial hero select.</summary>
+    protected static readonly string[] ToHeroSelect = { "tap", "wait 1", "tap", "wait 1", "tap", "wait 2" };
+
+    /// <summary>Picks the Seer, confirms the first story mission and plays it until the objective is complete.</summary>
+    protected static readonly string[] SeerFirstMission =
+    {
+        "click SeerButton", "wait 2", "click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1",
+        "click okButton", "wait 1", "click okayButton", "hold W 0.8",
+        "hold Space 0.4", "hold Space 0.4", "hold Space 0.4", "hold Space 0.4", "hold Space 0.4", "hold Space 0.4", "wait 4",
+    };
+
+    protected void Boot() { Program.Start(); }
+
+    protected static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
+
+    protected void Play(params string[] commands) { foreach (string command in commands) Program.Run(command); }
+
+    protected static GameObject Panel(string name) { return PanelManager.Instance.GetPanel(name); }
+
+    protected static bool Shown(string name) { return Panel(name).activeInHierarchy; }
+
+    protected static T Find<T>(string name) where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name);
     }
 }

@@ -1,0 +1,41 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : PlayerTest
+{
+    [Fact]
+    public void BootShowsTheAttractPanelWithTheManagersKept()
+    {
+        Boot();
+        Assert.True(Shown("AttractPanel"));
+        Assert.False(Shown("TransitionPanel"));
+        Assert.Equal("UISceneLite", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("LoadManager"));
+        Assert.NotNull(SfxLibrary.Instance);
+        Assert.Null(GameObject.Find("SplashPanel"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void APlayedMissionIsCompletedSavedAndShownAfterARelaunch()
+    {
+        Boot();
+        Play(ToHeroSelect);
+        Assert.True(Shown("InitialHeroSelectPanel"));
+        Play(SeerFirstMission);
+        Assert.Equal(ObjectiveResult.Complete, MissionManager.Instance.Mission.PrimaryObjective.ObjectiveResult);
+        Play("click nextButton");
+        Assert.True(Shown("MissionCompletePanel"));
+        Play("click nextButton", "click nextButton", "wait 1");
+        Assert.True(Shown("MissionMapPanel"));
+        NoErrors();
+
+        Relaunch();
+        Boot();
+        Assert.Equal(CharacterManager.Characters.Seer, GameState.CurrentHero);
+        Assert.Equal(1, MissionTracker.Instance.GetHeroStoryProgress(CharacterManager.Characters.Seer).GetHotspotProgressById("SwampLandsHotSpot01").NumCompletions);
+        Assert.Equal(55 + 25, GemTracker.Instance.Gems);
+        Assert.True(GameState.CurrentCharacterDefinition.ExperiencePoints > 0);
+    }
+}
