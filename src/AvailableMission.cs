@@ -454,11 +454,12 @@ public class AvailableMission
     }
 
     /// <summary>
-    /// The timer starts from now; Result is left untouched.
+    /// The timer starts from now; Result is Pending until the finished mission is rolled.
     /// </summary>
     public void StartAutoCompleting(CharacterManager.Characters hero)
     {
         m_isAssignedForAutoComplete = true;
+        m_result = MissionResult.Pending;
         m_assignedCharacter = hero;
         m_autoCompleteStartTime = GameState.NowTimeSeconds;
         UnityEngine.Debug.Log("Duration: " + AutoCompleteDuration);

@@ -726,12 +726,10 @@ public class Character : MonoBehaviour
             // The XP level is the integer average of the four requirements. For example,
             // requirements 10, 12, 8 and 11 sum to 41, and 41/4 = 10.
             int xpReq = (healthReq + attackReq + defenseReq + critReq) / 4;
-            // Each stat is computed with a different stat's requirement here: health uses critReq,
-            // attack uses defenseReq, defense uses attackReq and crit uses healthReq.
-            m_health = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.Health, critReq);
-            m_attack = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.Attack, defenseReq);
-            m_defense = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.Defense, attackReq);
-            m_criticalChance = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.CriticalHitChance, healthReq);
+            m_health = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.Health, healthReq);
+            m_attack = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.Attack, attackReq);
+            m_defense = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.Defense, defenseReq);
+            m_criticalChance = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.CriticalHitChance, critReq);
             m_experienceGained = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.ExperienceGained, xpReq);
         }
         else

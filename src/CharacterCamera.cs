@@ -86,9 +86,8 @@ public class CharacterCamera : MonoBehaviour {
                 shakeMagnitude *= 1.75f;
             }
             
-            // Shake takes duration first, so these go in as duration 0.1 and magnitude 0.25; a
-            // critical hit scales both by 1.75.
-            Shake(shakeMagnitude, shakeDuration);
+            // A critical hit scales both duration and magnitude by 1.75.
+            Shake(shakeDuration, shakeMagnitude);
         }
     }
 

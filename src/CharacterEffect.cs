@@ -333,7 +333,7 @@ public class CharacterEffect {
         }
         
         // process effect complete delegates
-        m_targetCharacter.StartCoroutine(Skill.ProcessEvent("OnEffectComplete", null, m_actionHashtable, m_targetCharacter,
+        m_targetCharacter.StartCoroutine(Skill.ProcessEvent("OnEffectComplete", m_attackProperties.SkillUsed, m_actionHashtable, m_targetCharacter,
                                           m_targetCharacter, m_targetCharacter.Transform, m_targetCharacter.Transform.position, m_damageAbsorbed));
         
         SfxLibrary.Instance.HandleOnEffectEnded(m_characterEffectType);

@@ -47,8 +47,7 @@ public class ControlsPanel : MonoBehaviour {
             });
         }
 
-        // The joystick object starts hidden, so on-screen movement only appears if something else
-        // activates it.
+        // The joystick object starts hidden and is shown once gameplay is ready.
         m_movementJoystick.gameObject.SetActive(false);
     }
 
@@ -76,6 +75,7 @@ public class ControlsPanel : MonoBehaviour {
 	
 	private void OnGameplayManagerReady(GameplayManager gameplayManager) {
         m_gameplayManager = gameplayManager;
+        m_movementJoystick.gameObject.SetActive(true);
         m_direction = Vector3.zero;
 		UpdateSkillButtons ();
     }

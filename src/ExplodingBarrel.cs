@@ -34,6 +34,9 @@ public class ExplodingBarrel : MonoBehaviour
 	}
 
 	public void OnCountDownDecrement() {
+		if (OnCountdownDecrement != null) {
+			OnCountdownDecrement(m_character, SecondsToExplode.ToString());
+		}
 		SecondsToExplode -= 1;
 		// A value of 0 or below explodes on the very first hit.
 		if (SecondsToExplode <= 0) {

@@ -566,6 +566,13 @@ public class GameState
 
     private void RegisterAchievements()
     {
+        AchievementManager achievements = AchievementManager.Instance;
+        achievements.RegisterAchievement("COMPLETE_MISSIONS", new float[] { 1, 10, 50 }, new int[] { 5, 10, 25 });
+        achievements.RegisterAchievement("DEAL_DAMAGE", new float[] { 1000, 10000, 100000 }, new int[] { 5, 10, 25 });
+        achievements.RegisterAchievement("DESTROY_CRATES", new float[] { 10, 50, 200 }, new int[] { 5, 10, 25 });
+        achievements.RegisterAchievement("DEFEAT_SANDWITCH_MINIONS", new float[] { 25, 100, 500 }, new int[] { 5, 10, 25 });
+        achievements.RegisterAchievement("DEFEAT_ZOMBI_MINIONS", new float[] { 25, 100, 500 }, new int[] { 5, 10, 25 });
+        achievements.RegisterAchievement("DEFEAT_DARKGNOMES", new float[] { 25, 100, 500 }, new int[] { 5, 10, 25 });
     }
 
     #region Utility Functions

@@ -106,7 +106,7 @@ public class GameplayPanel : MonoBehaviour {
     }
 
     private void OnPrimaryObjectiveFail(Objective objective) {
-        Invoke("ShowMissionFail", ShowMissionCompleteDelay);
+        Invoke(GameplayManager.Instance.CanContinue ? "ShowMissionContinue" : "ShowMissionFail", ShowMissionCompleteDelay);
     }
 
     private void ShowMissionCompleteDialogue() {
@@ -127,6 +127,15 @@ public class GameplayPanel : MonoBehaviour {
 	private void ShowMissionFail() {
 		PanelManager.Instance.SwitchPanel(gameObject, "MissionFailedPanel");
 	}
+
+    private void ShowMissionContinue() {
+        if (GameTutorial.TutorialManager.Instance.TutorialComplete) {
+            PanelManager.Instance.SwitchPanel(gameObject, "VungleMissionContinuePanel");
+        }
+        else {
+            ShowTutorialContinue();
+        }
+    }
 
     private void ShowTutorialContinue() {
         PanelManager.Instance.SwitchPanel(gameObject, "TutorialMissionContinuePanel");

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Uses only the base orb collection behaviour.
+/// Orb that gives the collecting character one gem.
 /// </summary>
 public class Gem : Orb
 {
@@ -9,5 +9,6 @@ public class Gem : Orb
     protected override void onCollected(Character character)
     {
         base.onCollected(character);
+        character.OnGemOrbCollected(1);
     }
 }

@@ -469,6 +469,10 @@ public class MissionMapPanel : MonoBehaviour {
 	/// </summary>
 	/// <param name="missionConfirmDialog">Mission confirm dialog.</param>
 	private void OnMissionConfirmAccept(MissionConfirmDialog missionConfirmDialog) {
+		if (MissionTracker.MissionsCostEnergy && GameStateUpdater.Instance.Energy < missionConfirmDialog.CurrentMission.HotspotData.EnergyCost) {
+			OnInsufficientEnergy();
+			return;
+		}
 		StartMission(missionConfirmDialog.CurrentMission);	
 	}
 	

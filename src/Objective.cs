@@ -63,7 +63,10 @@ public abstract class Objective : MonoBehaviour
 		GameplayManager.OnGameplayContinue += OnGameplayContinue;
 		
 		if (GameplayManager.Instance)
+		{
 			GameplayManager.Instance.OnPlayerSpawn += OnPlayerSpawn;
+			GameplayManager.Instance.OnGameplayStartReady += OnGameplayStartReady;
+		}
 	}
 	
 	protected virtual void OnDisable()
@@ -72,7 +75,10 @@ public abstract class Objective : MonoBehaviour
 		GameplayManager.OnGameplayContinue -= OnGameplayContinue;
 		
 		if (GameplayManager.Instance)
+		{
 			GameplayManager.Instance.OnPlayerSpawn -= OnPlayerSpawn;
+			GameplayManager.Instance.OnGameplayStartReady -= OnGameplayStartReady;
+		}
 	}
 
 	private void OnGameplayStartReady(GameplayManager gameplayManager)

@@ -218,6 +218,10 @@ public class Skill : MonoBehaviour
     
     public void FireSkillAttackEndedEvent()
     {   
+        if (SkillAttackEndedEvent != null)
+        {
+            SkillAttackEndedEvent(this);
+        }
     }
 
     /// <summary>

@@ -44,6 +44,13 @@ namespace AiStates
 				OnTimeUntilNextAttackElapse();
 			}
 			
+			if( m_aiController.TargetEnemy == null )
+			{
+				m_aiController.State = new GuardState( m_aiController );
+				m_aiController.TargetEnemy = null;
+				return;
+			}
+			
 			// Determine where to base direction on (surround point vs. enemy position)
 			Vector3 targetOffset = Vector3.zero;
 			// The offset places this character on the surround point it holds,
@@ -52,13 +59,6 @@ namespace AiStates
 			if ( occupiedSurroundPoint != null )
 			{
 				targetOffset = occupiedSurroundPoint.Direction * m_aiController.MinDesiredDistanceToEnemy;
-			}
-			
-			if( m_aiController.TargetEnemy == null )
-			{
-				m_aiController.State = new GuardState( m_aiController );
-				m_aiController.TargetEnemy = null;
-				return;
 			}
 			
 			// Base target position on target enemy position and offset

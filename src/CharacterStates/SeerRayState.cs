@@ -76,6 +76,7 @@ namespace CharacterStates
 			base.OnExit();
 
 			Character.DeactivateSkill("SeerBasicAttack");
+			Character.SkillMap["SeerBasicAttack"].FireSkillAttackEndedEvent();
 
 			// Zero out any pitch/roll the character might have
 			Character.DesiredRotation = Quaternion.Euler(0.0f, Character.DesiredRotation.eulerAngles.y, 0.0f);

@@ -132,6 +132,8 @@ namespace CharacterStates
 			}
 			Character.EndSwipeTrail();
 			StopMovement();
+			Skill skill;
+			if (Character.SkillMap.TryGetValue(m_skillName, out skill)) skill.FireSkillAttackEndedEvent();
 		}
 
 		public override void OnReceiveSkillFinishEvent()

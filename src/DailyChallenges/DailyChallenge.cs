@@ -62,12 +62,15 @@ namespace DailyChallenges
 		public int Value
 		{
 			get { return m_value; }
-			// Nothing here raises OnDailyChallengeComplete, so reaching the goal pays no reward
-			// through this setter; wasComplete is computed but never read.
+			// Reaching the goal raises OnDailyChallengeComplete once, which pays the reward.
 			set
 			{
 				bool wasComplete = (m_value >= m_goal);
 				m_value = value;
+				if (!wasComplete && m_value >= m_goal && OnDailyChallengeComplete != null)
+				{
+					OnDailyChallengeComplete(this);
+				}
 			}
 		}
 		
