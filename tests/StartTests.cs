@@ -1,7 +1,7 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
+/// <summary>Jobs 1 and 2, and the start path of Player: boot, play a mission, relaunch.</summary>
 public class StartTests : PlayerTest
 {
     [Fact]
@@ -35,7 +35,8 @@ public class StartTests : PlayerTest
         Boot();
         Assert.Equal(CharacterManager.Characters.Seer, GameState.CurrentHero);
         Assert.Equal(1, MissionTracker.Instance.GetHeroStoryProgress(CharacterManager.Characters.Seer).GetHotspotProgressById("SwampLandsHotSpot01").NumCompletions);
-        Assert.Equal(55 + 25, GemTracker.Instance.Gems);
+        // The starting gems, the mission's shield reward and the first tier of COMPLETE_MISSIONS.
+        Assert.Equal(55 + 25 + 5, GemTracker.Instance.Gems);
         Assert.True(GameState.CurrentCharacterDefinition.ExperiencePoints > 0);
     }
 }
