@@ -111,6 +111,8 @@ public static class Scenes
         root.SetActive(false);
         Node("UICamera", root.transform, typeof(Camera), typeof(UICamera));
 
+        CharacterManager characters = Node("CharacterManager", root.transform, typeof(CharacterManager)).GetComponent<CharacterManager>();
+        Set(characters, "m_heroColors", new List<Color> { Color.red, Color.cyan, Color.magenta, Color.yellow });
         GameObject manager = Node("PanelManager", root.transform);
         Dictionary<string, GameObject> panels = new Dictionary<string, GameObject>();
         foreach ((string name, Type type) in Panels)

@@ -94,6 +94,28 @@ public abstract class PlayerTest : GameTest
 
     protected static GameObject Panel(string name) { return PanelManager.Instance.GetPanel(name); }
 
+    /// <summary>Clicks an object as NGUI delivers a click, then lets half a second pass.</summary>
+    protected static void Click(Component target)
+    {
+        UICamera.Notify(target.gameObject, "OnClick", null);
+        Engine.RunFor(0.5f);
+    }
+
+    /// <summary>Opens a panel as the game's own code does with PanelManager.</summary>
+    protected static void Switch(string from, string to)
+    {
+        PanelManager.Instance.SwitchPanel(from, to);
+        Engine.RunFor(0.5f);
+    }
+
+    /// <summary>Boots and picks the Seer on the initial hero select, which opens the mission map.</summary>
+    protected void BootAsSeer()
+    {
+        Boot();
+        Play(ToHeroSelect);
+        Play("click SeerButton", "wait 2");
+    }
+
     protected static bool Shown(string name) { return Panel(name).activeInHierarchy; }
 
     protected static T Find<T>(string name) where T : Component
