@@ -92,13 +92,50 @@ public static class Prefabs
         {
             AiController ai = go.AddComponent<AiController>();
             bool ranged = c.ToString().Contains("Caster") || c.ToString().Contains("Scythe") || c.ToString().Contains("Mage");
-            Set(ai, "m_fightingStyle", type == CharacterManager.CharacterType.Civilian ? AiController.FightingStyle.Coward : ranged ? AiController.FightingStyle.Ranged : AiController.FightingStyle.Melee);
+            Set(ai, "m_fightingStyle", type == CharacterManager.CharacterType.Civilian ? AiController.FightingStyle.Coward : CharacterManager.IsVillain(c) ? AiController.FightingStyle.SkillUser : ranged ? AiController.FightingStyle.Ranged : AiController.FightingStyle.Melee);
             Set(ai, "m_maxDesiredDistanceToEnemy", ranged ? 3f : 1.5f);
-            Set(ai, "m_aiSkillUsages", new AiSkillUsage[0]);
+            Set(ai, "m_aiSkillUsages", SkillUsages(c));
             Set(ai, "m_attackPatterns", new AttackPattern[0]);
             Set(ai, "m_pathFollowBehavior", new PathFollowBehavior());
         }
+        if (c == CharacterManager.Characters.TheTwins) Twins(go, character);
         return go;
+    }
+
+    /// <summary>A villain fights with all its skills: its attack up close, anything else from afar.</summary>
+    static AiSkillUsage[] SkillUsages(CharacterManager.Characters c)
+    {
+        Hashtable skills = (Hashtable)((Hashtable)MiniJSON.jsonDecode(Resources.Load<TextAsset>("SkillDefinitions").text))[c.ToString()];
+        if (!CharacterManager.IsVillain(c) || skills == null) return new AiSkillUsage[0];
+        return skills.Keys.Cast<string>().OrderBy(k => k).Select(skill =>
+        {
+            AiSkillUsage usage = new AiSkillUsage { SkillID = skill };
+            Set(usage, "m_maxRange", skill == "BasicAttack" ? 3f : 20f);
+            Set(usage, "m_chance", 1f);
+            return usage;
+        }).ToArray();
+    }
+
+    /// <summary>The twins: a root character that takes the input, and the two twins kept beside it.</summary>
+    static void Twins(GameObject root, Character character)
+    {
+        TwinsManager manager = root.AddComponent<TwinsManager>();
+        List<TwinCharacter> twins = new List<TwinCharacter>();
+        foreach (string name in new[] { "TwinMale", "TwinFemale" })
+        {
+            GameObject slot = new GameObject(name + "Slot");
+            slot.transform.SetParent(root.transform, false);
+            slot.transform.localPosition = new Vector3(twins.Count == 0 ? -0.75f : 0.75f, 0f, 0f);
+            GameObject twin = new GameObject(name);
+            twin.transform.SetParent(slot.transform, false);
+            twin.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+            twin.AddComponent<Animator>();
+            TwinCharacter twinCharacter = twin.AddComponent<TwinCharacter>();
+            Set(twinCharacter, "m_rootCharacter", character);
+            twins.Add(twinCharacter);
+        }
+        Set(manager, "m_rootCharacter", character);
+        Set(manager, "m_twins", twins.ToArray());
     }
 
     static void Pickup<T>(string path) where T : Component

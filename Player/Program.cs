@@ -64,13 +64,14 @@ public static class Program
         Engine.Step();
     }
 
-    /// <summary>Clicks the active object of that name, a button where there is one, as NGUI delivers a click.</summary>
+    /// <summary>Clicks the active object of that name, a button where there is one, as NGUI delivers a
+    /// click; with no such object, the immediate-mode GUI button of that text.</summary>
     public static void Click(string name)
     {
         GameObject target = UnityEngine.Object.FindObjectsOfType<UIButton>().Select(b => b.gameObject).FirstOrDefault(g => g.name == name)
             ?? GameObject.Find(name);
-        if (target == null) throw new ArgumentException("nothing active is named " + name);
-        UICamera.Notify(target, "OnClick", null);
+        if (target == null) GUI.Click(name);
+        else UICamera.Notify(target, "OnClick", null);
     }
 
     /// <summary>The active panels and the texts of the active labels.</summary>

@@ -109,7 +109,9 @@ public static class Scenes
     {
         GameObject root = Node(UIScene, null, typeof(DontDestroyOnLoad));
         root.SetActive(false);
-        Node("UICamera", root.transform, typeof(Camera), typeof(UICamera));
+        Camera uiCamera = Node("UICamera", root.transform, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
+        uiCamera.orthographic = true;
+        uiCamera.orthographicSize = 1f;
 
         CharacterManager characters = Node("CharacterManager", root.transform, typeof(CharacterManager)).GetComponent<CharacterManager>();
         Set(characters, "m_heroColors", new List<Color> { Color.red, Color.cyan, Color.magenta, Color.yellow });
@@ -135,6 +137,7 @@ public static class Scenes
         foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
             if (c.GetType().Assembly == typeof(GameState).Assembly) Fill(c, root.transform);
 
+        foreach (NGUIVirtualJoystick joystick in root.GetComponentsInChildren<NGUIVirtualJoystick>(true)) joystick.m_camera = uiCamera;
         PanelManager panelManager = manager.AddComponent<PanelManager>();
         panelManager.m_managedPanels = panels.Values.ToList();
         panelManager.m_initialPanel = panels["AttractPanel"];

@@ -88,6 +88,14 @@ public abstract class PlayerTest : GameTest
 
     protected void Boot() { Program.Start(); }
 
+    /// <summary>Boots as the Seer and starts the first mission, past its dialogue, brief and how-to-play.</summary>
+    protected Character StartSeerMission()
+    {
+        BootAsSeer();
+        Play("click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1", "click okayButton");
+        return GameplayManager.Instance.PlayerCharacter;
+    }
+
     protected static void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
 
     protected void Play(params string[] commands) { foreach (string command in commands) Program.Run(command); }

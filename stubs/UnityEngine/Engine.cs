@@ -46,10 +46,10 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in s_roots.ToList()) DestroyNow(g);
-            s_roots.Clear(); s_destroyQueue.Clear(); s_scenes.Clear(); Errors.Clear();
+            s_roots.Clear(); s_destroyQueue.Clear(); s_scenes.Clear(); Errors.Clear(); s_invokers.Clear();
             s_pendingLevel = null; s_pendingOperation = null;
             Resources.s_registered.Clear();
-            Time.Reset(); Input.Reset(); Physics.Reset(); Random.InitState(0);
+            Time.Reset(); Input.Reset(); Physics.Reset(); Random.InitState(0); GUI.s_clicks.Clear();
             Application.loadedLevelName = "";
             SceneLoaded = null;
         }
@@ -72,8 +72,10 @@ namespace UnityEngine
             ResumeCoroutines(all, y => y is WaitForFixedUpdate, true);
             foreach (MonoBehaviour b in all) if (Live(b) && b.enabled && b.m_started) Call(b, "Update");
             ResumeCoroutines(all, y => !(y is WaitForFixedUpdate || y is WaitForEndOfFrame), false);
-            RunInvokes(all);
+            RunInvokes();
             foreach (MonoBehaviour b in all) if (Live(b) && b.enabled && b.m_started) Call(b, "LateUpdate");
+            foreach (MonoBehaviour b in all) if (Live(b) && b.enabled && b.m_started) Call(b, "OnGUI");
+            GUI.s_clicks.Clear();
             ResumeCoroutines(all, y => y is WaitForEndOfFrame, true);
             ProcessDestroys();
             ProcessLevelLoad();
@@ -200,13 +202,17 @@ namespace UnityEngine
             internal Invocation(string method, float time, float repeat) { m_method = method; m_time = time; m_repeat = repeat; }
         }
 
-        static void RunInvokes(List<MonoBehaviour> all)
+        /// <summary>Behaviours with pending Invoke calls; these run even while the object is inactive, as the engine does.</summary>
+        internal static readonly HashSet<MonoBehaviour> s_invokers = new HashSet<MonoBehaviour>();
+
+        static void RunInvokes()
         {
-            foreach (MonoBehaviour b in all)
+            s_invokers.RemoveWhere(b => b.m_destroyed || b.m_invokes.Count == 0);
+            foreach (MonoBehaviour b in s_invokers.ToList())
             {
                 foreach (Invocation i in b.m_invokes.ToList())
                 {
-                    if (i.m_time > Time.time || !Live(b) || !b.m_invokes.Contains(i)) continue;
+                    if (i.m_time > Time.time || b.m_destroyed || !b.m_invokes.Contains(i)) continue;
                     if (i.m_repeat > 0f) i.m_time += i.m_repeat; else b.m_invokes.Remove(i);
                     if (!Call(b, i.m_method)) Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + i.m_method + " couldn't be called.");
                 }

@@ -274,8 +274,8 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in m_coroutines) c.m_done = true; }
 
-        public void Invoke(string methodName, float time) { m_invokes.Add(new Engine.Invocation(methodName, Time.time + time, -1)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { m_invokes.Add(new Engine.Invocation(methodName, Time.time + time, repeatRate)); }
+        public void Invoke(string methodName, float time) { m_invokes.Add(new Engine.Invocation(methodName, Time.time + time, -1)); Engine.s_invokers.Add(this); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { m_invokes.Add(new Engine.Invocation(methodName, Time.time + time, repeatRate)); Engine.s_invokers.Add(this); }
         public void CancelInvoke() { m_invokes.Clear(); }
         public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.m_method == methodName); }
         public bool IsInvoking(string methodName) { return m_invokes.Any(i => i.m_method == methodName); }

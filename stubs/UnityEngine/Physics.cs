@@ -41,11 +41,12 @@ namespace UnityEngine
                 return world;
             }
         }
+        /// <summary>A ray that starts inside the collider does not hit it.</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             float d;
             hitInfo = new RaycastHit();
-            if (!bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
+            if (bounds.Contains(ray.origin) || !bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
             hitInfo = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
             return true;
         }
@@ -253,7 +254,8 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
-        /// <summary>The capsule is tested as its centre line widened by its radius.</summary>
+        /// <summary>The capsule is tested as its centre line widened by its radius; colliders it
+        /// already overlaps at the start are not hit.</summary>
         public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             Ray ray = new Ray((point1 + point2) * 0.5f, direction);
@@ -265,7 +267,7 @@ namespace UnityEngine
                 Bounds b = c.bounds;
                 b.extents += Vector3.one * radius + new Vector3(0, Mathf.Abs(point1.y - point2.y) * 0.5f, 0);
                 float d;
-                if (b.IntersectRay(ray, out d) && d <= maxDistance && d < best)
+                if (!b.Contains(ray.origin) && b.IntersectRay(ray, out d) && d <= maxDistance && d < best)
                 {
                     best = d;
                     hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };

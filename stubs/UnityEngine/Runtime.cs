@@ -263,10 +263,14 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
-    /// <summary>Immediate-mode GUI: nothing is drawn, every control returns its unchanged value.</summary>
+    /// <summary>Immediate-mode GUI: nothing is drawn. A control answers a click that Player or a test
+    /// asked for with GUI.Click(text) before the frame whose OnGUI draws it.</summary>
     public static class GUI
     {
-        public static bool Button(Rect position, string text) { return false; }
+        internal static readonly HashSet<string> s_clicks = new HashSet<string>();
+        public static void Click(string text) { s_clicks.Add(text); }
+        internal static bool Take(string text) { return s_clicks.Remove(text); }
+        public static bool Button(Rect position, string text) { return Take(text); }
         public static void Label(Rect position, string text) { }
         public static string TextField(Rect position, string text) { return text; }
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
@@ -276,8 +280,8 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Take(text); }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Take(text) ? !value : value; }
         public static void Label(string text, params GUILayoutOption[] options) { }
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }

@@ -25,7 +25,7 @@ public static class MiniJSON
         switch (e.ValueKind)
         {
             case JsonValueKind.Object:
-                Hashtable table = new Hashtable();
+                Hashtable table = new OrderedHashtable();
                 foreach (JsonProperty p in e.EnumerateObject()) table[p.Name] = Convert(p.Value);
                 return table;
             case JsonValueKind.Array:
@@ -37,6 +37,38 @@ public static class MiniJSON
             case JsonValueKind.True: return true;
             case JsonValueKind.False: return false;
             default: return null;
+        }
+    }
+
+    /// <summary>Enumerates its entries in the order the text gave them, so every run sees the same order.</summary>
+    class OrderedHashtable : Hashtable
+    {
+        readonly ArrayList m_keys = new ArrayList();
+        public override void Add(object key, object value) { base.Add(key, value); m_keys.Add(key); }
+        public override object this[object key]
+        {
+            get { return base[key]; }
+            set { if (!ContainsKey(key)) m_keys.Add(key); base[key] = value; }
+        }
+        public override void Remove(object key) { base.Remove(key); m_keys.Remove(key); }
+        public override void Clear() { base.Clear(); m_keys.Clear(); }
+        public override ICollection Keys { get { return (ArrayList)m_keys.Clone(); } }
+        public override ICollection Values { get { ArrayList values = new ArrayList(); foreach (object key in m_keys) values.Add(base[key]); return values; } }
+        public override IDictionaryEnumerator GetEnumerator()
+        {
+            return new Enumerator(this, (ArrayList)m_keys.Clone());
+        }
+
+        class Enumerator : IDictionaryEnumerator
+        {
+            readonly Hashtable m_table; readonly ArrayList m_keys; int m_index = -1;
+            public Enumerator(Hashtable table, ArrayList keys) { m_table = table; m_keys = keys; }
+            public DictionaryEntry Entry { get { return new DictionaryEntry(m_keys[m_index], m_table[m_keys[m_index]]); } }
+            public object Key { get { return m_keys[m_index]; } }
+            public object Value { get { return m_table[m_keys[m_index]]; } }
+            public object Current { get { return Entry; } }
+            public bool MoveNext() { return ++m_index < m_keys.Count; }
+            public void Reset() { m_index = -1; }
         }
     }
 
