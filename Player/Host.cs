@@ -49,8 +49,8 @@ public static class Host
         throw new MissingFieldException(target.GetType().Name, field);
     }
 
-    /// <summary>Which component a prefab field's prefab carries, by "Class.field".</summary>
-    public static readonly Dictionary<string, Type> PrefabComponents = new Dictionary<string, Type>();
+    /// <summary>Which components a prefab field's prefab carries, by "Class.field"; the game's own last.</summary>
+    public static readonly Dictionary<string, Type[]> PrefabComponents = new Dictionary<string, Type[]>();
 
     /// <summary>Other components that a placeholder of a field ("Class.field") carries.</summary>
     public static readonly Dictionary<string, Type[]> Extras = new Dictionary<string, Type[]>();
@@ -115,9 +115,9 @@ public static class Host
 
     static object Placeholder(Component owner, Type t, string name, string key, Transform scene, int depth)
     {
-        Type prefabComponent;
-        if (t == typeof(GameObject) && key != null && PrefabComponents.TryGetValue(key, out prefabComponent))
-            return Prefab(name, prefabComponent, scene);
+        Type[] prefabComponents;
+        if (t == typeof(GameObject) && key != null && PrefabComponents.TryGetValue(key, out prefabComponents))
+            return Prefab(name, prefabComponents);
         if (Shared.Any(x => x.IsAssignableFrom(t)) && scene != null)
         {
             Component existing = scene.gameObject.GetComponentsInChildren(t, true).FirstOrDefault(x => x != owner);
@@ -131,7 +131,7 @@ public static class Host
             if (key == null || !Extras.TryGetValue(key, out extras)) extras = new Type[0];
             GameObject go = t == typeof(Transform) ? Node(name, owner.transform) : Node(name, owner.transform, extras.Concat(new[] { concrete }).ToArray());
             Component made = t == typeof(Transform) ? go.transform : go.GetComponent(concrete);
-            if (IsGameType(concrete) && depth < 3) Fill(made, scene, depth + 1);
+            if ((IsGameType(concrete) || concrete == typeof(UIProgressBar) || concrete == typeof(UIInput)) && depth < 3) Fill(made, scene, depth + 1);
             return made;
         }
         if (t == typeof(TextAsset)) return new TextAsset("") { name = name };
@@ -149,12 +149,12 @@ public static class Host
             && !(t.Name.StartsWith("UI") || t.Name.StartsWith("Tween") || t == typeof(pb_Object));
     }
 
-    /// <summary>A prefab (an asset object, outside the frame loop) carrying one component, its fields filled.</summary>
-    public static GameObject Prefab(string name, Type component, Transform scene)
+    /// <summary>A prefab (an asset object, outside the frame loop) carrying the components, the game's fields filled.</summary>
+    public static GameObject Prefab(string name, Type[] components)
     {
         GameObject go = Engine.NewPrefab("Prefabs/" + name + "_" + Guid.NewGuid().ToString("N"), name);
-        Component c = go.AddComponent(component);
-        Fill(c, null);
+        foreach (Type type in components) go.AddComponent(type);
+        foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>()) if (IsGameType(c.GetType()) || c is UIProgressBar) Fill(c, null);
         return go;
     }
 

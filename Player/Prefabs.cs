@@ -12,7 +12,7 @@ public static class Prefabs
     static readonly string[] Placeholders =
     {
         "Particles/DizzyStars", "Particles/CollectionFX", "Particles/Sand_Pillars_Dust_Burst", "Particles/RescueFX",
-        "Particles/AggroRadius", "UI/FloatingRescuePointer",
+        "Particles/AggroRadius",
     };
 
     public static void RegisterAll()
@@ -31,6 +31,7 @@ public static class Prefabs
         }
 
         Engine.NewPrefab("_Exploder").AddComponent<Exploder.ExploderObject>();
+        Engine.NewPrefab("UI/FloatingRescuePointer").AddComponent<NGUIWorldSpaceObject>();
         MissionReaderSetup setup = Engine.NewPrefab("MissionReaderSetup").AddComponent<MissionReaderSetup>();
         Set(setup, "m_statRequirementDefinitions", Resources.Load<TextAsset>("StatRequirements"));
         Set(setup, "m_locationObjectiveConfigFiles", new TextAsset[0]);

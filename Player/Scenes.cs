@@ -47,26 +47,26 @@ public static class Scenes
 
     public static void RegisterAll()
     {
-        PrefabComponents["HeroesPanel.m_heroListItemPrefab"] = typeof(HeroListItem);
-        PrefabComponents["StatsPanel.m_upgradeListItemPrefab"] = typeof(CharacterUpgradeListItem);
-        PrefabComponents["SkillsPanel.m_upgradeListItemPrefab"] = typeof(CharacterSkillListItem);
-        PrefabComponents["HeroReportsPanel.m_heroReportEntryPrefab"] = typeof(HeroReportEntry);
-        PrefabComponents["SkillSelectionWidget.m_skillDragItemPrefab"] = typeof(SkillSelectionButton);
-        PrefabComponents["SkillSelectionWidget.m_skillSelectionTipPrefab"] = typeof(UILabel);
-        PrefabComponents["HudPanel.m_floatingLabelPrefab"] = typeof(FloatingLabel);
-        PrefabComponents["HudPanel.m_floatingWavesLabelPrefab"] = typeof(FloatingLabel);
-        PrefabComponents["HudPanel.m_floatingHealthBarPrefab"] = typeof(FloatingHealthBar);
-        PrefabComponents["HudPanel.m_floatingAllyLabelPrefab"] = typeof(NGUIWorldSpaceObject);
-        PrefabComponents["HudPanel.m_floatingDestructionLabelPrefab"] = typeof(NGUIWorldSpaceObject);
-        PrefabComponents["HudPanel.m_floatingCollectLabelPrefab"] = typeof(NGUIWorldSpaceObject);
-        PrefabComponents["HudPanel.m_floatingClosestEnemyPrefab"] = typeof(FollowClosestEnemy);
-        PrefabComponents["HudPanel.m_stanInvisibleCountdownBarPrefab"] = typeof(FloatingCountdownBar);
-        PrefabComponents["GameplayObjectivesContainer.m_gameplayObjectiveEntryPrefab"] = typeof(GameplayObjectiveEntry);
-        PrefabComponents["MissionMapPanel.m_hotspotPrefab"] = typeof(MissionMapHotspot);
-        PrefabComponents["AchievementsPanel.m_achievementListItemPrefab"] = typeof(AchievementListItem);
-        PrefabComponents["HeroSelectPanel.m_heroGridIconPrefab"] = typeof(HeroSelectGridIcon);
-        PrefabComponents["HeroSelectPanel.m_mysteryGridIconPrefab"] = typeof(UISprite);
-        PrefabComponents["HotspotCompletePanel.m_recruitItemPrefab"] = typeof(HeroRecruitmentGridItem);
+        PrefabComponents["HeroesPanel.m_heroListItemPrefab"] = new[] { typeof(HeroListItem) };
+        PrefabComponents["StatsPanel.m_upgradeListItemPrefab"] = new[] { typeof(CharacterUpgradeListItem) };
+        PrefabComponents["SkillsPanel.m_upgradeListItemPrefab"] = new[] { typeof(CharacterSkillListItem) };
+        PrefabComponents["HeroReportsPanel.m_heroReportEntryPrefab"] = new[] { typeof(HeroReportEntry) };
+        PrefabComponents["SkillSelectionWidget.m_skillDragItemPrefab"] = new[] { typeof(UISprite), typeof(SkillSelectionButton) };
+        PrefabComponents["SkillSelectionWidget.m_skillSelectionTipPrefab"] = new[] { typeof(UILabel) };
+        PrefabComponents["HudPanel.m_floatingLabelPrefab"] = new[] { typeof(FloatingLabel) };
+        PrefabComponents["HudPanel.m_floatingWavesLabelPrefab"] = new[] { typeof(FloatingLabel) };
+        PrefabComponents["HudPanel.m_floatingHealthBarPrefab"] = new[] { typeof(UIProgressBar), typeof(TweenAlpha), typeof(FloatingHealthBar) };
+        PrefabComponents["HudPanel.m_floatingAllyLabelPrefab"] = new[] { typeof(NGUIWorldSpaceObject) };
+        PrefabComponents["HudPanel.m_floatingDestructionLabelPrefab"] = new[] { typeof(NGUIWorldSpaceObject) };
+        PrefabComponents["HudPanel.m_floatingCollectLabelPrefab"] = new[] { typeof(NGUIWorldSpaceObject) };
+        PrefabComponents["HudPanel.m_floatingClosestEnemyPrefab"] = new[] { typeof(FollowClosestEnemy) };
+        PrefabComponents["HudPanel.m_stanInvisibleCountdownBarPrefab"] = new[] { typeof(FloatingCountdownBar) };
+        PrefabComponents["GameplayObjectivesContainer.m_gameplayObjectiveEntryPrefab"] = new[] { typeof(GameplayObjectiveEntry) };
+        PrefabComponents["MissionMapPanel.m_hotspotPrefab"] = new[] { typeof(MissionMapHotspot) };
+        PrefabComponents["AchievementsPanel.m_achievementListItemPrefab"] = new[] { typeof(UIWidget), typeof(AchievementListItem) };
+        PrefabComponents["HeroSelectPanel.m_heroGridIconPrefab"] = new[] { typeof(HeroSelectGridIcon) };
+        PrefabComponents["HeroSelectPanel.m_mysteryGridIconPrefab"] = new[] { typeof(UISprite) };
+        PrefabComponents["HotspotCompletePanel.m_recruitItemPrefab"] = new[] { typeof(HeroRecruitmentGridItem) };
 
         LeftUnset.Add("MissionMapPanel.m_bossProgressIndicator");
         Extras["ControlsPanel.m_basicAttackButton"] = new[] { typeof(UISprite), typeof(NGUIMouseEvents) };
@@ -110,6 +110,7 @@ public static class Scenes
         GameObject root = Node(UIScene, null, typeof(DontDestroyOnLoad));
         root.SetActive(false);
         Camera uiCamera = Node("UICamera", root.transform, typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
+        uiCamera.tag = "UICamera";
         uiCamera.orthographic = true;
         uiCamera.orthographicSize = 1f;
 

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -88,6 +89,30 @@ public abstract class PlayerTest : GameTest
 
     protected void Boot() { Program.Start(); }
 
+    /// <summary>Boots as the Seer and starts a mission from the debug launcher (options, restore purchases),
+    /// as the given hero, past its brief.</summary>
+    protected Objective Launch(string hotspotDotMission, string heroToggle = null)
+    {
+        BootAsSeer();
+        Play("click settingsButton", "click restorePurchasesButton");
+        if (heroToggle != null) Play("click " + heroToggle);
+        Play("click " + hotspotDotMission, "wait 3", "click okButton", "wait 1");
+        if (Shown("HowToPlayPanel")) Play("click okayButton");
+        return MissionManager.Instance.Mission.PrimaryObjective;
+    }
+
+    protected static Character Kill(Character character)
+    {
+        character.ApplyDamage(new AttackProperties(100000f));
+        Engine.RunFor(2f);
+        return character;
+    }
+
+    protected static Character[] Living(CharacterManager.CharacterType type)
+    {
+        return Object.FindObjectsOfType<Character>().Where(c => CharacterManager.GetCharacterType(c.CharacterClass) == type && !c.Dead).ToArray();
+    }
+
     /// <summary>Boots as the Seer and starts the first mission, past its dialogue, brief and how-to-play.</summary>
     protected Character StartSeerMission()
     {
@@ -128,6 +153,23 @@ public abstract class PlayerTest : GameTest
 
     protected static T Find<T>(string name) where T : Component
     {
-        return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name);
+        return Object.FindObjectsOfType<T>().First(c => c.name == name);
     }
+
+    /// <summary>Walks the hero to a point with the W, A, S and D keys.</summary>
+    protected static void Walk(Character hero, Vector3 to)
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            Vector3 d = to - hero.transform.position;
+            if (new Vector2(d.x, d.z).magnitude < 0.4f) break;
+            Hold(KeyCode.D, d.x > 0.2f); Hold(KeyCode.A, d.x < -0.2f);
+            Hold(KeyCode.W, d.z > 0.2f); Hold(KeyCode.S, d.z < -0.2f);
+            Engine.Step();
+        }
+        foreach (KeyCode key in new[] { KeyCode.W, KeyCode.A, KeyCode.S, KeyCode.D }) Input.Release(key);
+        Engine.RunFor(0.2f);
+    }
+
+    static void Hold(KeyCode key, bool held) { if (held) Input.Press(key); else Input.Release(key); }
 }

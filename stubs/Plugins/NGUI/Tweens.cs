@@ -42,10 +42,13 @@ public abstract class UITweener : MonoBehaviour
             m_factor = Mathf.Clamp01(m_factor);
             Sample(m_factor, true);
             enabled = false;
-            UITweener before = current;
-            current = this;
-            EventDelegate.Execute(onFinished);
-            current = before;
+            if (current != this)
+            {
+                UITweener before = current;
+                current = this;
+                EventDelegate.Execute(onFinished);
+                current = before;
+            }
         }
         else Sample(m_factor, false);
     }
