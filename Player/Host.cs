@@ -61,6 +61,9 @@ public static class Host
     /// <summary>The scene's one-of-a-kind objects (panels, managers): fields of these types point at the scene's own.</summary>
     public static readonly HashSet<Type> Shared = new HashSet<Type>();
 
+    /// <summary>Fields ("Class.field") whose placeholder sits in a container of its own, which the code shows and hides.</summary>
+    public static readonly HashSet<string> Contained = new HashSet<string>();
+
     /// <summary>Optional fields ("Class.field") that the scene leaves unset.</summary>
     public static readonly HashSet<string> LeftUnset = new HashSet<string>();
 
@@ -129,7 +132,8 @@ public static class Host
             Type concrete = t.IsAbstract ? (t == typeof(UITweener) ? typeof(TweenAlpha) : t.Assembly.GetTypes().First(x => t.IsAssignableFrom(x) && !x.IsAbstract)) : t;
             Type[] extras;
             if (key == null || !Extras.TryGetValue(key, out extras)) extras = new Type[0];
-            GameObject go = t == typeof(Transform) ? Node(name, owner.transform) : Node(name, owner.transform, extras.Concat(new[] { concrete }).ToArray());
+            Transform parent = key != null && Contained.Contains(key) ? Node(name + "Container", owner.transform).transform : owner.transform;
+            GameObject go = t == typeof(Transform) ? Node(name, parent) : Node(name, parent, extras.Concat(new[] { concrete }).ToArray());
             Component made = t == typeof(Transform) ? go.transform : go.GetComponent(concrete);
             if ((IsGameType(concrete) || concrete == typeof(UIProgressBar) || concrete == typeof(UIInput)) && depth < 3) Fill(made, scene, depth + 1);
             return made;

@@ -69,6 +69,7 @@ public static class Scenes
         PrefabComponents["HotspotCompletePanel.m_recruitItemPrefab"] = new[] { typeof(HeroRecruitmentGridItem) };
 
         LeftUnset.Add("MissionMapPanel.m_bossProgressIndicator");
+        Contained.Add("HudPanel.m_vipHealthBar");
         Extras["ControlsPanel.m_basicAttackButton"] = new[] { typeof(UISprite), typeof(NGUIMouseEvents) };
         Extras["ControlsPanel.m_skillButtons"] = new[] { typeof(UISprite), typeof(UIButton) };
         Sizes["ControlsPanel.m_skillButtons"] = 4;

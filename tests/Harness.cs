@@ -103,7 +103,7 @@ public abstract class PlayerTest : GameTest
 
     protected static Character Kill(Character character)
     {
-        character.ApplyDamage(new AttackProperties(100000f));
+        character.ApplyDamage(new AttackProperties(character.MaxHealth * 3f + 100f));
         Engine.RunFor(2f);
         return character;
     }
