@@ -64,6 +64,9 @@ public static class Host
     /// <summary>Fields ("Class.field") whose placeholder sits in a container of its own, which the code shows and hides.</summary>
     public static readonly HashSet<string> Contained = new HashSet<string>();
 
+    /// <summary>Values of plain fields ("Class.field") that the inspector sets on the scene's objects and prefabs.</summary>
+    public static readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
     /// <summary>Optional fields ("Class.field") that the scene leaves unset.</summary>
     public static readonly HashSet<string> LeftUnset = new HashSet<string>();
 
@@ -88,6 +91,8 @@ public static class Host
             string name = f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name;
             string key = f.DeclaringType.Name + "." + f.Name;
             if (LeftUnset.Contains(key)) continue;
+            object set;
+            if (Values.TryGetValue(key, out set)) { f.SetValue(c, set); continue; }
             int size;
             if (!Sizes.TryGetValue(key, out size)) size = 1;
             if (typeof(UnityEngine.Object).IsAssignableFrom(t))

@@ -50,6 +50,8 @@ public static class Missions
         root.transform.Find("Floor").localPosition = new Vector3(0f, -0.5f, 0f);
         GameObject cameraObject = Node("Main Camera", root.transform, typeof(Camera), typeof(CharacterCamera), typeof(CameraRaycastCuller));
         cameraObject.tag = "MainCamera";
+        cameraObject.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+        cameraObject.GetComponent<CharacterCamera>().m_targetOffset = new Vector3(0f, 10f, -10f);
         Set(gameplay, "m_characterCamera", cameraObject.GetComponent<CharacterCamera>());
         Node("MissionManager", root.transform, typeof(MissionManager));
         foreach (Hashtable mission in missions) Objective(root.transform, gameplay, mission);

@@ -41,9 +41,9 @@ public static class Prefabs
         rescue.AddComponent<CivilianRescueTrigger>();
 
         Pickup<HealthOrb>("Collectibles/HealthOrb");
-        Pickup<ExperienceOrb>("Collectibles/ExperienceOrb");
+        Pickup<ExperienceOrb>("Collectibles/ExperienceOrb").ExperienceGained = 25;
         Pickup<Gem>("Collectibles/Gem");
-        Pickup<CollectibleShield>("Collectibles/ShieldCollectable");
+        Pickup<CollectibleShield>("Collectibles/ShieldCollectable").GetComponent<Rigidbody>().useGravity = false;
     }
 
     /// <summary>Every "prefab" named in the skill definitions.</summary>
@@ -63,7 +63,7 @@ public static class Prefabs
     /// <summary>The project's layers and collision matrix: weapons touch only the other side.</summary>
     static void SetUpLayers()
     {
-        int hero = LayerMask.NameToLayer("Hero"), enemy = LayerMask.NameToLayer("Enemy");
+        int hero = LayerMask.NameToLayer("Player"), enemy = LayerMask.NameToLayer("Enemy");
         int playerWeapon = LayerMask.NameToLayer("PlayerWeapon"), enemyWeapon = LayerMask.NameToLayer("EnemyWeapon");
         Physics.IgnoreLayerCollision(playerWeapon, hero);
         Physics.IgnoreLayerCollision(enemyWeapon, enemy);
@@ -78,7 +78,7 @@ public static class Prefabs
         CharacterManager.CharacterType type = CharacterManager.GetCharacterType(c);
         bool hero = type == CharacterManager.CharacterType.Hero;
         go.tag = hero ? "Player" : "Untagged";
-        go.layer = LayerMask.NameToLayer(hero || type == CharacterManager.CharacterType.Civilian ? "Hero" : "Enemy");
+        go.layer = LayerMask.NameToLayer(hero || type == CharacterManager.CharacterType.Civilian ? "Player" : "Enemy");
         CharacterController controller = go.AddComponent<CharacterController>();
         controller.center = new Vector3(0f, 1f, 0f);
         go.AddComponent<Animator>();
@@ -139,11 +139,15 @@ public static class Prefabs
         Set(manager, "m_twins", twins.ToArray());
     }
 
-    static void Pickup<T>(string path) where T : Component
+    /// <summary>A pickup lands on the floor with a small solid collider and is picked up through a wider trigger.</summary>
+    static T Pickup<T>(string path) where T : Component
     {
         GameObject go = Engine.NewPrefab(path);
-        go.AddComponent<SphereCollider>().isTrigger = true;
+        go.AddComponent<SphereCollider>().radius = 0.2f;
+        SphereCollider reach = go.AddComponent<SphereCollider>();
+        reach.isTrigger = true;
+        reach.radius = 0.75f;
         go.AddComponent<Rigidbody>();
-        go.AddComponent<T>();
+        return go.AddComponent<T>();
     }
 }

@@ -70,6 +70,7 @@ public static class Scenes
 
         LeftUnset.Add("MissionMapPanel.m_bossProgressIndicator");
         Contained.Add("HudPanel.m_vipHealthBar");
+        Values["FloatingLabel.m_duration"] = 1.5f;
         Extras["ControlsPanel.m_basicAttackButton"] = new[] { typeof(UISprite), typeof(NGUIMouseEvents) };
         Extras["ControlsPanel.m_skillButtons"] = new[] { typeof(UISprite), typeof(UIButton) };
         Sizes["ControlsPanel.m_skillButtons"] = 4;
@@ -115,6 +116,9 @@ public static class Scenes
         uiCamera.orthographic = true;
         uiCamera.orthographicSize = 1f;
 
+        Camera hudCamera = Node("2DCamera", root.transform, typeof(Camera)).GetComponent<Camera>();
+        hudCamera.orthographic = true;
+        Node("Sprite - Shields Collected Icon", hudCamera.transform, typeof(UISprite)).transform.localPosition = new Vector3(1f, 0.8f, 0f);
         CharacterManager characters = Node("CharacterManager", root.transform, typeof(CharacterManager)).GetComponent<CharacterManager>();
         Set(characters, "m_heroColors", new List<Color> { Color.red, Color.cyan, Color.magenta, Color.yellow });
         GameObject manager = Node("PanelManager", root.transform);

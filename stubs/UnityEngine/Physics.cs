@@ -145,10 +145,11 @@ namespace UnityEngine
             if (isKinematic || GetComponent<CharacterController>() != null || !gameObject.activeInHierarchy) return;
             if (useGravity) velocity += Physics.gravity * dt;
             velocity *= Mathf.Clamp01(1f - drag * dt);
-            transform.position += velocity * dt;
             Collider own = GetComponent<Collider>();
+            float centre = own != null ? own.bounds.center.y + 0.01f : 0f;
+            transform.position += velocity * dt;
             float ground;
-            if (useGravity && own != null && !own.isTrigger && velocity.y <= 0f && Physics.GroundBelow(own, own.bounds.min.y - velocity.y * dt, out ground) && own.bounds.min.y < ground)
+            if (useGravity && own != null && !own.isTrigger && velocity.y <= 0f && Physics.GroundBelow(own, centre, out ground) && own.bounds.min.y < ground)
             {
                 transform.position += Vector3.up * (ground - own.bounds.min.y);
                 velocity = Vector3.zero;
