@@ -38,6 +38,7 @@ public static class Scenes
     {
         ("GameplayPanel", typeof(HudPanel)), ("GameplayPanel", typeof(ControlsPanel)),
         ("MissionMapPanel", typeof(MissionConfirmDialog)), ("HeroCommandPanel", typeof(TabManager)),
+        ("RechargeEnergyPanel", typeof(VungleRechargePrompt)),
     };
 
     public static readonly CharacterManager.Characters[] Heroes =
@@ -139,6 +140,8 @@ public static class Scenes
         BuildHeroCommand(panels["HeroCommandPanel"], panels);
         BuildHeroSelect(panels["HeroSelectPanel"]);
         BuildMissionMap(panels["MissionMapPanel"]);
+        foreach (CharacterManager.Characters hero in Heroes)
+            Set(Node(hero + "DispatchButton", panels["DispatchHeroPanel"].transform, typeof(UISprite), typeof(UIButton), typeof(HeroDispatchButton)).GetComponent<HeroDispatchButton>(), "m_character", hero);
 
         foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
             if (c.GetType().Assembly == typeof(GameState).Assembly) Fill(c, root.transform);
