@@ -94,7 +94,8 @@ public static class Host
             object set;
             if (Values.TryGetValue(key, out set)) { f.SetValue(c, set); continue; }
             int size;
-            if (!Sizes.TryGetValue(key, out size)) size = 1;
+            // Sound lists are indexed by number in the code, so they get a few clips each.
+            if (!Sizes.TryGetValue(key, out size)) size = t == typeof(AudioClip[]) || t == typeof(List<AudioClip>) ? 8 : 1;
             if (typeof(UnityEngine.Object).IsAssignableFrom(t))
             {
                 if ((UnityEngine.Object)value) continue;

@@ -71,6 +71,8 @@ public static class Scenes
 
         LeftUnset.Add("MissionMapPanel.m_bossProgressIndicator");
         Contained.Add("HudPanel.m_vipHealthBar");
+        Extras["CharacterUpgradeListItem.m_levelTicks"] = new[] { typeof(TweenAlpha) };
+        Sizes["CharacterUpgradeListItem.m_levelTicks"] = 10;
         Values["FloatingLabel.m_duration"] = 1.5f;
         Extras["ControlsPanel.m_basicAttackButton"] = new[] { typeof(UISprite), typeof(NGUIMouseEvents) };
         Extras["ControlsPanel.m_skillButtons"] = new[] { typeof(UISprite), typeof(UIButton) };
@@ -122,6 +124,7 @@ public static class Scenes
         Node("Sprite - Shields Collected Icon", hudCamera.transform, typeof(UISprite)).transform.localPosition = new Vector3(1f, 0.8f, 0f);
         CharacterManager characters = Node("CharacterManager", root.transform, typeof(CharacterManager)).GetComponent<CharacterManager>();
         Set(characters, "m_heroColors", new List<Color> { Color.red, Color.cyan, Color.magenta, Color.yellow });
+        Node("InGameNotificationQueue", root.transform, typeof(InGameNotificationQueue));
         GameObject manager = Node("PanelManager", root.transform);
         Dictionary<string, GameObject> panels = new Dictionary<string, GameObject>();
         foreach ((string name, Type type) in Panels)
@@ -140,6 +143,7 @@ public static class Scenes
         BuildHeroCommand(panels["HeroCommandPanel"], panels);
         BuildHeroSelect(panels["HeroSelectPanel"]);
         BuildMissionMap(panels["MissionMapPanel"]);
+        BuildStore(panels["StorePanel"], panels["StorePopupPanel"]);
         foreach (CharacterManager.Characters hero in Heroes)
             Set(Node(hero + "DispatchButton", panels["DispatchHeroPanel"].transform, typeof(UISprite), typeof(UIButton), typeof(HeroDispatchButton)).GetComponent<HeroDispatchButton>(), "m_character", hero);
 
@@ -213,6 +217,29 @@ public static class Scenes
         HeroSelectPanel heroSelect = panel.GetComponent<HeroSelectPanel>();
         Set(heroSelect, "m_listedHeroes", Heroes.ToList());
         Set(heroSelect, "m_startingHeroes", Heroes.ToList());
+    }
+
+    /// <summary>The store's items: shields from the app store, experience for shields, a Facebook like and a video.</summary>
+    static void BuildStore(GameObject store, GameObject popup)
+    {
+        UIGrid grid = Node("Grid", store.transform, typeof(UIGrid)).GetComponent<UIGrid>();
+        GameObject[] shields = GameState.ProductIDs.Select(id =>
+        {
+            GameObject item = Node(id, grid.transform, typeof(UIWidget), typeof(PremiumCurrencyListItem));
+            Set(item.GetComponent<PremiumCurrencyListItem>(), "m_productID", id);
+            return item;
+        }).ToArray();
+        GameObject[] experience = new[] { 10, 50 }.Select(cost =>
+        {
+            GameObject item = Node("Experience" + cost, grid.transform, typeof(ExperienceListItem));
+            Set(item.GetComponent<ExperienceListItem>(), "m_cost", cost);
+            Set(item.GetComponent<ExperienceListItem>(), "m_amount", cost * 50);
+            return item;
+        }).ToArray();
+        Set(Node("FacebookLike", grid.transform, typeof(FacebookLikeListItem)).GetComponent<FacebookLikeListItem>(), "m_grid", grid);
+        Node("FreeEnergyVideo", grid.transform, typeof(VungleVideoListItem));
+        Set(popup.GetComponent<StorePopupPanel>(), "m_shieldItems", shields);
+        Set(popup.GetComponent<StorePopupPanel>(), "m_experienceItems", experience);
     }
 
     /// <summary>One campaign a hero: a page a hotspot of the hero's location, in config order.</summary>

@@ -51,6 +51,7 @@ namespace UnityEngine
             Resources.s_registered.Clear();
             Time.Reset(); Input.Reset(); Physics.Reset(); Random.InitState(0); GUI.s_clicks.Clear();
             Application.loadedLevelName = "";
+            Application.OpenedURLs.Clear();
             SceneLoaded = null;
         }
 

@@ -99,7 +99,9 @@ namespace UnityEngine
         public static string absoluteURL { get { return new Uri(Path.Combine(AppContext.BaseDirectory, "Player.unity3d")).AbsoluteUri; } }
         public static bool QuitRequested { get; private set; }
         public static void Quit() { QuitRequested = true; Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
+        /// <summary>The addresses the game asked the system to open, most recent last.</summary>
+        public static readonly List<string> OpenedURLs = new List<string>();
+        public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("Application.OpenURL " + url); }
         public static void ExternalEval(string script) { Debug.Log("Application.ExternalEval " + script); }
         public static void LoadLevel(string name) { Engine.RequestLevel(name, false).allowSceneActivation = true; }
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLevel(name, false); }
