@@ -38,7 +38,7 @@ public static class Scenes
     {
         ("GameplayPanel", typeof(HudPanel)), ("GameplayPanel", typeof(ControlsPanel)),
         ("MissionMapPanel", typeof(MissionConfirmDialog)), ("HeroCommandPanel", typeof(TabManager)),
-        ("RechargeEnergyPanel", typeof(VungleRechargePrompt)),
+        ("RechargeEnergyPanel", typeof(VungleRechargePrompt)), ("SkillsPanel", typeof(SkillSelectionWidget)),
     };
 
     public static readonly CharacterManager.Characters[] Heroes =
@@ -73,6 +73,7 @@ public static class Scenes
         Contained.Add("HudPanel.m_vipHealthBar");
         Extras["CharacterUpgradeListItem.m_levelTicks"] = new[] { typeof(TweenAlpha) };
         Sizes["CharacterUpgradeListItem.m_levelTicks"] = 10;
+        Sizes["AchievementListItem.m_tierObjects"] = 3;
         Values["FloatingLabel.m_duration"] = 1.5f;
         Extras["ControlsPanel.m_basicAttackButton"] = new[] { typeof(UISprite), typeof(NGUIMouseEvents) };
         Extras["ControlsPanel.m_skillButtons"] = new[] { typeof(UISprite), typeof(UIButton) };
@@ -144,6 +145,8 @@ public static class Scenes
         BuildHeroSelect(panels["HeroSelectPanel"]);
         BuildMissionMap(panels["MissionMapPanel"]);
         BuildStore(panels["StorePanel"], panels["StorePopupPanel"]);
+        for (int i = 0; i < 4; i++)
+            Set(Node("SkillSlot" + i, panels["SkillsPanel"].transform, typeof(SkillEquipGridIcon)).GetComponent<SkillEquipGridIcon>(), "m_index", i);
         foreach (CharacterManager.Characters hero in Heroes)
             Set(Node(hero + "DispatchButton", panels["DispatchHeroPanel"].transform, typeof(UISprite), typeof(UIButton), typeof(HeroDispatchButton)).GetComponent<HeroDispatchButton>(), "m_character", hero);
 

@@ -103,12 +103,12 @@ public class SkillSelectionWidget : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Never returns 0 for equal values, so the comparison is not symmetric; the resulting order
+	/// Selected skills first. Never returns 0 for equal values, so the comparison is not symmetric; the resulting order
 	/// among equal items is not defined.
 	/// </summary>
 	private int SortBySelected(UpgradeableDefinition d1, UpgradeableDefinition d2)
 	{
-		int value = d1.IsSelected.CompareTo(d2.IsSelected);
+		int value = d2.IsSelected.CompareTo(d1.IsSelected);
 		if (value == 0)
 		{
 			return -1;
