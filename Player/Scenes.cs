@@ -39,6 +39,7 @@ public static class Scenes
         ("GameplayPanel", typeof(HudPanel)), ("GameplayPanel", typeof(ControlsPanel)),
         ("MissionMapPanel", typeof(MissionConfirmDialog)), ("HeroCommandPanel", typeof(TabManager)),
         ("RechargeEnergyPanel", typeof(VungleRechargePrompt)), ("SkillsPanel", typeof(SkillSelectionWidget)),
+        ("MissionMapPanel", typeof(DailyChallengeMapDisplay)), ("GameplayPanel", typeof(DailyChallengeCompleteDisplay)),
     };
 
     public static readonly CharacterManager.Characters[] Heroes =
