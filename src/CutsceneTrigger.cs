@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Pauses gameplay for the cutscene and resumes it from the completion callback.
+/// Pauses gameplay for the cutscene and resumes it, with the gameplay panel the cutscene removed,
+/// from the completion callback. No in-transition: its hold waits on scaled time, which the pause stops.
 /// </summary>
 public class CutsceneTrigger : GameTrigger {
     [SerializeField]
@@ -12,7 +13,8 @@ public class CutsceneTrigger : GameTrigger {
         GameplayManager.Instance.PauseGameplay();
         CutscenePanel.PlayCutscene( m_cutsceneFilePath, null, () => {
             GameplayManager.Instance.ResumeGameplay();
-        }, true, true );
+            PanelManager.Instance.AddPanel( "GameplayPanel" );
+        }, false, true );
     }
 
 }
