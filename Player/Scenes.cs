@@ -92,9 +92,10 @@ public static class Scenes
         GameObject root = Node("Boot", null, typeof(DontDestroyOnLoad));
         root.SetActive(false);
 
-        GameObject audio = Node("AudioMgr", root.transform, typeof(AudioLowPassFilter), typeof(AudioMgr), typeof(SfxLibrary));
+        // Sound is a root of its own: the splash hides its root once the UI scene is in.
+        GameObject audio = Node("AudioMgr", null, typeof(DontDestroyOnLoad), typeof(AudioLowPassFilter), typeof(AudioMgr), typeof(SfxLibrary));
         Node("AudioListener", audio.transform, typeof(AudioListener));
-        Fill(audio.GetComponent<SfxLibrary>(), root.transform);
+        Fill(audio.GetComponent<SfxLibrary>(), audio.transform);
 
         GameObject splash = Node("SplashPanel", root.transform, typeof(SplashPanel));
         splash.SetActive(false);
@@ -153,6 +154,7 @@ public static class Scenes
 
         foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
             if (c.GetType().Assembly == typeof(GameState).Assembly) Fill(c, root.transform);
+        Fill(((UIButton)Get(panels["OptionsPanel"].GetComponent<OptionsPanel>(), "m_soundButton")).gameObject.AddComponent<SoundButton>(), root.transform);
 
         foreach (NGUIVirtualJoystick joystick in root.GetComponentsInChildren<NGUIVirtualJoystick>(true)) joystick.m_camera = uiCamera;
         PanelManager panelManager = manager.AddComponent<PanelManager>();
