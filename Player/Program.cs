@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Program
 {
-    const string Help = "commands: click <object>, key <KeyCode>, hold <KeyCode> <seconds>, wait <seconds>, tap, state, quit";
+    const string Help = "commands: click <object>, type <text>, key <KeyCode>, hold <KeyCode> <seconds>, wait <seconds>, tap, state, quit";
 
     public static void Main()
     {
@@ -24,9 +24,17 @@ public static class Program
         }
     }
 
+    static CodeServer s_codeServer;
+
     /// <summary>Registers scenes and prefabs, loads the boot scene and runs until the UI's first panel shows.</summary>
     public static void Start()
     {
+        // The code server stand-in, started once; UNITY_WWW_HOSTS, where set, points elsewhere.
+        if (s_codeServer == null && Environment.GetEnvironmentVariable("UNITY_WWW_HOSTS") == null)
+        {
+            s_codeServer = CodeServer.FromFile(System.IO.Path.Combine(AppContext.BaseDirectory, "codes.txt"));
+            Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "www.codes.example=" + s_codeServer.Address);
+        }
         Scenes.RegisterAll();
         Scenes.Boot();
         for (int i = 0; i < 600 && !Booted(); i++) Engine.Step();
@@ -45,6 +53,7 @@ public static class Program
         switch (words[0])
         {
             case "click": Click(string.Join(" ", words.Skip(1))); Engine.RunFor(0.5f); break;
+            case "type": foreach (char c in string.Join(" ", words.Skip(1))) { Input.Type(c.ToString()); Engine.Step(); } break;
             case "key": Hold(Key(words[1]), Engine.FrameTime); break;
             case "hold": Hold(Key(words[1]), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "wait": Engine.RunFor(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;

@@ -75,6 +75,8 @@ public static class Scenes
         Extras["CharacterUpgradeListItem.m_levelTicks"] = new[] { typeof(TweenAlpha) };
         Sizes["CharacterUpgradeListItem.m_levelTicks"] = 10;
         Sizes["AchievementListItem.m_tierObjects"] = 3;
+        Sizes["RedeemCodePanel.m_inputFields"] = 3;
+        Values["UIInput.characterLimit"] = 4;
         Values["FloatingLabel.m_duration"] = 1.5f;
         Extras["ControlsPanel.m_basicAttackButton"] = new[] { typeof(UISprite), typeof(NGUIMouseEvents) };
         Extras["ControlsPanel.m_skillButtons"] = new[] { typeof(UISprite), typeof(UIButton) };

@@ -60,9 +60,12 @@ namespace UnityEngine
 
         public static void Press(KeyCode key) { if (s_held.Add(key)) s_down.Add(key); }
         public static void Release(KeyCode key) { if (s_held.Remove(key)) s_up.Add(key); }
+        /// <summary>Text typed on the keyboard this frame.</summary>
+        public static string inputString { get; private set; } = "";
+        public static void Type(string text) { inputString += text; }
         internal static void EndFrame()
         {
-            s_down.Clear(); s_up.Clear();
+            s_down.Clear(); s_up.Clear(); inputString = "";
             for (int i = 0; i < Touches.Count; i++)
             {
                 Touch t = Touches[i];
@@ -70,7 +73,7 @@ namespace UnityEngine
             }
             Touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
         }
-        internal static void Reset() { s_held.Clear(); s_down.Clear(); s_up.Clear(); Touches.Clear(); }
+        internal static void Reset() { s_held.Clear(); s_down.Clear(); s_up.Clear(); Touches.Clear(); inputString = ""; }
 
         public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
