@@ -71,6 +71,7 @@ public static class Scenes
         PrefabComponents["HotspotCompletePanel.m_recruitItemPrefab"] = new[] { typeof(HeroRecruitmentGridItem) };
 
         LeftUnset.Add("MissionMapPanel.m_bossProgressIndicator");
+        foreach (string way in new[] { "onUp", "onDown", "onLeft", "onRight", "onClick" }) LeftUnset.Add("UIKeyNavigation." + way);
         Contained.Add("HudPanel.m_vipHealthBar");
         Extras["CharacterUpgradeListItem.m_levelTicks"] = new[] { typeof(TweenAlpha) };
         Sizes["CharacterUpgradeListItem.m_levelTicks"] = 10;
@@ -200,8 +201,11 @@ public static class Scenes
         List<UIProgressBar> bars = new List<UIProgressBar>();
         foreach (CharacterManager.Characters hero in Heroes)
         {
-            GameObject button = Node(hero + "Button", panel.transform, typeof(UISprite), typeof(UIButton), typeof(InitialHeroSelectButton));
+            GameObject button = Node(hero + "Button", panel.transform, typeof(UISprite), typeof(UIButton), typeof(InitialHeroSelectButton), typeof(NGUIControllerNavigation));
             Set(button.GetComponent<InitialHeroSelectButton>(), "m_character", hero);
+            // A row, left to right, for the arcade controller's stick; the first starts selected.
+            button.transform.localPosition = new Vector3(300f * bars.Count, 0f, 0f);
+            button.GetComponent<NGUIControllerNavigation>().startsSelected = bars.Count == 0;
             bars.Add(Node(hero + "Progress", panel.transform, typeof(UIProgressBar)).GetComponent<UIProgressBar>());
         }
         Set(panel.GetComponent<InitialHeroSelectPanel>(), "m_liteVersionHeroProgress", bars.ToArray());

@@ -9,21 +9,35 @@ public class UICamera : MonoBehaviour
 {
     public enum ControlScheme { Mouse, Touch, Controller }
 
-    static GameObject s_selected;
+    static GameObject s_selected, s_next;
+    static bool s_changing;
     public static ControlScheme currentScheme = ControlScheme.Touch;
     public bool useMouse = true, useTouch = true, useKeyboard = true, useController = true;
 
+    /// <summary>The selected widget. A new selection takes effect at the end of the frame (at once
+    /// where no UICamera runs), so every listener of one input event sees the same selection.</summary>
     public static GameObject selectedObject
     {
         get { return s_selected; }
         set
         {
-            if (s_selected == value) return;
-            GameObject previous = s_selected;
-            s_selected = value;
-            if (previous != null) Notify(previous, "OnSelect", false);
-            if (value != null) Notify(value, "OnSelect", true);
+            s_next = value;
+            s_changing = true;
+            if (FindObjectOfType<UICamera>() == null) ApplySelection();
         }
+    }
+
+    void LateUpdate() { ApplySelection(); }
+
+    static void ApplySelection()
+    {
+        if (!s_changing) return;
+        s_changing = false;
+        if (s_selected == s_next) return;
+        GameObject previous = s_selected;
+        s_selected = s_next;
+        if (previous != null) Notify(previous, "OnSelect", false);
+        if (s_selected != null) Notify(s_selected, "OnSelect", true);
     }
 
     /// <summary>Sends a message to an active object, as NGUI does for every input event.</summary>

@@ -70,7 +70,7 @@ public class UIProgressBar : UIWidget
 }
 
 /// <summary>A text field: setting value cuts it to characterLimit, shows it on the label and runs onChange.
-/// A click selects it; while selected it takes the frame's typed text, one field a frame.</summary>
+/// A click selects it; while selected it takes the frame's typed text.</summary>
 public class UIInput : MonoBehaviour
 {
     public UILabel label;
@@ -78,15 +78,12 @@ public class UIInput : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     string m_value = "";
-    static int s_typedFrame = -1;
 
     void OnClick() { UICamera.selectedObject = gameObject; }
 
     void Update()
     {
-        if (Input.inputString.Length == 0 || UICamera.selectedObject != gameObject || s_typedFrame == Time.frameCount) return;
-        s_typedFrame = Time.frameCount;
-        value += Input.inputString;
+        if (Input.inputString.Length > 0 && UICamera.selectedObject == gameObject) value += Input.inputString;
     }
 
     public string value
