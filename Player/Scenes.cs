@@ -42,9 +42,10 @@ public static class Scenes
         ("MissionMapPanel", typeof(DailyChallengeMapDisplay)), ("GameplayPanel", typeof(DailyChallengeCompleteDisplay)),
     };
 
+    /// <summary>The playable heroes in the order of CharacterManager.GetHeroCharacters, which hero select's progress bars follow.</summary>
     public static readonly CharacterManager.Characters[] Heroes =
     {
-        CharacterManager.Characters.CaptainSteamhammer, CharacterManager.Characters.Seer, CharacterManager.Characters.TheTwins,
+        CharacterManager.Characters.CaptainSteamhammer, CharacterManager.Characters.TheTwins, CharacterManager.Characters.Seer,
     };
 
     public static void RegisterAll()

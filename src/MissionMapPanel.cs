@@ -498,6 +498,7 @@ public class MissionMapPanel : MonoBehaviour {
 		this.m_hotspotLocationPoints = new List<GameObject>();
 		this.m_pageProgress = new List<float>();
 		this.m_bossPositions = new List<float>();
+		int totalHotspotsComplete = 0, totalHotspots = 0;
 		
 		// Pages are processed in order because each page's lock depends on the progress already
 		// recorded for the page before it.
@@ -553,12 +554,13 @@ public class MissionMapPanel : MonoBehaviour {
 			// A page with no known hotspot data counts as 0% complete, not as a divide by zero.
 			// For example, 3 of 4 complete gives 0.75.
 			this.m_pageProgress.Add(numHotpots == 0 ? 0.0f : (float)numHotspotsComplete / (float)numHotpots);
-			
-			// Progress and the save are reported once per page, so the last page processed
-			// overwrites what earlier pages set.
-			LiteVersionManager.Instance.SetCharacterProgress(GameState.CurrentHero, numHotspotsComplete, numHotpots);
-			GameState.Save();
+			totalHotspotsComplete += numHotspotsComplete;
+			totalHotspots += numHotpots;
 		} 
+		
+		// Progress over all the unlocked pages is reported and saved once.
+		LiteVersionManager.Instance.SetCharacterProgress(GameState.CurrentHero, totalHotspotsComplete, totalHotspots);
+		GameState.Save();
 	}
 	
 	/// <summary>

@@ -19,9 +19,9 @@ public class AttractTests : PlayerTest
 
         Assert.Equal("CaptainSteamhammerButton", UICamera.selectedObject.name);
         Play("key RightArrow");
-        Assert.Equal("SeerButton", UICamera.selectedObject.name);
+        Assert.Equal("TheTwinsButton", UICamera.selectedObject.name);
         Play("key Return", "wait 2");
-        Assert.Equal(CharacterManager.Characters.Seer, GameState.CurrentHero);
+        Assert.Equal(CharacterManager.Characters.TheTwins, GameState.CurrentHero);
         Assert.True(Shown("MissionMapPanel"));
         NoErrors();
     }

@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 24: the how-to-play panel before a hero's first mission, and each hero's progress on hero select.</summary>
+public class LiteVersionTests : PlayerTest
+{
+    [Fact]
+    public void HowToPlayPausesTheFirstMissionAndTheFinishedMissionShowsAsProgressAfterARelaunch()
+    {
+        BootAsSeer();
+        Play("click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1");
+        Assert.True(Shown("HowToPlayPanel"));
+        Assert.Equal(0f, Time.timeScale);
+        Play("click okayButton");
+        Assert.Equal(1f, Time.timeScale);
+
+        Play("hold W 0.8");
+        foreach (Character minion in Living(CharacterManager.CharacterType.Minion)) Kill(minion);
+        Play("wait 4", "click nextButton", "click nextButton", "click nextButton", "click nextButton", "wait 1");
+        Assert.True(Shown("MissionMapPanel"));
+        Assert.Equal(1, LiteVersionManager.Instance.GetCharacterProgress(CharacterManager.Characters.Seer).missionsComplete);
+
+        Relaunch();
+        Boot();
+        Play(ToHeroSelect);
+        Assert.True(Find<UIProgressBar>("SeerProgress").value > 0f);
+        Assert.Equal(0f, Find<UIProgressBar>("TheTwinsProgress").value);
+        NoErrors();
+    }
+}
