@@ -30,6 +30,14 @@ public static class Prefabs
             effect.AddComponent<LineRenderer>();
         }
 
+        // The menus' 3D model of each hero.
+        foreach (CharacterManager.Characters hero in Scenes.Heroes)
+        {
+            MenuCharacter model = Engine.NewPrefab("Menu/" + CharacterManager.GetCharacterPrefabString(hero)).AddComponent<MenuCharacter>();
+            Set(model, "m_character", hero);
+            Fill(model, null);
+        }
+
         Engine.NewPrefab("_Exploder").AddComponent<Exploder.ExploderObject>();
         Engine.NewPrefab("UI/FloatingRescuePointer").AddComponent<NGUIWorldSpaceObject>();
         MissionReaderSetup setup = Engine.NewPrefab("MissionReaderSetup").AddComponent<MissionReaderSetup>();

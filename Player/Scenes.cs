@@ -151,6 +151,7 @@ public static class Scenes
         BuildHeroSelect(panels["HeroSelectPanel"]);
         BuildMissionMap(panels["MissionMapPanel"]);
         BuildStore(panels["StorePanel"], panels["StorePopupPanel"]);
+        Build3dUi(root, panels);
         for (int i = 0; i < 4; i++)
             Set(Node("SkillSlot" + i, panels["SkillsPanel"].transform, typeof(SkillEquipGridIcon)).GetComponent<SkillEquipGridIcon>(), "m_index", i);
         foreach (CharacterManager.Characters hero in Heroes)
@@ -165,6 +166,22 @@ public static class Scenes
         panelManager.m_managedPanels = panels.Values.ToList();
         panelManager.m_initialPanel = panels["AttractPanel"];
         Activate(root);
+    }
+
+    /// <summary>The 3D hero preview of the hub and hero select: a camera drawing into the menus' render
+    /// texture and a menu model a hero, the one in view shown.</summary>
+    static void Build3dUi(GameObject root, Dictionary<string, GameObject> panels)
+    {
+        GameObject ui = Node("3dUi", root.transform, typeof(Camera), typeof(CameraEventDispatcher), typeof(MenuCharacterUi), typeof(HeroGameObjectEnabler));
+        ui.SetActive(false);
+        HeroGameObjectEnabler enabler = ui.GetComponent<HeroGameObjectEnabler>();
+        Set(enabler, "m_useSelectedHero", true);
+        Set(enabler, "m_heroGameObjectPairs", Heroes.Select(hero => new HeroGameObjectEnabler.HeroGameObjectPair
+            { Character = hero, GameObject = CharacterManager.CreateMenuCharacter(hero, ui.transform) }).ToList());
+        Set(ui.GetComponent<MenuCharacterUi>(), "m_cameraEventDispatcher", ui.GetComponent<CameraEventDispatcher>());
+        Set(panels["HeroCommandPanel"].GetComponent<HeroCommandPanel>(), "m_3dUi", ui);
+        Set(panels["HeroSelectPanel"].GetComponent<HeroSelectPanel>(), "m_3dUi", ui);
+        Set(panels["HeroSelectPanel"].GetComponent<HeroSelectPanel>(), "m_heroGameObjectEnabler", enabler);
     }
 
     static List<UITweener> Tweens(GameObject owner, string name, float duration, float from, float to)
