@@ -80,6 +80,8 @@ public class CombatTests : PlayerTest
         Assert.NotEmpty(Object.FindObjectsOfType<ProjectileSkillEffect>());
         Engine.RunFor(2f);
         Assert.IsType<CharacterStates.MovementState>(hero.State);
+        // The spent projectile waits in its pool, under the pool's own object.
+        Assert.NotEmpty(ProjectileSkillEffectPool.Instance.GetComponentsInChildren<ProjectileSkillEffect>(true));
         Play("hold Space 0.4", "hold Space 0.4", "hold Space 0.4");
         FieldInfo handlers = typeof(Skill).GetField("SkillAttackEndedEvent", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.Null(handlers.GetValue(skill));

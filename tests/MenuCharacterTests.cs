@@ -21,6 +21,14 @@ public class MenuCharacterTests : PlayerTest
         for (int i = 0; i < 300 && !fidgeted; i++) { Engine.Step(); fidgeted = animator.GetCurrentAnimatorStateInfo(0).IsName("UI_AnimationLoop"); }
         Assert.True(fidgeted);
 
+        // A finished upgrade of the hero in view lights its model up.
+        UpgradeableDefinition attack = GameState.CurrentCharacterDefinition.StatDefinitions["Attack"];
+        GameState.CurrentCharacterDefinition.ExperiencePoints = 300;
+        CharacterUpgradeListItem item = Object.FindObjectsOfType<CharacterUpgradeListItem>().Single(i => i.Definition == attack);
+        Click((UIButton)Host.Get(item, "m_upgradeButton"));
+        Click((UIButton)Host.Get(item, "m_finishNowButton"));
+        Assert.True(((ParticleSystem)Host.Get(seer, "m_upgradeEffect")).isPlaying);
+
         Play("click heroCommandButton");
         HeroSelectGridIcon twins = Object.FindObjectsOfType<HeroSelectGridIcon>().First(i => i.Character == CharacterManager.Characters.TheTwins);
         Click(twins.Button);

@@ -1,7 +1,8 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 2, and the start path of Player: boot, play a mission, relaunch.</summary>
+/// <summary>Jobs 1 and 2, and the start path of Player: boot, play a mission, relaunch; the data read at boot.</summary>
 public class StartTests : PlayerTest
 {
     [Fact]
@@ -27,6 +28,7 @@ public class StartTests : PlayerTest
         Assert.Equal(ObjectiveResult.Complete, MissionManager.Instance.Mission.PrimaryObjective.ObjectiveResult);
         Play("click nextButton");
         Assert.True(Shown("MissionCompletePanel"));
+        GameState.CurrentCharacterDefinition.StatDefinitions["Attack"].Level = 2;
         Play("click nextButton", "click nextButton", "wait 1");
         Assert.True(Shown("MissionMapPanel"));
         NoErrors();
@@ -38,5 +40,16 @@ public class StartTests : PlayerTest
         // The starting gems, the mission's shield reward and the first tier of COMPLETE_MISSIONS.
         Assert.Equal(55 + 25 + 5, GemTracker.Instance.Gems);
         Assert.True(GameState.CurrentCharacterDefinition.ExperiencePoints > 0);
+        Assert.Equal(2, GameState.CurrentCharacterDefinition.StatDefinitions["Attack"].Level);
+    }
+
+    [Fact]
+    public void EveryLocationsHotspotsAreReadAndOfferedWithTheirObjectives()
+    {
+        BootAsSeer();
+        System.Collections.Generic.List<HotspotData> hotspots = MissionReader.Instance.HotspotData;
+        Assert.Equal(System.Enum.GetValues(typeof(Location)).Length, hotspots.Select(h => h.Location).Distinct().Count());
+        Assert.All(hotspots, h => Assert.NotNull(MissionTracker.Instance.GetAvailableMissionByHotspotId(h.Id)));
+        Assert.All(hotspots.SelectMany(h => h.MissionData), m => Assert.NotNull(Resources.Load("Objectives/" + m.Id)));
     }
 }
