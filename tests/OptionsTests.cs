@@ -48,4 +48,20 @@ public class OptionsTests : PlayerTest
         Assert.Equal(GameState.EveryplayRecordType.NoFaceCam, GameState.Instance.RecordType);
         NoErrors();
     }
+
+    [Fact]
+    public void TheMixerTesterMovesEachGroupsVolumeThenMutesAndUnmutesEverything()
+    {
+        Boot();
+        AudioMgr mixer = AudioMgr.Instance;
+        mixer.gameObject.AddComponent<AmanagerTester>();
+        Engine.RunFor(2.5f);
+        Assert.All(mixer.SndSources.Where(s => s.Type == MixedAudioSource.ChannelType.Music), s => Assert.Equal(0.1f, s.aSource.volume));
+        Assert.All(mixer.SndSources.Where(s => s.Type == MixedAudioSource.ChannelType.SFX), s => Assert.Equal(0.4f, s.aSource.volume));
+        Engine.RunFor(18f);
+        Assert.True(mixer.Muted);
+        Engine.RunFor(20f);
+        Assert.False(mixer.Muted);
+        Assert.All(mixer.SndSources, s => Assert.False(s.aSource.mute));
+    }
 }

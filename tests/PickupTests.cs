@@ -147,4 +147,22 @@ public class PickupTests : PlayerTest
         Assert.False(go.activeSelf);
         NoErrors();
     }
+
+    [Fact]
+    public void ADyingCharactersSwapperHidesItAndLeavesItsRemains()
+    {
+        StartSeerMission();
+        Walk(Hero, new Vector3(0f, 0f, 4f));
+        Character minion = Living(CharacterManager.CharacterType.Minion)[0];
+        DeathObjectSwapper swapper = minion.gameObject.AddComponent<DeathObjectSwapper>();
+        GameObject body = minion.transform.Find("Mesh").gameObject;
+        Host.Set(swapper, "m_aliveObjects", new[] { body });
+        Host.Set(swapper, "m_deathObjectPrefab", Engine.NewPrefab("Remains"));
+        Vector3 at = minion.transform.position;
+        minion.ApplyDamage(new AttackProperties(minion.MaxHealth * 3f + 100f));
+        Engine.Step();
+        Assert.False(body.activeSelf);
+        Assert.Equal(at, Object.FindObjectsOfType<Transform>().Single(t => t.name.StartsWith("Remains")).position);
+        NoErrors();
+    }
 }
