@@ -71,7 +71,9 @@ public class CombatTests : PlayerTest
         UpgradeableDefinition orb = CharacterManager.GetCharacterDefinition(CharacterManager.Characters.Seer).SkillDefinitions["EnergyOrb"];
         orb.Level = 1;
         orb.IsSelected = true;
-        Play("click SeerButton", "wait 2", "click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1", "click okayButton");
+        Play("click SeerButton", "wait 2");
+        Play(AcceptPastDialogueAndBrief);
+        Play("click okayButton");
         Character hero = GameplayManager.Instance.PlayerCharacter;
         Skill skill = hero.SkillMap["EnergyOrb"];
         Play("key Alpha1");
@@ -124,7 +126,9 @@ public class CombatTests : PlayerTest
     {
         Boot();
         Play(ToHeroSelect);
-        Play("click TheTwinsButton", "wait 2", "click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1", "click okayButton");
+        Play("click TheTwinsButton", "wait 2");
+        Play(AcceptPastDialogueAndBrief);
+        Play("click okayButton");
         Character root = GameplayManager.Instance.PlayerCharacter;
         Assert.Equal(CharacterManager.Characters.TheTwins, root.CharacterClass);
         Play("wait 1", "hold W 0.5", "wait 1");

@@ -24,7 +24,8 @@ public class DailyChallengeTests : PlayerTest
         Switch("MissionMapPanel", "HeroCommandPanel");
         Play("click missionMapButton", "wait 1");
         Assert.Equal("DAILY_CHALLENGE_DEFEAT_ENEMIES_DESC", ((UILabel)Host.Get(Object.FindObjectOfType<DailyChallengeMapDisplay>(), "m_descriptionLabel")).text);
-        Play("click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1", "click okayButton", "hold W 0.8");
+        Play(AcceptPastDialogueAndBrief);
+        Play("click okayButton", "hold W 0.8");
         int gems = GemTracker.Instance.Gems;
         Character[] minions = Living(CharacterManager.CharacterType.Minion);
         Kill(minions[0]);

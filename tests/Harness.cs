@@ -79,6 +79,9 @@ public abstract class PlayerTest : GameTest
     /// <summary>From the attract reel past the logo parade to the initial hero select.</summary>
     protected static readonly string[] ToHeroSelect = { "tap", "wait 1", "tap", "wait 1", "tap", "wait 2" };
 
+    /// <summary>Accepts the mission in view and goes past its two-line start dialogue and its brief, to the first mission's how-to-play.</summary>
+    protected static readonly string[] AcceptPastDialogueAndBrief = { "click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1" };
+
     /// <summary>Picks the Seer, confirms the first story mission and plays it until the objective is complete.</summary>
     protected static readonly string[] SeerFirstMission =
     {
@@ -88,6 +91,16 @@ public abstract class PlayerTest : GameTest
     };
 
     protected void Boot() { Program.Start(); }
+
+    /// <summary>An inactive object at a point with the given components, for the test to set up and activate.</summary>
+    protected static GameObject Place(string name, Vector3 at, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.position = at;
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
 
     /// <summary>Boots as the Seer and starts a mission from the debug launcher (options, restore purchases),
     /// as the given hero, past its brief.</summary>
@@ -117,7 +130,8 @@ public abstract class PlayerTest : GameTest
     protected Character StartSeerMission()
     {
         BootAsSeer();
-        Play("click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1", "click okayButton");
+        Play(AcceptPastDialogueAndBrief);
+        Play("click okayButton");
         return GameplayManager.Instance.PlayerCharacter;
     }
 

@@ -8,7 +8,7 @@ public class LiteVersionTests : PlayerTest
     public void HowToPlayPausesTheFirstMissionAndTheFinishedMissionShowsAsProgressAfterARelaunch()
     {
         BootAsSeer();
-        Play("click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1");
+        Play(AcceptPastDialogueAndBrief);
         Assert.True(Shown("HowToPlayPanel"));
         Assert.Equal(0f, Time.timeScale);
         Play("click okayButton");

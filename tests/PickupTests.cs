@@ -8,15 +8,6 @@ public class PickupTests : PlayerTest
     static Character Hero { get { return GameplayManager.Instance.PlayerCharacter; } }
 
     /// <summary>A scene object with the game's components, their fields set as in the level.</summary>
-    static GameObject Place(string name, Vector3 at, params System.Type[] components)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.position = at;
-        foreach (System.Type t in components) go.AddComponent(t);
-        return go;
-    }
-
     static Character PlacedCharacter(GameObject go, CharacterManager.Characters c)
     {
         Character character = go.GetComponent<Character>();

@@ -32,7 +32,8 @@ public class SkillTests : PlayerTest
         Assert.Equal(1f, ((UISprite)Host.Get(slot, "m_skillIcon")).alpha);
         Assert.Equal(0f, ((UISprite)Host.Get(Find<SkillEquipGridIcon>("SkillSlot1"), "m_skillIcon")).alpha);
 
-        Play("click missionMapButton", "wait 1", "click acceptButton", "wait 5", "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1");
+        Play("click missionMapButton", "wait 1");
+        Play(AcceptPastDialogueAndBrief);
         Assert.Contains("EnergyOrb", GameplayManager.Instance.PlayerCharacter.Skills.Select(s => s.SkillName));
         NoErrors();
     }

@@ -8,13 +8,10 @@ public class StoryTests : PlayerTest
 {
     static string Line() { return ((UILabel)Host.Get(Panel("DialoguePanel").GetComponent<DialoguePanel>(), "m_speakerDialogueLabel")).text; }
 
-    static GameObject Place(string name, Vector3 at, params System.Type[] components)
+    static GameObject Trigger(string name, Vector3 at, System.Type trigger)
     {
-        GameObject go = new GameObject(name, typeof(BoxCollider));
-        go.SetActive(false);
-        go.transform.position = at;
+        GameObject go = Place(name, at, typeof(BoxCollider), trigger);
         go.GetComponent<BoxCollider>().isTrigger = true;
-        foreach (System.Type t in components) go.AddComponent(t);
         return go;
     }
 
@@ -54,7 +51,7 @@ public class StoryTests : PlayerTest
     public void TriggersInPlayShowABoxDialogueOrPauseForAFullscreenOneOrACutscene()
     {
         Character hero = StartSeerMission();
-        DialogueTrigger box = Place("BoxDialogue", new Vector3(2f, 0f, 0f), typeof(DialogueTrigger)).GetComponent<DialogueTrigger>();
+        DialogueTrigger box = Trigger("BoxDialogue", new Vector3(2f, 0f, 0f), typeof(DialogueTrigger)).GetComponent<DialogueTrigger>();
         box.m_dialogue.Add(new Dialogue(CharacterManager.Characters.Seer, "SEER_LINE", 1f));
         box.gameObject.SetActive(true);
         Walk(hero, new Vector3(2f, 0f, 0f));
@@ -62,7 +59,7 @@ public class StoryTests : PlayerTest
         Assert.True(hud.DialogueBox.activeSelf);
         Assert.Equal("SEER_LINE", hud.DialogueBoxBody.text);
 
-        DialogueTrigger fullscreen = Place("FullscreenDialogue", new Vector3(4f, 0f, 0f), typeof(DialogueTrigger)).GetComponent<DialogueTrigger>();
+        DialogueTrigger fullscreen = Trigger("FullscreenDialogue", new Vector3(4f, 0f, 0f), typeof(DialogueTrigger)).GetComponent<DialogueTrigger>();
         fullscreen.m_dialogueDisplayType = DialogueChain.ChainDisplayType.Fullscreen;
         fullscreen.m_dialogue.Add(new Dialogue(CharacterManager.Characters.Seer, "SEER_SPEECH"));
         fullscreen.gameObject.SetActive(true);
@@ -72,7 +69,7 @@ public class StoryTests : PlayerTest
         Play("click nextButton");
         Assert.Equal(1f, Time.timeScale);
 
-        GameObject cutscene = Place("Cutscene", new Vector3(6f, 0f, 0f), typeof(CutsceneTrigger));
+        GameObject cutscene = Trigger("Cutscene", new Vector3(6f, 0f, 0f), typeof(CutsceneTrigger));
         cutscene.SetActive(true);
         Input.Press(KeyCode.D);
         for (int i = 0; i < 100 && !Shown("CutscenePanel"); i++) Engine.Step();
