@@ -455,7 +455,7 @@ public class GameState
             {
                 // MiniJSON decodes numbers as double, so the value is unboxed to double before it
                 // becomes int; a direct (int) unbox would throw.
-                GemTracker.Instance.updateGemCount((int)(double)loadedData["Gems"], true, 0);
+                GemTracker.Instance.updateGemCount((int)(double)loadedData["Gems"], false, 0);
             }
             if (loadedData.ContainsKey("HasLikedOnFacebook"))
             {

@@ -555,10 +555,10 @@ public class MissionMapPanel : MonoBehaviour {
 			// For example, 3 of 4 complete gives 0.75.
 			this.m_pageProgress.Add(numHotpots == 0 ? 0.0f : (float)numHotspotsComplete / (float)numHotpots);
 			totalHotspotsComplete += numHotspotsComplete;
-			totalHotspots += numHotpots;
+			totalHotspots += numHotspotLocationPoints;
 		} 
 		
-		// Progress over all the unlocked pages is reported and saved once.
+		// Progress over all the pages, locked ones included, is reported and saved once.
 		LiteVersionManager.Instance.SetCharacterProgress(GameState.CurrentHero, totalHotspotsComplete, totalHotspots);
 		GameState.Save();
 	}

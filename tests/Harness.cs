@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
+        UnityEngine.Random.InitState(0);
         ResetStatics();
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", SaveFile);
         PlayerPrefs.Reload();

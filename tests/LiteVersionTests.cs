@@ -19,6 +19,8 @@ public class LiteVersionTests : PlayerTest
         Play("wait 4", "click nextButton", "click nextButton", "click nextButton", "click nextButton", "wait 1");
         Assert.True(Shown("MissionMapPanel"));
         Assert.Equal(1, LiteVersionManager.Instance.GetCharacterProgress(CharacterManager.Characters.Seer).missionsComplete);
+        // Every page's hotspots count, the still locked last page's too.
+        Assert.Equal(3, LiteVersionManager.Instance.GetCharacterProgress(CharacterManager.Characters.Seer).numMissions);
 
         Relaunch();
         Boot();

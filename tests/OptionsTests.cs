@@ -36,17 +36,26 @@ public class OptionsTests : PlayerTest
         Assert.True(Shown("OptionsPanel"));
         Assert.True(Options.m_everyplayContainer.gameObject.activeSelf);
 
+        Play("click noFaceCamButton");
+        Assert.Equal(GameState.EveryplayRecordType.NoFaceCam, GameState.Instance.RecordType);
         Play("click audioOnlyButton");
         Assert.Equal(GameState.EveryplayRecordType.AudioOnly, GameState.Instance.RecordType);
         Assert.Equal(Color.white, Options.m_audioOnlyButton.defaultColor);
         Assert.NotEqual(Color.white, Options.m_noFaceCamButton.defaultColor);
-        Play("click noFaceCamButton");
-        Assert.Equal(GameState.EveryplayRecordType.NoFaceCam, GameState.Instance.RecordType);
 
         Everyplay.Supported = false;
         Play("click faceCamButton");
-        Assert.Equal(GameState.EveryplayRecordType.NoFaceCam, GameState.Instance.RecordType);
+        Assert.Equal(GameState.EveryplayRecordType.AudioOnly, GameState.Instance.RecordType);
         NoErrors();
+
+        // The mode goes with the game's next save; a launch reads it back without writing defaults
+        // over it, so it outlasts a launch that is quit at once.
+        GameState.Save();
+        Relaunch();
+        Boot();
+        Relaunch();
+        Boot();
+        Assert.Equal(GameState.EveryplayRecordType.AudioOnly, GameState.Instance.RecordType);
     }
 
     [Fact]

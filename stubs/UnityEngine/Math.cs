@@ -269,7 +269,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random s_random = new System.Random(0);
+        static System.Random s_random = new System.Random();
         public static int seed { set { s_random = new System.Random(value); } }
         public static void InitState(int seed) { s_random = new System.Random(seed); }
         public static float value { get { return (float)s_random.NextDouble(); } }

@@ -205,7 +205,7 @@ namespace UnityEngine
         public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         }
     }
