@@ -74,21 +74,31 @@ public static class Program
     }
 
     /// <summary>Clicks the active object of that name, a button where there is one, as NGUI delivers a
-    /// click; with no such object, the immediate-mode GUI button of that text.</summary>
+    /// click; "name#n" picks the n-th of several in screen order. With no such object, the
+    /// immediate-mode GUI button of that text.</summary>
     public static void Click(string name)
     {
-        GameObject target = UnityEngine.Object.FindObjectsOfType<UIButton>().Select(b => b.gameObject).FirstOrDefault(g => g.name == name)
-            ?? GameObject.Find(name);
+        int hash = name.LastIndexOf('#'), index;
+        if (hash < 1 || !int.TryParse(name.Substring(hash + 1), out index)) index = 1;
+        else name = name.Substring(0, hash);
+        GameObject target = UnityEngine.Object.FindObjectsOfType<UIButton>().Select(b => b.gameObject).Where(g => g.name == name).Skip(index - 1).FirstOrDefault()
+            ?? UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).Skip(index - 1).FirstOrDefault();
         if (target == null) GUI.Click(name);
         else UICamera.Notify(target, "OnClick", null);
     }
 
-    /// <summary>The active panels and the texts of the active labels.</summary>
+    /// <summary>The active panels, the texts of the active labels, the immediate-mode buttons drawn last
+    /// frame and the 3D hero preview.</summary>
     public static string Describe()
     {
         IEnumerable<string> panels = PanelManager.Instance == null ? new string[0]
             : PanelManager.Instance.m_managedPanels.Where(p => p != null && p.activeInHierarchy).Select(p => p.name);
         IEnumerable<string> labels = UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => !string.IsNullOrEmpty(l.text)).Select(l => l.name + "=" + l.text);
-        return "[panels] " + string.Join(", ", panels) + "\n[labels] " + string.Join(" | ", labels);
+        // The 3D hero preview: the models in view of a menu camera that draws into the menus' texture.
+        Camera preview = UnityEngine.Object.FindObjectsOfType<MenuCharacterUi>().Select(u => u.GetComponent<Camera>()).FirstOrDefault(c => c.targetTexture != null);
+        IEnumerable<string> models = preview == null ? new string[0] : preview.GetComponentsInChildren<MenuCharacter>().Select(m => m.name);
+        return "[panels] " + string.Join(", ", panels) + "\n[labels] " + string.Join(" | ", labels)
+            + (GUI.Drawn.Length > 0 ? "\n[gui] " + string.Join(" | ", GUI.Drawn) : "")
+            + (models.Any() ? "\n[3d] " + string.Join(", ", models) : "");
     }
 }

@@ -247,6 +247,9 @@ public static class Scenes
         HeroSelectPanel heroSelect = panel.GetComponent<HeroSelectPanel>();
         Set(heroSelect, "m_listedHeroes", Heroes.ToList());
         Set(heroSelect, "m_startingHeroes", Heroes.ToList());
+        GameObject banner = Node("campaignCompleteContainer", panel.transform);
+        Child<UILabel>(banner.transform, "campaignCompleteLabel").text = "CAMPAIGN_COMPLETE";
+        Set(heroSelect, "m_campaignCompleteContainer", banner);
     }
 
     /// <summary>The store's items: shields from the app store, experience for shields, a Facebook like and a video.</summary>

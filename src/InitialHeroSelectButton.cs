@@ -21,6 +21,8 @@ public class InitialHeroSelectButton : MonoBehaviour
         SfxLibrary.Instance.OnUiConfirm();
         // Set before the panel change so panels being enabled already see the chosen hero.
         GameState.CurrentHero = m_character;
+        // The picked starting hero is granted, as hero select's play button grants it.
+        CharacterManager.GetCharacterDefinition(m_character).IsRecruited = true;
 
         PanelManager.Instance.RemovePanel("InitialHeroSelectPanel");
         PanelManager.Instance.AddPanel("MissionMapPanel");

@@ -117,9 +117,15 @@ public class MissionCompletePanel : MonoBehaviour {
     }	
 	
     private void OnNextButtonPressed() {
-		AvailableMission mission = MissionTracker.Instance.SelectedMission;
-		
-        GoToHeroCommand(); 
+		// The played mission's reward: the hotspot's current mission has moved on once it is complete.
+		MissionReward reward = MissionManager.Instance.CurrentMissionData.Reward;
+		if (reward != null && reward.Type == RewardType.Skill) {
+			DisplaySkillUnlockedWidget();
+		} else if (reward != null && reward.Type == RewardType.Shields) {
+			DisplayShieldsEarnedWidget();
+		} else {
+			GoToHeroCommand();
+		}
     }
 	
 	private void OnSkillNextButtonPressed() {
@@ -156,9 +162,9 @@ public class MissionCompletePanel : MonoBehaviour {
 		m_shieldsWidget.gameObject.SetActive(true);
         m_skillNextButton.gameObject.SetActive(true);
 		
-        AvailableMission mission = MissionTracker.Instance.SelectedMission;
+        MissionReward reward = MissionManager.Instance.CurrentMissionData.Reward;
 		// Shows the reward as "+N", e.g. a reward of 25 gives "+25".
-		m_shieldAmount.text = "+" + mission.Reward.Value;
+		m_shieldAmount.text = "+" + reward.Value;
 		SfxLibrary.Instance.OnShieldCollect();
         PlayTweens (m_experienceWidgetHideTweens);
         PlayTweens (m_shieldsWidgetShowTweens);

@@ -21,7 +21,7 @@ public class AchievementTests : PlayerTest
         UILabel[] shown = Object.FindObjectOfType<AchievementNotificationDisplay>().GetComponentsInChildren<UILabel>();
         Assert.Contains("+5", shown.Select(l => l.text));
 
-        Play("click nextButton", "click nextButton", "click nextButton", "wait 1", "click achievementButton", "wait 1");
+        Play("click nextButton", "click nextButton", "click skillNextButton", "click nextButton", "wait 1", "click achievementButton", "wait 1");
         Assert.True(Shown("AchievementsPanel"));
         AchievementListItem item = Object.FindObjectsOfType<AchievementListItem>().Single(i => i.m_descriptionLabel.text.Contains("COMPLETE_MISSIONS"));
         Assert.Equal("0/10", item.m_progressLabel.text);

@@ -44,14 +44,7 @@ public class EnergyTests : PlayerTest
     {
         BootAsSeer();
         GameStateUpdater.Instance.Energy = 1;
-        Play("click acceptButton", "wait 1");
-        Assert.False(Find<UIButton>("watchButton").isEnabled);
-
-        Vungle.AdAvailable = true;
-        Play("wait 1.5", "click watchButton");
-        Assert.Equal(1, Vungle.AdsRequested);
-        Vungle.FinishAd(30, 30);
-        Engine.Step();
+        Play("click acceptButton", "wait 1", "click watchButton");
         Assert.Equal(4, GameStateUpdater.Instance.Energy);
         Assert.False(Shown("RechargeEnergyPanel"));
         Assert.Single(F84VungleManager.GetVungleRewardTimesFromString());

@@ -108,11 +108,40 @@ public abstract class PlayerTest : GameTest
     protected Objective Launch(string hotspotDotMission, string heroToggle = null)
     {
         BootAsSeer();
+        return LaunchFromMap(hotspotDotMission, heroToggle);
+    }
+
+    /// <summary>From the map, plays the Seer's final story mission from the debug launcher and goes from
+    /// the campaign-complete hero select back to the hub.</summary>
+    protected void CompleteTheCampaign()
+    {
+        LaunchFromMap("SwampLandsStanGuest01.SLG_ClearTheArea");
+        Play("hold W 0.8");
+        foreach (Character minion in Living(CharacterManager.CharacterType.Minion)) Kill(minion);
+        Play("wait 4", "click nextButton", "click skillNextButton", "wait 2", "click backButton");
+    }
+
+    protected Objective LaunchFromMap(string hotspotDotMission, string heroToggle = null)
+    {
         Play("click settingsButton", "click restorePurchasesButton");
         if (heroToggle != null) Play("click " + heroToggle);
         Play("click " + hotspotDotMission, "wait 3", "click okButton", "wait 1");
         if (Shown("HowToPlayPanel")) Play("click okayButton");
         return MissionManager.Instance.Mission.PrimaryObjective;
+    }
+
+    /// <summary>Fires a skill of the hero and defeats the minions in turn until the mission's objective is done.</summary>
+    protected static void UseSkillUntilDone(string skill)
+    {
+        Objective objective = MissionManager.Instance.Mission.PrimaryObjective;
+        Engine.RunFor(3f);
+        for (int i = 0; i < 20 && objective.ObjectiveResult == ObjectiveResult.Incomplete; i++)
+        {
+            GameplayManager.Instance.PlayerCharacter.ActivateSkill(skill);
+            Engine.RunFor(4.1f);
+            foreach (Character minion in Living(CharacterManager.CharacterType.Minion)) Kill(minion);
+            Engine.RunFor(2.5f);
+        }
     }
 
     protected static Character Kill(Character character)

@@ -17,6 +17,7 @@ public class HeroTests : PlayerTest
         Play(ToHeroSelect);
         Play("click TheTwinsButton", "wait 1");
         Assert.Equal(CharacterManager.Characters.TheTwins, GameState.CurrentHero);
+        Assert.True(CharacterManager.GetCharacterDefinition(CharacterManager.Characters.TheTwins).IsRecruited);
         Assert.True(Shown("MissionMapPanel"));
         Assert.Equal("THETWINS_PAGE_0", Find<UILabel>("pageLabel").text);
     }
@@ -25,7 +26,7 @@ public class HeroTests : PlayerTest
     public void RecruitingCostsGemsAndARecruitedHeroCanBeSelected()
     {
         BootAsSeer();
-        Switch("MissionMapPanel", "HeroCommandPanel");
+        CompleteTheCampaign();
         Play("click HeroesPanelTab");
         int gems = GemTracker.Instance.Gems;
         HeroListItem twins = Item(CharacterManager.Characters.TheTwins);
@@ -42,8 +43,8 @@ public class HeroTests : PlayerTest
     public void RecruitingWithTooFewGemsDoesNothing()
     {
         BootAsSeer();
+        CompleteTheCampaign();
         GemTracker.Instance.Gems = 2;
-        Switch("MissionMapPanel", "HeroCommandPanel");
         Play("click HeroesPanelTab");
         Click((UIButton)Host.Get(Item(CharacterManager.Characters.TheTwins), "m_recruitButton"));
         Assert.False(CharacterManager.GetCharacterDefinition(CharacterManager.Characters.TheTwins).IsRecruited);
@@ -54,7 +55,7 @@ public class HeroTests : PlayerTest
     public void BuyingOnHeroSelectConfirmsThenRecruitsTheViewedHero()
     {
         BootAsSeer();
-        Switch("MissionMapPanel", "HeroCommandPanel");
+        CompleteTheCampaign();
         Play("click heroCommandButton");
         HeroSelectGridIcon icon = Object.FindObjectsOfType<HeroSelectGridIcon>().First(i => i.Character == CharacterManager.Characters.CaptainSteamhammer);
         Click(icon.Button);

@@ -2,37 +2,36 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: the hero command hub and its tabs.</summary>
+/// <summary>Job 3: the hero command hub, reached at the end of a hero's campaign, and its tabs.</summary>
 public class HubTests : PlayerTest
 {
     [Fact]
-    public void TabsSwitchTheHubsPanelsAndTheHeroButtonLeadsToHeroSelect()
+    public void TheCampaignsEndLeadsToTheHubWhoseTabsSwitchItsPanelsAndWhoseHeroButtonLeadsToHeroSelect()
     {
         BootAsSeer();
-        Switch("MissionMapPanel", "HeroCommandPanel");
+        CompleteTheCampaign();
+        Assert.True(GameState.CurrentCharacterDefinition.HasCompletedStory);
         Assert.True(Shown("HeroCommandPanel"));
         Assert.True(Shown("HeroStatsPanel"));
 
+        // Pressing the current tab again changes nothing.
+        Play("click HeroStatsPanelTab");
+        Assert.True(Shown("HeroStatsPanel"));
         Play("click SkillsPanelTab");
         Assert.True(Shown("SkillsPanel"));
         Assert.False(Shown("HeroStatsPanel"));
+        Play("click StorePanelTab");
+        Assert.True(Shown("StorePanel"));
         Play("click HeroesPanelTab");
         Assert.True(Shown("HeroesPanel"));
-        Assert.False(Shown("SkillsPanel"));
+        Assert.False(Shown("StorePanel"));
 
         Play("click heroCommandButton");
         Assert.True(Shown("HeroSelectPanel"));
         Assert.False(Shown("HeroCommandPanel"));
         Assert.False(Shown("HeroesPanel"));
+        Play("click backButton");
+        Assert.True(Shown("HeroCommandPanel"));
         NoErrors();
-    }
-
-    [Fact]
-    public void PressingTheCurrentTabAgainChangesNothing()
-    {
-        BootAsSeer();
-        Switch("MissionMapPanel", "HeroCommandPanel");
-        Play("click HeroStatsPanelTab");
-        Assert.True(Shown("HeroStatsPanel"));
     }
 }

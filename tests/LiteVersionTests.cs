@@ -16,7 +16,7 @@ public class LiteVersionTests : PlayerTest
 
         Play("hold W 0.8");
         foreach (Character minion in Living(CharacterManager.CharacterType.Minion)) Kill(minion);
-        Play("wait 4", "click nextButton", "click nextButton", "click nextButton", "click nextButton", "wait 1");
+        Play("wait 4", "click nextButton", "click nextButton", "click skillNextButton", "click nextButton", "wait 1");
         Assert.True(Shown("MissionMapPanel"));
         Assert.Equal(1, LiteVersionManager.Instance.GetCharacterProgress(CharacterManager.Characters.Seer).missionsComplete);
         // Every page's hotspots count, the still locked last page's too.

@@ -20,29 +20,64 @@ public class MissionEndTests : PlayerTest
         Assert.True(seer.ExperiencePoints > experience);
         Assert.Equal(gems + 25 + 5, GemTracker.Instance.Gems);
         Assert.Equal(1, MissionTracker.Instance.GetHeroStoryProgress(CharacterManager.Characters.Seer).NumPagesUnlocked);
-        Play("click nextButton", "click nextButton", "wait 1");
+        Play("click nextButton");
+        Assert.Equal("+25", Find<UILabel>("shieldAmount").text);
+        Play("click skillNextButton", "click nextButton", "wait 1");
         Assert.False(Object.FindObjectsOfType<MissionMapPage>()[1].Locked);
         NoErrors();
     }
 
-    [Fact]
-    public void AFinalStoryMissionGrantsItsSkillAndCompletesTheStory()
+    /// <summary>The Twins' map past the hotspots' first missions, as many completions each as given.</summary>
+    void OpenTwinsMap(int completionsOfTheSecondHotspot)
     {
         Boot();
         Play(ToHeroSelect);
-        MissionTracker.Instance.GetHeroStoryProgress(CharacterManager.Characters.TheTwins).GetHotspotProgressById("CircusHotSpotStory01").NumCompletions = 1;
+        HeroStoryProgress progress = MissionTracker.Instance.GetHeroStoryProgress(CharacterManager.Characters.TheTwins);
+        progress.GetHotspotProgressById("CircusHotSpotStory01").NumCompletions = 1;
+        progress.GetHotspotProgressById("CircusHotSpot02").NumCompletions = completionsOfTheSecondHotspot;
         Play("click TheTwinsButton", "wait 2");
+    }
+
+    [Fact]
+    public void AFinalStoryMissionShowsItsShieldsThenItsCutsceneAndTheCampaignComplete()
+    {
+        OpenTwinsMap(0);
         Assert.Equal("CS02_BOSSHEALTH_NAME", Find<UILabel>("mainObjectiveLabel").text);
-        UpgradeableDefinition vault = GameState.CurrentCharacterDefinition.SkillDefinitions["Vault"];
-        Assert.Equal(0, vault.Level);
         Play("click acceptButton", "wait 5", "click okButton", "wait 1", "click okayButton", "wait 2");
         Walk(Hero, new Vector3(0f, 0f, 4f));
         Character boss = Living(CharacterManager.CharacterType.Villain).Single();
         boss.ApplyDamage(new AttackProperties(boss.MaxHealth * 0.8f));
         Play("wait 6");
         Assert.True(Shown("MissionCompletePanel"));
-        Assert.Equal(1, vault.Level);
         Assert.True(GameState.CurrentCharacterDefinition.HasCompletedStory);
+        Play("click nextButton");
+        Assert.Equal("+50", Find<UILabel>("shieldAmount").text);
+        Play("click skillNextButton", "wait 2");
+        Assert.Contains("TheTwins-02", GameState.CurrentCharacterDefinition.VideosPlayed.Cast<string>());
+        Assert.True(Shown("HeroSelectPanel"));
+        Assert.True(Panel("HeroSelectPanel").GetComponent<HeroSelectPanel>().CampaignCompleteContainer.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ASkillRewardMissionShowsTheSkillItUnlockedThenLeavesToTheMap()
+    {
+        OpenTwinsMap(1);
+        Assert.Equal("CS02_CLEARTHEAREAWITHSKILL_NAME", Find<UILabel>("mainObjectiveLabel").text);
+        UpgradeableDefinition slam = GameState.CurrentCharacterDefinition.SkillDefinitions["ElectricSlam"];
+        Assert.Equal(0, slam.Level);
+        Play("click acceptButton", "wait 5", "click okButton", "wait 1", "click okayButton", "wait 2");
+        // The mission lends its required skill, still locked, and counts its uses.
+        Assert.Equal("ElectricSlam", ((ClearTheAreaWithSkill)MissionManager.Instance.Mission.PrimaryObjective).RequiredSkillName);
+        Assert.Contains("ElectricSlam", Hero.SkillMap.Keys);
+        UseSkillUntilDone("ElectricSlam");
+        Play("wait 4");
+        Assert.True(Shown("MissionCompletePanel"));
+        Play("click nextButton");
+        Assert.Equal(1, slam.Level);
+        Assert.Equal(slam.Name, Find<UILabel>("skillUnlockedName").text);
+        Play("click skillNextButton", "click nextButton", "wait 1");
+        Assert.True(Shown("MissionMapPanel"));
         NoErrors();
     }
 
@@ -55,10 +90,7 @@ public class MissionEndTests : PlayerTest
         Assert.True(Shown("VungleMissionContinuePanel"));
         Assert.Equal(ObjectiveResult.Failed, MissionManager.Instance.Mission.PrimaryObjective.ObjectiveResult);
 
-        Vungle.AdAvailable = true;
-        Play("click continueButton");
-        Vungle.FinishAd(30, 30);
-        Play("wait 3");
+        Play("click continueButton", "wait 3");
         Assert.True(Shown("GameplayPanel"));
         Assert.False(Hero.Dead);
         Assert.Equal(ObjectiveResult.Incomplete, MissionManager.Instance.Mission.PrimaryObjective.ObjectiveResult);

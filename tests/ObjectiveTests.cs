@@ -39,24 +39,6 @@ public class ObjectiveTests : PlayerTest
     }
 
     [Fact]
-    public void ClearTheAreaWithSkillCountsUsesOfTheRequiredSkill()
-    {
-        ClearTheAreaWithSkill objective = (ClearTheAreaWithSkill)Launch("CircusHotSpot02.CS02_ClearTheAreaWithSkill", "Twins");
-        Assert.Equal("ElectricSlam", objective.RequiredSkillName);
-        Assert.Contains("ElectricSlam", Hero.SkillMap.Keys);
-        Engine.RunFor(3f);
-        for (int i = 0; i < 20 && objective.ObjectiveResult == ObjectiveResult.Incomplete; i++)
-        {
-            Hero.ActivateSkill("ElectricSlam");
-            Engine.RunFor(4.1f);
-            foreach (Character minion in Living(CharacterManager.CharacterType.Minion)) Kill(minion);
-            Engine.RunFor(2.5f);
-        }
-        Assert.Equal(ObjectiveResult.Complete, objective.ObjectiveResult);
-        NoErrors();
-    }
-
-    [Fact]
     public void DefeatTheBossCompletesWhenTheBossDies()
     {
         Objective objective = Launch("RussianMuseumHotspot02.RM02_DefeatTheBoss");

@@ -29,7 +29,7 @@ public class StartTests : PlayerTest
         Play("click nextButton");
         Assert.True(Shown("MissionCompletePanel"));
         GameState.CurrentCharacterDefinition.StatDefinitions["Attack"].Level = 2;
-        Play("click nextButton", "click nextButton", "wait 1");
+        Play("click nextButton", "click skillNextButton", "click nextButton", "wait 1");
         Assert.True(Shown("MissionMapPanel"));
         NoErrors();
 

@@ -49,7 +49,7 @@ namespace UnityEngine
             s_roots.Clear(); s_destroyQueue.Clear(); s_scenes.Clear(); Errors.Clear(); s_invokers.Clear();
             s_pendingLevel = null; s_pendingOperation = null;
             Resources.s_registered.Clear();
-            Time.Reset(); Input.Reset(); Physics.Reset(); GUI.s_clicks.Clear();
+            Time.Reset(); Input.Reset(); Physics.Reset(); GUI.EndFrame();
             Application.loadedLevelName = "";
             Application.OpenedURLs.Clear();
             SceneLoaded = null;
@@ -80,7 +80,7 @@ namespace UnityEngine
                 foreach (string message in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
                     foreach (MonoBehaviour b in camera.GetComponents<MonoBehaviour>()) if (Live(b) && b.enabled) Call(b, message);
             foreach (MonoBehaviour b in all) if (Live(b) && b.enabled && b.m_started) Call(b, "OnGUI");
-            GUI.s_clicks.Clear();
+            GUI.EndFrame();
             ResumeCoroutines(all, y => y is WaitForEndOfFrame, true);
             ProcessDestroys();
             ProcessLevelLoad();

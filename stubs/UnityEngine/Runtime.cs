@@ -268,13 +268,17 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
-    /// <summary>Immediate-mode GUI: nothing is drawn. A control answers a click that Player or a test
-    /// asked for with GUI.Click(text) before the frame whose OnGUI draws it.</summary>
+    /// <summary>Immediate-mode GUI: nothing is drawn, but the texts of the buttons drawn in the last
+    /// frame are kept. A control answers a click that Player or a test asked for with GUI.Click(text)
+    /// before the frame whose OnGUI draws it.</summary>
     public static class GUI
     {
-        internal static readonly HashSet<string> s_clicks = new HashSet<string>();
+        static readonly HashSet<string> s_clicks = new HashSet<string>();
+        static readonly List<string> s_drawing = new List<string>();
+        public static string[] Drawn { get; private set; } = new string[0];
         public static void Click(string text) { s_clicks.Add(text); }
-        internal static bool Take(string text) { return s_clicks.Remove(text); }
+        internal static bool Take(string text) { s_drawing.Add(text); return s_clicks.Remove(text); }
+        internal static void EndFrame() { Drawn = s_drawing.ToArray(); s_drawing.Clear(); s_clicks.Clear(); }
         public static bool Button(Rect position, string text) { return Take(text); }
         public static void Label(Rect position, string text) { }
         public static string TextField(Rect position, string text) { return text; }

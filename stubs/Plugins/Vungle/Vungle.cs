@@ -1,25 +1,32 @@
-// Stand-in for the Vungle ad service: plain, it never shows an ad by itself. An ad counts as
-// available only where a test says so, playAd only records the request, and the ad-viewed and
-// closed events are raised only by a test's call to FinishAd.
+// Stand-in for the Vungle ad service: plain. An ad is always available, and playAd plays it: on the
+// next frame the whole ad counts as watched (onAdViewedEvent), then its sheet closes
+// (onCloseProductSheetEvent). It pays nothing itself; the game's own handlers do.
 using System;
 using UnityEngine;
 
 public static class Vungle
 {
+    const double AdSeconds = 30;
+
     public static event Action<double, double, bool> onAdViewedEvent;
     public static event Action onCloseProductSheetEvent;
 
-    public static bool AdAvailable;
-    public static int AdsRequested { get; private set; }
-
     public static void init(string androidAppId, string iosAppId) { Debug.Log("Vungle.init"); }
-    public static bool isAdvertAvailable() { return AdAvailable; }
-    public static void playAd(bool incentivized, string user) { AdsRequested++; Debug.Log("Vungle.playAd: no ad is shown here"); }
-
-    /// <summary>For tests: reports a requested ad as watched and closed.</summary>
-    public static void FinishAd(double timeWatched, double totalDuration)
+    public static bool isAdvertAvailable() { return true; }
+    public static void playAd(bool incentivized, string user)
     {
-        if (onAdViewedEvent != null) onAdViewedEvent(timeWatched, totalDuration, false);
-        if (onCloseProductSheetEvent != null) onCloseProductSheetEvent();
+        Debug.Log("Vungle.playAd");
+        new GameObject("VungleAd").AddComponent<Ad>();
+    }
+
+    /// <summary>An ad being played; it ends on the frame after it starts.</summary>
+    class Ad : MonoBehaviour
+    {
+        void Update()
+        {
+            Destroy(gameObject);
+            if (onAdViewedEvent != null) onAdViewedEvent(AdSeconds, AdSeconds, false);
+            if (onCloseProductSheetEvent != null) onCloseProductSheetEvent();
+        }
     }
 }
