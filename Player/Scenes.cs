@@ -65,7 +65,6 @@ public static class Scenes
         PrefabComponents["HudPanel.m_floatingClosestEnemyPrefab"] = new[] { typeof(FollowClosestEnemy) };
         PrefabComponents["HudPanel.m_stanInvisibleCountdownBarPrefab"] = new[] { typeof(FloatingCountdownBar) };
         PrefabComponents["GameplayObjectivesContainer.m_gameplayObjectiveEntryPrefab"] = new[] { typeof(GameplayObjectiveEntry) };
-        PrefabComponents["MissionMapPanel.m_hotspotPrefab"] = new[] { typeof(MissionMapHotspot) };
         PrefabComponents["AchievementsPanel.m_achievementListItemPrefab"] = new[] { typeof(UIWidget), typeof(AchievementListItem) };
         PrefabComponents["HeroSelectPanel.m_heroGridIconPrefab"] = new[] { typeof(HeroSelectGridIcon) };
         PrefabComponents["HeroSelectPanel.m_mysteryGridIconPrefab"] = new[] { typeof(UISprite) };
@@ -301,5 +300,11 @@ public static class Scenes
             pairs.Add(pair);
         }
         Set(map, "m_heroCampaignPairs", pairs.ToArray());
+
+        // A hotspot's dispatch display (hero, time left, finish now) shows only while a hero is away.
+        MissionMapHotspot hotspotPrefab = Prefab("Hotspot", new[] { typeof(MissionMapHotspot) }).GetComponent<MissionMapHotspot>();
+        Transform dispatchUi = ((GameObject)Get(hotspotPrefab, "m_heroDispatchUi")).transform;
+        foreach (string field in new[] { "m_headerLabel", "m_timeLabel", "m_finishNowButton" }) ((Component)Get(hotspotPrefab, field)).transform.SetParent(dispatchUi, false);
+        Set(map, "m_hotspotPrefab", hotspotPrefab.gameObject);
     }
 }

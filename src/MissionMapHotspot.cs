@@ -220,8 +220,6 @@ public class MissionMapHotspot : MonoBehaviour
 
 	private void OnFinishNowClick()
 	{
-		// Each click adds the handlers again, so repeated clicks stack OnYes and OnNo
-		// subscriptions.
 		GemActionPanel.Instance.Show(Localization.Get("MISSION_MAP_FINISH_NOW_DIALOG_HEADER"), Localization.Get("MISSION_MAP_FINISH_NOW_DIALOG_BODY").Replace("%GEMCOST", m_mission.InstantFinishGemCost.ToString()));
 		GemActionPanel.Instance.OnYes += OnFinishNowYes;
 		GemActionPanel.Instance.OnNo += OnFinishNowNo;
@@ -229,11 +227,16 @@ public class MissionMapHotspot : MonoBehaviour
 
 	private void OnFinishNowYes()
 	{
-		if (GemTracker.Instance.Gems >= m_mission.InstantFinishGemCost)
+		OnFinishNowNo();
+		// Short of gems nothing is finished, and the store opens.
+		if (GemTracker.Instance.Gems < m_mission.InstantFinishGemCost)
 		{
-			GemTracker.Instance.Gems -= m_mission.InstantFinishGemCost;
+			StorePopupPanel.Display(StorePopupPanel.DisplayType.Shields, true);
+			SfxLibrary.Instance.OnUiDeny();
+			SfxLibrary.Instance.VoPurchaseNotifications(0);
+			return;
 		}
-		GemActionPanel.Instance.Hide();
+		GemTracker.Instance.Gems -= m_mission.InstantFinishGemCost;
 		// Moving the start time back by the full duration makes the timer read as expired, and the
 		// mission list refresh then picks it up.
 		m_mission.AutoCompleteStartTime -= m_mission.AutoCompleteDuration;
@@ -242,6 +245,9 @@ public class MissionMapHotspot : MonoBehaviour
 
 	private void OnFinishNowNo()
 	{
+		// Each answer takes both handlers off, so the next question adds them once.
+		GemActionPanel.Instance.OnYes -= OnFinishNowYes;
+		GemActionPanel.Instance.OnNo -= OnFinishNowNo;
 		GemActionPanel.Instance.Hide();
 	}
 

@@ -432,6 +432,8 @@ public class MissionMapPanel : MonoBehaviour {
 	/// Shows the hero reports panel.
 	/// </summary>
 	private void ShowHeroReportsPanel() {
+		// Finished dispatches are rolled first, so each report shows its result.
+		MissionTracker.Instance.UpdateAvailableMissions();
 		GameObject heroReportsGameObject = PanelManager.Instance.AddPanel("HeroReportsPanel");
 		this.m_heroReportsPanel = heroReportsGameObject.GetComponent<HeroReportsPanel>();
 		this.m_heroReportsPanel.OnClose += this.OnHeroReportsPanelClose;
@@ -450,6 +452,7 @@ public class MissionMapPanel : MonoBehaviour {
 	/// </summary>
 	/// <param name="heroReportsPanel">Hero reports panel.</param>
 	private void OnHeroReportsPanelClose(HeroReportsPanel heroReportsPanel) {
+		heroReportsPanel.OnClose -= this.OnHeroReportsPanelClose;
 		MissionTracker.Instance.ProcessFinishedMissions();
 		Debug.Log("Finished Missions Processed");
 		this.m_checkForCompletedObjectives = true;

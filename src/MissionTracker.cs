@@ -358,12 +358,18 @@ public class MissionTracker
         for (int i = numMissions - 1; i >= 0; i--)
         {
             AvailableMission availableMission = m_availableMissions[i];
+            // A dispatch with a rolled result, complete or failed, is processed once and frees its hero.
+            bool dispatched = availableMission.IsAssignedForAutoComplete && availableMission.Result != MissionResult.Pending;
+            if (dispatched)
+            {
+                availableMission.IsAssignedForAutoComplete = false;
+            }
             if (availableMission.Result == MissionResult.Complete)
             {
-                if (availableMission.HotspotType == HotspotType.DeployHotspot)
+                if (dispatched)
                 {
                     CharacterDefinition characterDef = CharacterManager.GetCharacterDefinition(availableMission.AssignedCharacter);
-                    // Deployed missions reward the assigned hero with the mission's fixed
+                    // Dispatched missions reward the assigned hero with the mission's fixed
                     // experience value.
                     characterDef.ExperiencePoints += availableMission.ExperienceValue;
                 }

@@ -10,13 +10,16 @@ public class DispatchTests : PlayerTest
         return Object.FindObjectsOfType<MissionMapHotspot>().Single(h => h.Mission.HotspotId == id);
     }
 
-    /// <summary>The Seer's map with the social hotspot's page open and the twins recruited.</summary>
+    /// <summary>The Seer's map with the social hotspot's page open, the twins picked at an earlier launch.</summary>
     void OpenSocialHotspot()
     {
         Boot();
         Play(ToHeroSelect);
+        Play("click TheTwinsButton", "wait 2");
+        Relaunch();
+        Boot();
+        Play(ToHeroSelect);
         MissionTracker.Instance.GetHeroStoryProgress(CharacterManager.Characters.Seer).GetHotspotProgressById("SwampLandsHotSpot01").NumCompletions = 1;
-        CharacterManager.GetCharacterDefinition(CharacterManager.Characters.TheTwins).IsRecruited = true;
         Play("click SeerButton", "wait 2");
         Click(Hotspot("SwampLandsSocial01").Button);
         Play("click acceptButton");
@@ -35,14 +38,33 @@ public class DispatchTests : PlayerTest
         Assert.Equal(mission, CharacterManager.GetCharacterDefinition(CharacterManager.Characters.TheTwins).DispatchedToAiMission);
         Assert.False(Shown("HeroReportsPanel"));
 
-        int gems = GemTracker.Instance.Gems;
-        Click((UIButton)Host.Get(Hotspot("SwampLandsSocial01"), "m_finishNowButton"));
+        // Short of gems, nothing is finished and the store opens.
+        GemTracker.Instance.Gems = mission.InstantFinishGemCost - 1;
+        Play("click finishNowButton", "click yesButton", "wait 1");
+        Assert.True(Shown("StorePopupPanel"));
+        Assert.True(mission.IsAssignedForAutoComplete && !mission.IsAutoCompleteFinished);
+        Assert.Equal(mission.InstantFinishGemCost - 1, GemTracker.Instance.Gems);
+
+        // No, then Yes: charged once, and the result is rolled before the report shows it.
+        Play("click closeButton");
+        int gems = GemTracker.Instance.Gems = 50, experience = CharacterManager.GetCharacterDefinition(CharacterManager.Characters.TheTwins).ExperiencePoints;
+        Play("click finishNowButton");
         Assert.True(Shown("GemActionPanel"));
-        Play("click yesButton", "wait 1");
+        Play("click noButton", "click finishNowButton", "click yesButton", "wait 1");
         Assert.Equal(gems - mission.InstantFinishGemCost, GemTracker.Instance.Gems);
-        Assert.Contains(mission.Result, new[] { MissionResult.Complete, MissionResult.Failed });
+        // With the tests' fixed seed the roll completes it.
+        Assert.Equal(MissionResult.Complete, mission.Result);
         Assert.True(Shown("HeroReportsPanel"));
         Assert.Equal(mission, Object.FindObjectsOfType<HeroReportEntry>().Single().Mission);
+
+        // OK closes the report for good; the completed dispatch pays its hero, who is free again.
+        Play("click okButton", "wait 1");
+        Assert.False(Shown("HeroReportsPanel"));
+        Assert.False(mission.IsAssignedForAutoComplete);
+        Assert.Equal(experience + mission.ExperienceValue, CharacterManager.GetCharacterDefinition(CharacterManager.Characters.TheTwins).ExperiencePoints);
+        Click(Hotspot("SwampLandsSocial01").Button);
+        Play("click acceptButton", "click TheTwinsDispatchButton");
+        Assert.True(mission.IsAssignedForAutoComplete);
         NoErrors();
     }
 
