@@ -55,6 +55,7 @@ public static class Missions
         Set(gameplay, "m_characterCamera", cameraObject.GetComponent<CharacterCamera>());
         Node("MissionManager", root.transform, typeof(MissionManager));
         foreach (Hashtable mission in missions) Objective(root.transform, gameplay, mission);
+        if (sceneName == WorldObjectsScene) WorldObjects(root.transform);
         Node("AiSeparation", root.transform, typeof(AiSeparation));
         Activate(root);
     }
@@ -84,12 +85,49 @@ public static class Missions
         GameObject go = Node(name, parent, typeof(BoxCollider), typeof(Character));
         go.transform.position = position;
         go.layer = LayerMask.NameToLayer("Enemy");
+        // As tall as a character, so attacks at a character's height reach it.
+        go.GetComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
+        go.GetComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
         Character character = go.GetComponent<Character>();
         Set(character, "m_characterClass", c);
         Set(character, "m_deaths", new List<Character.Death>());
         Set(character, "m_hologramDeaths", new List<Character.Death>());
         Set(character, "m_meshRenderersToModify", new SkinnedMeshRenderer[0]);
         return character;
+    }
+
+    /// <summary>The level with props and traps: Captain Steamhammer's first mission.</summary>
+    public const string WorldObjectsScene = "RussianMuseumInterior_Russian_Area02";
+
+    /// <summary>The props and traps beside the play area, apart so that no blast reaches another: on the
+    /// left a crate that drops orbs and a gem, behind it an exploding barrel; further off on the right,
+    /// out of the Seer's aim from the crate, a mine and a single-beam laser trap.</summary>
+    static void WorldObjects(Transform root)
+    {
+        GameObject crate = Placed(root, "Crate", new Vector3(-4f, 0f, 0f), CharacterManager.Characters.GenericDestructible).gameObject;
+        crate.AddComponent<Exploder.ExploderObject>();
+        crate.AddComponent<DestructibleObject>();
+        Set(crate.GetComponent<DestructibleObject>(), "m_experienceChance", 2f);
+        Set(crate.GetComponent<DestructibleObject>(), "m_gemChance", 2f);
+        Set(crate.GetComponent<DestructibleObject>(), "m_numHits", 1);
+
+        Character barrel = Placed(root, "Barrel", new Vector3(-4f, 0f, -6f), CharacterManager.Characters.ExplodingDestructible);
+        barrel.gameObject.AddComponent<MeshRenderer>();
+        ExplodingBarrel exploding = barrel.gameObject.AddComponent<ExplodingBarrel>();
+        exploding.skillToActivate = "Explode";
+        exploding.SecondsToExplode = 3;
+        exploding.SteamPrefab = Node("Steam", barrel.transform);
+
+        Character mine = Placed(root, "Mine", new Vector3(10f, 0f, 0f), CharacterManager.Characters.ProximityMine);
+        mine.GetComponent<BoxCollider>().isTrigger = true;
+        mine.gameObject.AddComponent<ExplodingMine>();
+
+        LaserTrap laser = Node("Laser", root, typeof(LaserTrap)).GetComponent<LaserTrap>();
+        laser.transform.position = new Vector3(10f, 0f, -8f);
+        Placed(laser.transform, "Beam", laser.transform.position, CharacterManager.Characters.LaserTrap);
+        laser.isSingleBeam = true;
+        laser.CycleTime = 2f;
+        laser.CycleStartOffset = 0.5f;
     }
 
     static void Objective(Transform root, GameplayManager gameplay, Hashtable mission)

@@ -103,7 +103,7 @@ public static class Prefabs
             bool ranged = c.ToString().Contains("Caster") || c.ToString().Contains("Scythe") || c.ToString().Contains("Mage");
             Set(ai, "m_fightingStyle", type == CharacterManager.CharacterType.Civilian ? AiController.FightingStyle.Coward : CharacterManager.IsVillain(c) ? AiController.FightingStyle.SkillUser : ranged ? AiController.FightingStyle.Ranged : AiController.FightingStyle.Melee);
             Set(ai, "m_maxDesiredDistanceToEnemy", ranged ? 3f : 1.5f);
-            Set(ai, "m_aiSkillUsages", SkillUsages(c));
+            Set(ai, "m_aiSkillUsages", SkillUsages(c, ranged));
             Set(ai, "m_attackPatterns", new AttackPattern[0]);
             Set(ai, "m_pathFollowBehavior", new PathFollowBehavior());
         }
@@ -111,12 +111,13 @@ public static class Prefabs
         return go;
     }
 
-    /// <summary>A villain fights with all its skills: its attack up close, anything else from afar.</summary>
-    static AiSkillUsage[] SkillUsages(CharacterManager.Characters c)
+    /// <summary>A villain fights with all its skills: its attack up close, anything else from afar. A ranged
+    /// minion uses its skills other than the melee attack, from afar.</summary>
+    static AiSkillUsage[] SkillUsages(CharacterManager.Characters c, bool ranged)
     {
         Hashtable skills = (Hashtable)((Hashtable)MiniJSON.jsonDecode(Resources.Load<TextAsset>("SkillDefinitions").text))[c.ToString()];
-        if (!CharacterManager.IsVillain(c) || skills == null) return new AiSkillUsage[0];
-        return skills.Keys.Cast<string>().OrderBy(k => k).Select(skill =>
+        if (!CharacterManager.IsVillain(c) && !ranged || skills == null) return new AiSkillUsage[0];
+        return skills.Keys.Cast<string>().Where(k => !ranged || k != "BasicAttack").OrderBy(k => k).Select(skill =>
         {
             AiSkillUsage usage = new AiSkillUsage { SkillID = skill };
             Set(usage, "m_maxRange", skill == "BasicAttack" ? 3f : 20f);
@@ -137,6 +138,7 @@ public static class Prefabs
             slot.transform.localPosition = new Vector3(twins.Count == 0 ? -0.75f : 0.75f, 0f, 0f);
             GameObject twin = new GameObject(name);
             twin.transform.SetParent(slot.transform, false);
+            twin.layer = root.layer;
             twin.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
             twin.AddComponent<Animator>();
             TwinCharacter twinCharacter = twin.AddComponent<TwinCharacter>();

@@ -40,6 +40,7 @@ public static class Scenes
         ("MissionMapPanel", typeof(MissionConfirmDialog)), ("HeroCommandPanel", typeof(TabManager)),
         ("RechargeEnergyPanel", typeof(VungleRechargePrompt)), ("SkillsPanel", typeof(SkillSelectionWidget)),
         ("MissionMapPanel", typeof(DailyChallengeMapDisplay)), ("GameplayPanel", typeof(DailyChallengeCompleteDisplay)),
+        ("GameplayPanel", typeof(GameplayObjectivesContainer)), ("MissionMapPanel", typeof(EnergyDisplay)),
     };
 
     /// <summary>The playable heroes in the order of CharacterManager.GetHeroCharacters, which hero select's progress bars follow.</summary>
@@ -82,6 +83,7 @@ public static class Scenes
         Extras["ControlsPanel.m_basicAttackButton"] = new[] { typeof(UISprite), typeof(NGUIMouseEvents) };
         Extras["ControlsPanel.m_skillButtons"] = new[] { typeof(UISprite), typeof(UIButton) };
         Sizes["ControlsPanel.m_skillButtons"] = 4;
+        Sizes["EnergyDisplay.m_energyDots"] = GameStateUpdater.MaxEnergy;
         foreach ((string name, Type type) in Panels.Concat(PanelChildren)) if (type != null) Shared.Add(type);
         Shared.Add(typeof(AudioMgr)); Shared.Add(typeof(SfxLibrary));
         Engine.RegisterScene(UIScene, BuildUIScene);
@@ -150,6 +152,7 @@ public static class Scenes
         BuildHeroSelect(panels["HeroSelectPanel"]);
         BuildMissionMap(panels["MissionMapPanel"]);
         BuildStore(panels["StorePanel"], panels["StorePopupPanel"]);
+        BuildCurrencyDisplays(panels);
         Build3dUi(root, panels);
         for (int i = 0; i < 4; i++)
             Set(Node("SkillSlot" + i, panels["SkillsPanel"].transform, typeof(SkillEquipGridIcon)).GetComponent<SkillEquipGridIcon>(), "m_index", i);
@@ -251,10 +254,40 @@ public static class Scenes
         Set(heroSelect, "m_campaignCompleteContainer", banner);
     }
 
-    /// <summary>The store's items: shields from the app store, experience for shields, a Facebook like and a video.</summary>
+    /// <summary>The gems and experience on the map and the hub, where "get more" opens the store popup or
+    /// the hub's store tab; energy on the map.</summary>
+    static void BuildCurrencyDisplays(Dictionary<string, GameObject> panels)
+    {
+        TabManager tabs = panels["HeroCommandPanel"].GetComponentsInChildren<TabManager>(true)[0];
+        foreach (string panel in new[] { "MissionMapPanel", "HeroCommandPanel" })
+            foreach ((Type type, string label) in new[] { (typeof(GemDisplay), "gemAmountLabel"), (typeof(ExperienceDisplay), "experienceAmountLabel") })
+            {
+                Component display = Node(type.Name, panels[panel].transform, type).GetComponent(type);
+                Set(display, "m_amountLabel", Child<UILabel>(display, label));
+                if (panel == "MissionMapPanel") continue;
+                Set(display, "m_getMoreType", Enum.Parse(type.GetNestedType("GetMoreType"), "Tab"));
+                Set(display, "m_getMoreTabManager", tabs);
+                Set(display, "m_getMoreTabIndex", 3);
+            }
+    }
+
+    /// <summary>The store's items: shields from the app store, experience for shields, a Facebook like and
+    /// a video; the store popup has shield and experience items of its own.</summary>
     static void BuildStore(GameObject store, GameObject popup)
     {
         UIGrid grid = Node("Grid", store.transform, typeof(UIGrid)).GetComponent<UIGrid>();
+        StoreItems(grid);
+        Set(Node("FacebookLike", grid.transform, typeof(FacebookLikeListItem)).GetComponent<FacebookLikeListItem>(), "m_grid", grid);
+        Node("FreeEnergyVideo", grid.transform, typeof(VungleVideoListItem));
+        UIGrid popupGrid = Node("itemGrid", popup.transform, typeof(UIGrid)).GetComponent<UIGrid>();
+        (GameObject[] shields, GameObject[] experience) = StoreItems(popupGrid);
+        Set(popup.GetComponent<StorePopupPanel>(), "m_itemGrid", popupGrid);
+        Set(popup.GetComponent<StorePopupPanel>(), "m_shieldItems", shields);
+        Set(popup.GetComponent<StorePopupPanel>(), "m_experienceItems", experience);
+    }
+
+    static (GameObject[], GameObject[]) StoreItems(UIGrid grid)
+    {
         GameObject[] shields = GameState.ProductIDs.Select(id =>
         {
             GameObject item = Node(id, grid.transform, typeof(UIWidget), typeof(PremiumCurrencyListItem));
@@ -268,10 +301,7 @@ public static class Scenes
             Set(item.GetComponent<ExperienceListItem>(), "m_amount", cost * 50);
             return item;
         }).ToArray();
-        Set(Node("FacebookLike", grid.transform, typeof(FacebookLikeListItem)).GetComponent<FacebookLikeListItem>(), "m_grid", grid);
-        Node("FreeEnergyVideo", grid.transform, typeof(VungleVideoListItem));
-        Set(popup.GetComponent<StorePopupPanel>(), "m_shieldItems", shields);
-        Set(popup.GetComponent<StorePopupPanel>(), "m_experienceItems", experience);
+        return (shields, experience);
     }
 
     /// <summary>One campaign a hero: a page a hotspot of the hero's location, in config order.</summary>

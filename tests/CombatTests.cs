@@ -53,6 +53,10 @@ public class CombatTests : PlayerTest
         Assert.All(enemies, e => Assert.True(e.IsAwake));
         Assert.True(hero.Health < health);
         Assert.Contains(enemies, e => e.AiController.State is AiStates.MeleeFightState);
+        // The ranged minion keeps its distance and shoots.
+        Character scythe = enemies.Single(e => e.CharacterClass == CharacterManager.Characters.ZombiScythe);
+        Assert.False(scythe.SkillMap["RangedAttack"].IsAvailable);
+        Assert.True(Vector3.Distance(scythe.transform.position, hero.transform.position) > 2f);
 
         float enemyHealth = enemies.Sum(e => e.Health);
         Play("hold Space 0.4");
@@ -136,6 +140,9 @@ public class CombatTests : PlayerTest
         TwinCharacter[] twins = Object.FindObjectsOfType<TwinCharacter>();
         Assert.Equal(2, twins.Length);
         Assert.All(twins, twin => Assert.True(Vector3.Distance(twin.transform.position, root.transform.position) < 3f));
+        // A melee minion closes in on the twins and fights.
+        Play("wait 1");
+        Assert.Contains(Enemies(), e => e.AiController.State is AiStates.MeleeFightState);
         NoErrors();
     }
 }

@@ -36,6 +36,7 @@ public class EnergyTests : PlayerTest
         GemTracker.Instance.Gems = 0;
         Play("click acceptButton", "wait 1", "click rechargeButton");
         Assert.True(Shown("StorePopupPanel"));
+        Assert.Equal(GameState.ProductIDs.Length, Panel("StorePopupPanel").GetComponentsInChildren<PremiumCurrencyListItem>().Length);
         Assert.Equal(1, GameStateUpdater.Instance.Energy);
     }
 

@@ -21,6 +21,7 @@ public class MissionMapTests : PlayerTest
         Assert.Equal(new[] { "SwampLandsHotSpot01" }, Object.FindObjectsOfType<MissionMapHotspot>().Select(h => h.Mission.HotspotId));
         Assert.Equal("SL01_CLEARTHEAREA_NAME", Find<UILabel>("mainObjectiveLabel").text);
         Assert.Equal("-3", Find<UILabel>("energyCostLabel").text);
+        Assert.Equal("55", Find<UILabel>("gemAmountLabel").text);
     }
 
     [Fact]

@@ -17,6 +17,7 @@ public class ObjectiveTests : PlayerTest
         Assert.Equal(2, minions.Length);
         Kill(minions[0]);
         Assert.Equal(0.5f, objective.Progress);
+        Assert.EndsWith("(1 / 2)", Find<UILabel>("objectiveNameLabel").text);
         Assert.Equal(ObjectiveResult.Incomplete, objective.ObjectiveResult);
         Kill(minions[1]);
         Assert.Equal(ObjectiveResult.Complete, objective.ObjectiveResult);
@@ -120,9 +121,12 @@ public class ObjectiveTests : PlayerTest
         Objective objective = Launch("CircusHotSpotStory01.CS01_Destruction");
         Character[] targets = Object.FindObjectsOfType<Character>().Where(c => CharacterManager.IsDestructible(c.CharacterClass)).ToArray();
         Assert.Equal(2, targets.Length);
-        Kill(targets[0]);
+        // The Seer's ray, at a character's height, breaks the target in front of her.
+        Walk(Hero, new Vector3(-2f, 0f, 2f));
+        Play("hold W 0.05", "hold Space 0.4", "hold Space 0.4", "wait 1");
+        Assert.Equal(0f, targets.Single(t => t.transform.position.x < 0f).Health);
         Assert.Equal(0.5f, objective.Progress);
-        Kill(targets[1]);
+        Kill(targets.Single(t => t.transform.position.x > 0f));
         Assert.Equal(ObjectiveResult.Complete, objective.ObjectiveResult);
         NoErrors();
     }

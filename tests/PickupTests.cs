@@ -7,33 +7,23 @@ public class PickupTests : PlayerTest
 {
     static Character Hero { get { return GameplayManager.Instance.PlayerCharacter; } }
 
-    /// <summary>A scene object with the game's components, their fields set as in the level.</summary>
-    static Character PlacedCharacter(GameObject go, CharacterManager.Characters c)
+    /// <summary>Plays the level that holds the props and traps, as the Seer from the debug launcher.</summary>
+    void PlayTheLevelWithTraps()
     {
-        Character character = go.GetComponent<Character>();
-        Host.Set(character, "m_characterClass", c);
-        Host.Set(character, "m_deaths", new System.Collections.Generic.List<Character.Death>());
-        Host.Set(character, "m_hologramDeaths", new System.Collections.Generic.List<Character.Death>());
-        Host.Set(character, "m_meshRenderersToModify", new SkinnedMeshRenderer[0]);
-        return character;
+        BootAsSeer();
+        Play("click settingsButton", "click restorePurchasesButton", "click RussianMuseumHotspot01.RM01_ClearTheArea", "wait 3",
+            "click nextButton", "click nextButton", "wait 1", "click okButton", "wait 1", "click okayButton");
+        Assert.Equal(Missions.WorldObjectsScene, Application.loadedLevelName);
     }
 
     [Fact]
-    public void ABrokenCrateDropsExperienceAGemAndHealthForTheHero()
+    public void ABrokenCrateDropsExperienceAGemAndHealthForTheHeroAndCounts()
     {
-        StartSeerMission();
-        GameObject crate = Place("Crate", new Vector3(0f, 0f, 3f), typeof(BoxCollider), typeof(Exploder.ExploderObject), typeof(DestructibleObject));
-        crate.GetComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
-        crate.GetComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
-        DestructibleObject destructible = crate.GetComponent<DestructibleObject>();
-        Host.Set(destructible, "m_experienceChance", 2f);
-        Host.Set(destructible, "m_gemChance", 2f);
-        Host.Set(destructible, "m_numHits", 1);
-        crate.SetActive(true);
+        PlayTheLevelWithTraps();
         int experience = GameState.CurrentCharacterDefinition.ExperiencePoints, gems = GemTracker.Instance.Gems;
-
-        Play("hold Space 0.4", "wait 6");
-        Assert.False(crate);
+        Play("hold A 0.1", "hold Space 0.4", "wait 6");
+        Assert.False(GameObject.Find("Crate"));
+        Assert.Equal(1f, AchievementManager.Instance.GetAchievement("DESTROY_CRATES").Value);
         Assert.True(GameState.CurrentCharacterDefinition.ExperiencePoints > experience);
         Assert.Equal(gems + 1, GemTracker.Instance.Gems);
 
@@ -48,25 +38,17 @@ public class PickupTests : PlayerTest
     [Fact]
     public void AHitBarrelCountsDownThenExplodesOnTheHeroBesideIt()
     {
-        StartSeerMission();
-        GameObject go = Place("Barrel", new Vector3(1f, 0f, 1f), typeof(BoxCollider), typeof(MeshRenderer), typeof(Character), typeof(ExplodingBarrel));
-        Character barrel = PlacedCharacter(go, CharacterManager.Characters.ExplodingDestructible);
-        ExplodingBarrel exploding = go.GetComponent<ExplodingBarrel>();
-        exploding.skillToActivate = "Explode";
-        exploding.SecondsToExplode = 3;
-        exploding.SteamPrefab = new GameObject("Steam");
-        exploding.SteamPrefab.transform.parent = go.transform;
-        go.SetActive(true);
-        Engine.Step();
+        PlayTheLevelWithTraps();
+        Walk(Hero, new Vector3(-4f, 0f, -4.5f));
+        Character barrel = Find<Character>("Barrel");
         float health = Hero.Health;
-
         barrel.ApplyDamage(new AttackProperties(1f));
         Engine.Step();
-        Assert.Equal(new[] { "3" }, Object.FindObjectsOfType<FloatingLabel>().Select(l => l.m_label.text));
+        Assert.Contains("3", Object.FindObjectsOfType<FloatingLabel>().Select(l => l.m_label.text));
         Engine.RunFor(1f);
         Assert.Contains("2", Object.FindObjectsOfType<FloatingLabel>().Select(l => l.m_label.text));
         Engine.RunFor(1.5f);
-        Assert.False(go);
+        Assert.False(barrel);
         Assert.True(Hero.Health < health);
         NoErrors();
     }
@@ -74,33 +56,22 @@ public class PickupTests : PlayerTest
     [Fact]
     public void AMineGoesOffWhenTheHeroStepsOnIt()
     {
-        StartSeerMission();
-        GameObject go = Place("Mine", new Vector3(0f, 0f, 2f), typeof(SphereCollider), typeof(Character), typeof(ExplodingMine));
-        go.GetComponent<SphereCollider>().isTrigger = true;
-        PlacedCharacter(go, CharacterManager.Characters.ProximityMine);
-        go.SetActive(true);
+        PlayTheLevelWithTraps();
         float health = Hero.Health;
-        Walk(Hero, new Vector3(0f, 0f, 1.5f));
+        Walk(Hero, new Vector3(9.5f, 0f, 0f));
         Assert.True(Hero.Health < health);
         NoErrors();
     }
 
     [Fact]
-    public void ATimedLaserTrapHurtsWhileOnAndCannotBeDestroyed()
+    public void ASingleBeamLaserTrapHurtsWhileOnAndCannotBeDestroyed()
     {
-        StartSeerMission();
-        GameObject go = Place("Laser", Vector3.zero, typeof(LaserTrap));
-        GameObject beam = new GameObject("Beam", typeof(BoxCollider), typeof(Character));
-        beam.transform.parent = go.transform;
-        beam.transform.localPosition = Vector3.zero;
-        Character laser = PlacedCharacter(beam, CharacterManager.Characters.LaserTrap);
-        LaserTrap trap = go.GetComponent<LaserTrap>();
-        trap.CycleTime = 2f;
-        trap.CycleStartOffset = 0.5f;
-        go.SetActive(true);
+        PlayTheLevelWithTraps();
+        Walk(Hero, new Vector3(10f, 0f, -6.5f));
         float health = Hero.Health;
-        Engine.RunFor(1f);
+        Engine.RunFor(4f);
         Assert.True(Hero.Health < health);
+        Character laser = Find<Character>("Beam");
         Assert.True(laser.IsInvulnerable);
         laser.ApplyDamage(new AttackProperties(1000f));
         Assert.False(laser.Dead);
