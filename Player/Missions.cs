@@ -106,10 +106,10 @@ public static class Missions
     {
         GameObject crate = Placed(root, "Crate", new Vector3(-4f, 0f, 0f), CharacterManager.Characters.GenericDestructible).gameObject;
         crate.AddComponent<Exploder.ExploderObject>();
-        crate.AddComponent<DestructibleObject>();
-        Set(crate.GetComponent<DestructibleObject>(), "m_experienceChance", 2f);
-        Set(crate.GetComponent<DestructibleObject>(), "m_gemChance", 2f);
-        Set(crate.GetComponent<DestructibleObject>(), "m_numHits", 1);
+        DestructibleObject destructible = crate.AddComponent<DestructibleObject>();
+        Set(destructible, "m_experienceChance", 2f);
+        Set(destructible, "m_gemChance", 2f);
+        Set(destructible, "m_numHits", 1);
 
         Character barrel = Placed(root, "Barrel", new Vector3(-4f, 0f, -6f), CharacterManager.Characters.ExplodingDestructible);
         barrel.gameObject.AddComponent<MeshRenderer>();

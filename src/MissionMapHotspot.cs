@@ -227,7 +227,7 @@ public class MissionMapHotspot : MonoBehaviour
 
 	private void OnFinishNowYes()
 	{
-		OnFinishNowNo();
+		CloseFinishNowDialog();
 		// Short of gems nothing is finished, and the store opens.
 		if (GemTracker.Instance.Gems < m_mission.InstantFinishGemCost)
 		{
@@ -245,7 +245,14 @@ public class MissionMapHotspot : MonoBehaviour
 
 	private void OnFinishNowNo()
 	{
-		// Each answer takes both handlers off, so the next question adds them once.
+		CloseFinishNowDialog();
+	}
+
+	/// <summary>
+	/// Each answer takes both handlers off, so the next question adds them once.
+	/// </summary>
+	private void CloseFinishNowDialog()
+	{
 		GemActionPanel.Instance.OnYes -= OnFinishNowYes;
 		GemActionPanel.Instance.OnNo -= OnFinishNowNo;
 		GemActionPanel.Instance.Hide();

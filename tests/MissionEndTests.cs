@@ -27,8 +27,9 @@ public class MissionEndTests : PlayerTest
         NoErrors();
     }
 
-    /// <summary>The Twins' map past the hotspots' first missions, as many completions each as given.</summary>
-    void OpenTwinsMap(int completionsOfTheSecondHotspot)
+    /// <summary>Picks the Twins with their first hotspot done and the second done as often as given, checks
+    /// the mission the map offers and plays it, past its brief.</summary>
+    void PlayTwinsMission(int completionsOfTheSecondHotspot, string offeredObjective)
     {
         Boot();
         Play(ToHeroSelect);
@@ -36,14 +37,14 @@ public class MissionEndTests : PlayerTest
         progress.GetHotspotProgressById("CircusHotSpotStory01").NumCompletions = 1;
         progress.GetHotspotProgressById("CircusHotSpot02").NumCompletions = completionsOfTheSecondHotspot;
         Play("click TheTwinsButton", "wait 2");
+        Assert.Equal(offeredObjective, Find<UILabel>("mainObjectiveLabel").text);
+        Play("click acceptButton", "wait 5", "click okButton", "wait 1", "click okayButton", "wait 2");
     }
 
     [Fact]
     public void AFinalStoryMissionShowsItsShieldsThenItsCutsceneAndTheCampaignComplete()
     {
-        OpenTwinsMap(0);
-        Assert.Equal("CS02_BOSSHEALTH_NAME", Find<UILabel>("mainObjectiveLabel").text);
-        Play("click acceptButton", "wait 5", "click okButton", "wait 1", "click okayButton", "wait 2");
+        PlayTwinsMission(0, "CS02_BOSSHEALTH_NAME");
         Walk(Hero, new Vector3(0f, 0f, 4f));
         Character boss = Living(CharacterManager.CharacterType.Villain).Single();
         boss.ApplyDamage(new AttackProperties(boss.MaxHealth * 0.8f));
@@ -62,11 +63,9 @@ public class MissionEndTests : PlayerTest
     [Fact]
     public void ASkillRewardMissionShowsTheSkillItUnlockedThenLeavesToTheMap()
     {
-        OpenTwinsMap(1);
-        Assert.Equal("CS02_CLEARTHEAREAWITHSKILL_NAME", Find<UILabel>("mainObjectiveLabel").text);
+        PlayTwinsMission(1, "CS02_CLEARTHEAREAWITHSKILL_NAME");
         UpgradeableDefinition slam = GameState.CurrentCharacterDefinition.SkillDefinitions["ElectricSlam"];
         Assert.Equal(0, slam.Level);
-        Play("click acceptButton", "wait 5", "click okButton", "wait 1", "click okayButton", "wait 2");
         // The mission lends its required skill, still locked, and counts its uses.
         Assert.Equal("ElectricSlam", ((ClearTheAreaWithSkill)MissionManager.Instance.Mission.PrimaryObjective).RequiredSkillName);
         Assert.Contains("ElectricSlam", Hero.SkillMap.Keys);

@@ -75,10 +75,10 @@ namespace UnityEngine
             ResumeCoroutines(all, y => !(y is WaitForFixedUpdate || y is WaitForEndOfFrame), false);
             RunInvokes();
             foreach (MonoBehaviour b in all) if (Live(b) && b.enabled && b.m_started) Call(b, "LateUpdate");
-            // Each active camera's scripts hear its render messages.
-            foreach (Camera camera in AllComponents().OfType<Camera>().Where(c => c.enabled).ToList())
-                foreach (string message in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
-                    foreach (MonoBehaviour b in camera.GetComponents<MonoBehaviour>()) if (Live(b) && b.enabled) Call(b, message);
+            // The scripts beside an enabled camera hear its render messages.
+            List<MonoBehaviour> cameraScripts = all.Where(b => b.GetComponent<Camera>() is Camera c && c.enabled).ToList();
+            foreach (string message in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
+                foreach (MonoBehaviour b in cameraScripts) if (Live(b) && b.enabled) Call(b, message);
             foreach (MonoBehaviour b in all) if (Live(b) && b.enabled && b.m_started) Call(b, "OnGUI");
             GUI.EndFrame();
             ResumeCoroutines(all, y => y is WaitForEndOfFrame, true);
