@@ -61,6 +61,11 @@ public class CombatTests : PlayerTest
         float enemyHealth = enemies.Sum(e => e.Health);
         Play("hold Space 0.4");
         Assert.True(enemies.Sum(e => e.Health) < enemyHealth);
+        // With the imp gone, the scythe's shots alone hurt the hero.
+        foreach (Character imp in Enemies().Where(e => e != scythe)) Kill(imp);
+        health = hero.Health;
+        Engine.RunFor(6f);
+        Assert.True(hero.Health < health);
         for (int i = 0; i < 10 && Enemies().Any(); i++) Play("hold Space 0.4");
         Assert.Empty(Enemies());
         Assert.Equal(ObjectiveResult.Complete, MissionManager.Instance.Mission.PrimaryObjective.ObjectiveResult);
@@ -77,14 +82,17 @@ public class CombatTests : PlayerTest
         orb.IsSelected = true;
         Play("click SeerButton", "wait 2");
         Play(AcceptPastDialogueAndBrief);
-        Play("click okayButton");
+        Play("click okayButton", "hold W 0.8", "hold A 0.1");
         Character hero = GameplayManager.Instance.PlayerCharacter;
         Skill skill = hero.SkillMap["EnergyOrb"];
+        Character scythe = Enemies().Single(e => e.CharacterClass == CharacterManager.Characters.ZombiScythe);
         Play("key Alpha1");
         Assert.IsType<CharacterStates.SkillState>(hero.State);
         Assert.False(skill.IsAvailable);
         Assert.NotEmpty(Object.FindObjectsOfType<ProjectileSkillEffect>());
         Engine.RunFor(2f);
+        // The orb's hit on the scythe, to its left, kills it.
+        Assert.True(scythe.Dead);
         Assert.IsType<CharacterStates.MovementState>(hero.State);
         // The spent projectile waits in its pool, under the pool's own object.
         Assert.NotEmpty(ProjectileSkillEffectPool.Instance.GetComponentsInChildren<ProjectileSkillEffect>(true));

@@ -42,8 +42,9 @@ public class PickupTests : PlayerTest
         Walk(Hero, new Vector3(-4f, 0f, -4.5f));
         Character barrel = Find<Character>("Barrel");
         float health = Hero.Health;
-        barrel.ApplyDamage(new AttackProperties(1f));
-        Engine.Step();
+        // One hit from the hero facing it starts the countdown and leaves the barrel standing.
+        Play("hold S 0.05", "hold Space 0.4");
+        Assert.False(barrel.Dead);
         Assert.Contains("3", Object.FindObjectsOfType<FloatingLabel>().Select(l => l.m_label.text));
         Engine.RunFor(1f);
         Assert.Contains("2", Object.FindObjectsOfType<FloatingLabel>().Select(l => l.m_label.text));
