@@ -162,6 +162,9 @@ public static class Scenes
         foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
             if (c.GetType().Assembly == typeof(GameState).Assembly) Fill(c, root.transform);
         Fill(((UIButton)Get(panels["OptionsPanel"].GetComponent<OptionsPanel>(), "m_soundButton")).gameObject.AddComponent<SoundButton>(), root.transform);
+        // A skill row's unlock button and cost sit in its locked footer, hidden once the skill is unlocked.
+        CharacterSkillListItem skillRow = ((GameObject)Get(panels["SkillsPanel"].GetComponent<SkillsPanel>(), "m_upgradeListItemPrefab")).GetComponent<CharacterSkillListItem>();
+        foreach (Component part in new Component[] { skillRow.m_unlockButton, skillRow.m_costLabel }) part.transform.SetParent(skillRow.m_lockedFooter.transform, false);
 
         foreach (NGUIVirtualJoystick joystick in root.GetComponentsInChildren<NGUIVirtualJoystick>(true)) joystick.m_camera = uiCamera;
         PanelManager panelManager = manager.AddComponent<PanelManager>();

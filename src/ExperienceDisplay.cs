@@ -39,6 +39,8 @@ public class ExperienceDisplay : MonoBehaviour
 
 	private void OnEnable()
 	{
+		// A count left unfinished when the display was hidden stops here.
+		m_timeRemaining = 0.0f;
 		UpdateAmountLabel(false);
 		
 		// On the first enable Start has not run yet, so Start subscribes instead. This avoids

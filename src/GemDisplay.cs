@@ -37,6 +37,8 @@ public class GemDisplay : MonoBehaviour
 
 	private void OnEnable()
 	{
+		// A count left unfinished when the display was hidden stops here.
+		m_timeRemaining = 0.0f;
 		UpdateAmountLabel(false);
 		
 		GemTracker.OnGemsUpdated += OnGemsUpdated;

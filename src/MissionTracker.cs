@@ -419,6 +419,11 @@ public class MissionTracker
                 availableMission.Result = MissionResult.Incomplete;
 
             }
+            else if (dispatched && availableMission.Result == MissionResult.Failed)
+            {
+                // A failed dispatch pays its hero the reduced experience value its report shows.
+                CharacterManager.GetCharacterDefinition(availableMission.AssignedCharacter).ExperiencePoints += availableMission.ExperienceValue;
+            }
         }
 
         UpdateAvailableMissions();

@@ -65,6 +65,15 @@ public class DispatchTests : PlayerTest
         Click(Hotspot("SwampLandsSocial01").Button);
         Play("click acceptButton", "click TheTwinsDispatchButton");
         Assert.True(mission.IsAssignedForAutoComplete);
+
+        // A failed dispatch pays its hero the reduced experience its report shows, once.
+        experience = CharacterManager.GetCharacterDefinition(CharacterManager.Characters.TheTwins).ExperiencePoints;
+        // Seed 2 makes the roll fail.
+        UnityEngine.Random.InitState(2);
+        Play("click finishNowButton", "click yesButton", "wait 1");
+        Assert.Equal(MissionResult.Failed, mission.Result);
+        Play("click okButton", "wait 1");
+        Assert.Equal(experience + mission.BaseExperienceValue * 15 / 100, CharacterManager.GetCharacterDefinition(CharacterManager.Characters.TheTwins).ExperiencePoints);
         NoErrors();
     }
 

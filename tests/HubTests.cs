@@ -32,6 +32,11 @@ public class HubTests : PlayerTest
         Assert.False(Shown("HeroesPanel"));
         Play("click backButton");
         Assert.True(Shown("HeroCommandPanel"));
+
+        // Back on the map, the gem and experience displays show what the hero has now.
+        Play("click missionMapButton", "wait 3");
+        Assert.Equal(GemTracker.Instance.Gems.ToString("n0"), Find<UILabel>("gemAmountLabel").text);
+        Assert.Equal(GameState.CurrentCharacterDefinition.ExperiencePoints.ToString("n0"), Find<UILabel>("experienceAmountLabel").text);
         NoErrors();
     }
 }

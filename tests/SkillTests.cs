@@ -26,6 +26,7 @@ public class SkillTests : PlayerTest
         Click(Item("EnergyOrb").m_unlockButton);
         Assert.Equal(gems - 5, GemTracker.Instance.Gems);
         Assert.Equal(1, Item("EnergyOrb").Definition.Level);
+        Assert.False(Item("EnergyOrb").m_unlockButton.gameObject.activeInHierarchy);
         Click(Item("EnergyOrb").m_equipButton);
         Assert.True(Item("EnergyOrb").m_unequipButton.gameObject.activeSelf);
         SkillEquipGridIcon slot = Find<SkillEquipGridIcon>("SkillSlot0");
