@@ -163,8 +163,7 @@ public static class Scenes
             if (c.GetType().Assembly == typeof(GameState).Assembly) Fill(c, root.transform);
         Fill(((UIButton)Get(panels["OptionsPanel"].GetComponent<OptionsPanel>(), "m_soundButton")).gameObject.AddComponent<SoundButton>(), root.transform);
         // A skill row's unlock button and cost sit in its locked footer, hidden once the skill is unlocked.
-        CharacterSkillListItem skillRow = ((GameObject)Get(panels["SkillsPanel"].GetComponent<SkillsPanel>(), "m_upgradeListItemPrefab")).GetComponent<CharacterSkillListItem>();
-        foreach (Component part in new Component[] { skillRow.m_unlockButton, skillRow.m_costLabel }) part.transform.SetParent(skillRow.m_lockedFooter.transform, false);
+        Nest(((GameObject)Get(panels["SkillsPanel"].GetComponent<SkillsPanel>(), "m_upgradeListItemPrefab")).GetComponent<CharacterSkillListItem>(), "m_lockedFooter", "m_unlockButton", "m_costLabel");
 
         foreach (NGUIVirtualJoystick joystick in root.GetComponentsInChildren<NGUIVirtualJoystick>(true)) joystick.m_camera = uiCamera;
         PanelManager panelManager = manager.AddComponent<PanelManager>();
@@ -336,8 +335,14 @@ public static class Scenes
 
         // A hotspot's dispatch display (hero, time left, finish now) shows only while a hero is away.
         MissionMapHotspot hotspotPrefab = Prefab("Hotspot", new[] { typeof(MissionMapHotspot) }).GetComponent<MissionMapHotspot>();
-        Transform dispatchUi = ((GameObject)Get(hotspotPrefab, "m_heroDispatchUi")).transform;
-        foreach (string field in new[] { "m_headerLabel", "m_timeLabel", "m_finishNowButton" }) ((Component)Get(hotspotPrefab, field)).transform.SetParent(dispatchUi, false);
+        Nest(hotspotPrefab, "m_heroDispatchUi", "m_headerLabel", "m_timeLabel", "m_finishNowButton");
         Set(map, "m_hotspotPrefab", hotspotPrefab.gameObject);
+    }
+
+    /// <summary>Moves the placeholders of an object's fields into the object of another of its fields, which the code shows and hides.</summary>
+    static void Nest(Component owner, string container, params string[] fields)
+    {
+        Transform into = ((GameObject)Get(owner, container)).transform;
+        foreach (string field in fields) ((Component)Get(owner, field)).transform.SetParent(into, false);
     }
 }
