@@ -202,9 +202,9 @@ namespace AiStates
 
                 RaycastHit hit;
                 // Anything on the Default layer within 3 units ahead, checked every 0.25 s, ends
-                // the chase as if the target had died, since CanDestroyObstructions is false.
+                // the chase as if the target had died, but only when CanDestroyObstructions is set.
                 Physics.Raycast(m_aiController.transform.position + Vector3.up * 0.5f, m_aiController.transform.forward, out hit, 3.0f, 1 << LayerMask.NameToLayer("Default"));
-                if (hit.collider != null)
+                if (CanDestroyObstructions && hit.collider != null)
                 {
                     OnTargetEnemyDeath();
                 }
