@@ -29,7 +29,7 @@ namespace AiStates
             // guarding or to patrolling when a path is set.
             if (m_aiController.Character.GetClosestEnemy(m_aiController.AggroRadius) == null)
             {
-                if (m_aiController.PathFollowBehavior.PointPath == null)
+                if (m_aiController.PathFollowBehavior == null || m_aiController.PathFollowBehavior.PointPath == null)
                 {
                     m_aiController.State = new AiStates.GuardState(m_aiController);
                 }
