@@ -27,10 +27,14 @@ namespace AiStates
 
             // CALCULATE THE POINT TO MOVE TOWARDS
 
+            if (m_aiController.CharacterToFollow == null)
+            {
+                return;
+            }
+
             Transform characterToFollowTransform = m_aiController.CharacterToFollow.Transform;
 
-            // Assumes a leader is set; without one this throws before the null check in
-            // OnLateUpdate.
+            // Without a leader there is nothing to steer towards, so the update stops above.
             Vector3 summonerPosition = m_aiController.transform.position;
             float distanceToPlayer = (characterToFollowTransform.position - summonerPosition).magnitude;
 
