@@ -70,8 +70,9 @@ namespace AiStates
 				{
 					skillUsage = new AiSkillUsage();
 					skillUsage.SkillID = m_initialSkill;
-					m_initialSkill = null;
 				}
+				m_initialSkill = null;
+				ProcessSkillUsage( skillUsage );
 			}
 			else if( !m_aiController.HasAttackPattern )
 			{
