@@ -85,7 +85,7 @@ public class AudioMgr : MonoBehaviour
             MixedAudioSource fc = FindFreeChannel(cType);
             // A one-shot volume multiplies the channel's own volume, e.g. 0.5 channel * 0.8 vol =
             // 0.4. A looped sound sets the channel volume to vol outright.
-            fc.aSource.PlayOneShot(snd, fc.aSource.volume * vol);
+            fc.aSource.PlayOneShot(snd, vol);
             return null;
         }else
         {
@@ -125,7 +125,7 @@ public class AudioMgr : MonoBehaviour
         // Unlooped music plays as a one-shot, so StopMusic clearing the clip does not cut it off,
         // though Stop does.
         if(!looped)
-            fc.aSource.PlayOneShot(music, fc.aSource.volume * vol);
+            fc.aSource.PlayOneShot(music, vol);
         else
         {
             fc.aSource.clip = music;
