@@ -741,8 +741,8 @@ public class Character : MonoBehaviour
         }
 
         // For heroes, the four combat stats are recomputed afterwards from their own requirements.
-        // This overrides whichever branch ran above, so it needs a selected mission.
-        if (CharacterManager.IsHero(CharacterClass))
+        // This overrides whichever branch ran above, but only when a mission is selected.
+        if (CharacterManager.IsHero(CharacterClass) && MissionTracker.Instance.SelectedMission != null)
         {
             AvailableMission selectedMission = MissionTracker.Instance.SelectedMission;
             m_health = characterDefinition.getCalculatedStatValueByLevel(CharacterDefinition.StatId.Health, selectedMission.StatRequirements.Health);
