@@ -186,9 +186,9 @@ public class CharacterEffect {
                 break;
             
             case EffectType.Invisible:
-                // The fade-in only builds when the target is not already invisible; a refresh on
-                // an invisible target creates no new culled object.
-                if (!m_targetCharacter.IsInvisible && m_shaderPath != null) {
+                // The culled object is built on every activation; the fade-in only runs when the
+                // target is not already invisible.
+                if (m_shaderPath != null) {
                     Shader culledShader = ResourceFactory.LoadResource<Shader>(m_shaderPath);
                     
                     Renderer[] renderers = m_targetCharacter.GetComponentsInChildren<Renderer>();
@@ -203,12 +203,14 @@ public class CharacterEffect {
                                 m_invisibleEffect.UpdateFloatProperty("_Fade", Mathf.Lerp(0f, InvisibleFade, tweenPercent));
                             });
                     
-                        Go.to(m_targetCharacter, InvisibleFadeTime, config);
+                        if (!m_targetCharacter.IsInvisible) {
+                            Go.to(m_targetCharacter, InvisibleFadeTime, config);
+                        }
                     }
                 }
                 
-                // A new instance's culled object is null whenever the target was already
-                // invisible, so this branch only fires if it was set above.
+                // On a refresh of an already invisible target the fade is set straight to its
+                // full value, so this branch only fires if the culled object was set above.
                 if (m_targetCharacter.IsInvisible && m_invisibleEffect != null) {
                     m_invisibleEffect.UpdateFloatProperty("_Fade", InvisibleFade);
                 }
@@ -233,7 +235,10 @@ public class CharacterEffect {
     /// </summary>
     public virtual void Update() {
         // update the timer for this effect
-        m_timeRemaining -= Time.deltaTime;
+        bool isInfinite = m_timeRemaining == -1f;
+        if (!isInfinite) {
+            m_timeRemaining -= Time.deltaTime;
+        }
 
         // check if the effect is supposed to tick
         if (m_effectInterval > 0f) {
@@ -252,14 +257,14 @@ public class CharacterEffect {
         // The fade-out starts with InvisibleFadeTime left; since the formula uses 1 minus
         // remaining, it is exact only while InvisibleFadeTime is 1, e.g. 0.25 seconds left gives
         // 75% faded out.
-        if (m_invisibleEffect != null && m_timeRemaining <= InvisibleFadeTime) {
+        if (m_invisibleEffect != null && !isInfinite && m_timeRemaining <= InvisibleFadeTime) {
             float tweenPercent = (1f - m_timeRemaining) / InvisibleFadeTime;
             tweenPercent = Mathf.Clamp01(tweenPercent);
             m_invisibleEffect.UpdateFloatProperty("_Fade", Mathf.Lerp(InvisibleFade, 0f, tweenPercent));
         }
 
         // check if the effect has expired
-        if (m_timeRemaining <= 0f) {
+        if (!isInfinite && m_timeRemaining <= 0f) {
             // OnEffectComplete does no recycling itself; removing the effect and calling Cleanup
             // is up to the caller, which may call Update again if it does not remove it.
             OnEffectComplete();
@@ -351,10 +356,12 @@ public class CharacterEffect {
         }
         
         // if this effect is not done because it is being refreshed or replaced
-        if (m_invisibleEffect != null && !isBeingReplaced) {
-            // When replaced, the target stays invisible and keeps the culled look for the new
-            // effect to take over.
-            m_targetCharacter.IsInvisible = false;
+        if (m_invisibleEffect != null) {
+            // When replaced, the target stays invisible and the new effect culls the restored
+            // materials again.
+            if (!isBeingReplaced) {
+                m_targetCharacter.IsInvisible = false;
+            }
             m_invisibleEffect.MakeOpaque();
         }
     }
