@@ -9,6 +9,9 @@ namespace CharacterStates {
         // character that this state is being applied to
         private Character m_character;
         
+        // whether this state turned on invulnerability that is still active
+        private bool m_enabledInvulnerability;
+        
         /// <summary>
         /// Initializes a character state.
         /// </summary>
@@ -57,6 +60,10 @@ namespace CharacterStates {
         /// Occurs when this state is exited. Use to cleanup.
         /// </summary>
         public virtual void OnExit() { 
+            if (m_enabledInvulnerability) {
+                Character.IsInvulnerable = false;
+                m_enabledInvulnerability = false;
+            }
         }
 
         /// <summary>
@@ -105,12 +112,14 @@ namespace CharacterStates {
             switch (eventParameter) {
                 case "DisableInvulnerability":
                     Character.IsInvulnerable = false;
+                    m_enabledInvulnerability = false;
                     break;
 			
-			    // Invulnerability depends on animation events coming in pairs; a state change
-			    // between enable and disable leaves the flag set.
+			    // Invulnerability enabled here is cleared by the disable event or when
+			    // this state exits.
 			    case "EnableInvulnerability":
                     Character.IsInvulnerable = true;
+                    m_enabledInvulnerability = true;
                     break;
             }
         }
