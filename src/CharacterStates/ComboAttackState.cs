@@ -87,9 +87,9 @@ namespace CharacterStates {
             bool animationComplete = info.normalizedTime >= 1f && !info.IsName("Idle") && !info.IsName("Run");
 
             // go to the next combo attack
-            if (m_desireAttack && m_isComboAllowed) {
-                // With no more names left, a desired and allowed attack does nothing, and since
-                // the else branch is skipped the combo never ends through the animation check.
+            if (m_desireAttack && m_isComboAllowed && m_comboAttackNames.Count > 0) {
+                // With no more names left, a desired and allowed attack falls through to the
+                // else branch, so the combo still ends through the animation check.
                 if (m_comboAttackNames.Count > 0) {
                     this.Character.State = new ComboAttackState(Character, m_comboAttackNames, m_attackID);
                 }
