@@ -82,6 +82,11 @@ namespace CharacterStates
 		{
 			base.OnUpdate();
 
+			if (!Character.Animator)
+			{
+				return;
+			}
+
 			// Check if animation has completed
 			AnimatorStateInfo currentAnimatorStateInfo = Character.Animator.GetCurrentAnimatorStateInfo(0);
 			bool isSkillAnimationComplete = currentAnimatorStateInfo.normalizedTime >= 1.0f
@@ -202,14 +207,14 @@ namespace CharacterStates
 			base.OnAnimationEvent(eventParameter);
 
 			// Events take the form "Name" or "Name,arg". StartMovement needs a float argument,
-			// which float.Parse reads with the current culture and throws on if it is missing.
+			// which float.Parse reads with the invariant culture and throws on if it is missing.
 			string[] eventParameters = eventParameter.Split(',');
 			string eventType = eventParameters[0];
 			switch (eventType)
 			{
 				case "StartMovement":
 				{
-					float movementSpeed = float.Parse(eventParameters[1]);
+					float movementSpeed = float.Parse(eventParameters[1], System.Globalization.CultureInfo.InvariantCulture);
 					StartMovement(movementSpeed);
 				}
 					break;
