@@ -54,8 +54,8 @@ public class Collectible : MonoBehaviour
         {
             m_rotation += Time.deltaTime * 1.5f;
             // Adds a small rotation each frame about the diagonal axis, roughly 1.5 degrees per
-            // second of accumulated angle.
-            transform.rotation = Quaternion.AngleAxis(m_rotation, new Vector3(1, 1, 1)) * transform.rotation;
+            // second.
+            transform.rotation = Quaternion.AngleAxis(Time.deltaTime * 1.5f, new Vector3(1, 1, 1)) * transform.rotation;
         }
 	}
 
