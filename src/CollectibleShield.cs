@@ -73,7 +73,7 @@ public class CollectibleShield : MonoBehaviour
     protected void Update()
     {
         m_rotation += Time.deltaTime * 45f;
-        transform.rotation = Quaternion.AngleAxis(m_rotation, new Vector3(0, 1, 0)) * transform.rotation;
+        transform.rotation = Quaternion.AngleAxis(Time.deltaTime * 45f, new Vector3(0, 1, 0)) * transform.rotation;
 
         if (m_targetTransform == null)
         {
