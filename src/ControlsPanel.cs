@@ -146,8 +146,8 @@ public class ControlsPanel : MonoBehaviour {
 
     /// <summary>
     /// This runs every frame, so an idle frame sends a zero vector and the character gets a zero
-    /// desired direction. Unlike the iCade path, the number keys index m_skillButtons without a
-    /// bounds check.
+    /// desired direction. Like the iCade path, the number keys bounds-check their m_skillButtons
+    /// index.
     /// </summary>
     private void Update() {
         OnJoystickMovement(m_direction.normalized);
@@ -159,16 +159,16 @@ public class ControlsPanel : MonoBehaviour {
             OnBasicAttackUp();
         }
 
-        if (Input.GetKeyDown(KeyCode.Alpha1)) {
+        if (Input.GetKeyDown(KeyCode.Alpha1) && m_skillButtons.Count > 0) {
             OnSkillButtonPressed(m_skillButtons[0]);
         }
-        if (Input.GetKeyDown(KeyCode.Alpha2)) {
+        if (Input.GetKeyDown(KeyCode.Alpha2) && m_skillButtons.Count > 1) {
             OnSkillButtonPressed(m_skillButtons[1]);
         }
-        if (Input.GetKeyDown(KeyCode.Alpha3)) {
+        if (Input.GetKeyDown(KeyCode.Alpha3) && m_skillButtons.Count > 2) {
             OnSkillButtonPressed(m_skillButtons[2]);
         }
-        if (Input.GetKeyDown(KeyCode.Alpha4)) {
+        if (Input.GetKeyDown(KeyCode.Alpha4) && m_skillButtons.Count > 3) {
             OnSkillButtonPressed(m_skillButtons[3]);
         }
     }
