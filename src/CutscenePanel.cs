@@ -102,7 +102,7 @@ public class CutscenePanel : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// This can run twice, from skip and then the coroutine. s_onComplete is cleared after its
+	/// This can run twice, from skip and then the coroutine. s_onComplete is cleared just before its
 	/// first call, so the callback fires at most once.
 	/// </summary>
 	private void OnCutsceneComplete () {
@@ -121,8 +121,9 @@ public class CutscenePanel : MonoBehaviour
 
 	private void FireEventOnComplete() {
 		if (s_onComplete != null) {
-			s_onComplete();
+			Action onComplete = s_onComplete;
 			s_onComplete = null;
+			onComplete();
 		}
 	}
 
