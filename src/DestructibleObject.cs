@@ -71,7 +71,7 @@ public class DestructibleObject : MonoBehaviour
             // spawn experience orb and or health orb
 
             
-            float roll = UnityEngine.Random.Range(0f, 2f);
+            float roll = UnityEngine.Random.Range(0f, 1f);
             if (m_experienceChance >= roll)
             {
                 GameObject expPrefab = ResourceFactory.LoadResource<GameObject>("Collectibles/ExperienceOrb");
