@@ -57,6 +57,10 @@ public class Destruction : Objective
 	{
 		// Unsubscribing means each object counts once, even if its death event fires again.
 		destructibleObject.OnCharacterDeath -= OnDestroyDestructibleObject;
+		if (m_numObjectsToDestroy <= 0)
+		{
+			return;
+		}
 		m_numObjectsToDestroy--;
 		if (m_numObjectsToDestroy <= 0)
 		{
