@@ -35,6 +35,15 @@ public class EnrageEffect : MonoBehaviour
 
 	private void OnEnable()
 	{
+		m_isFading = false;
+		m_currentAlpha = 1.0f;
+		Color tint = m_circle.renderer.material.GetColor( "_TintColor" );
+		tint.a = m_currentAlpha;
+		m_circle.renderer.material.SetColor( "_TintColor", tint );
+		for( int i = 0, count = m_systemsToAffect.Length; i < count; ++i )
+		{
+			m_systemsToAffect[ i ].enableEmission = true;
+		}
 	
 		// Runs on every enable, so a recycled object replays the delayed circle entry each time it
 		// is reused.
@@ -60,6 +69,7 @@ public class EnrageEffect : MonoBehaviour
 
 	public void Stop()
 	{
+		CancelInvoke( "OnCircleShowDelayElapse" );
 		// The exit tween runs from end back to start, reversing the entry movement.
 		m_circleTween = TweenTransform.Begin( m_circle, m_circleExitDuration, m_circleEndTransform, m_circleStartTransform );
 		m_circleTween.steeperCurves = true;
