@@ -77,7 +77,7 @@ public class ExperienceDisplay : MonoBehaviour
 			
 		CharacterManager.GetCharacterDefinition(newHero).OnExperienceChange += OnExperienceChanged;
 			           
-		if(GameTutorial.TutorialManager.Instance.TutorialComplete)
+		if(m_getMoreButton != null && GameTutorial.TutorialManager.Instance.TutorialComplete)
 		{
 			// The button's enabled state follows the hero's recruitment only after the tutorial is
 			// complete.
