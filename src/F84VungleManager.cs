@@ -62,15 +62,14 @@ public class F84VungleManager : MonoBehaviour
         {
             DateTime time = rewardTimes[i];
 
-            // The i == 0 check seeds the maximum so the MinValue start never wins.
-            if(i == 0 || time.CompareTo(latestTime) > 0)
+            // The i == 0 check seeds the minimum so the MinValue start never wins.
+            if(i == 0 || time.CompareTo(latestTime) < 0)
             {
                 latestTime = time;
             }
         }
 
-        // The wait is measured from the newest reward, not the oldest, so it can be less than what
-        // is actually needed to free a slot.
+        // The wait is measured from the oldest reward, whose expiry frees the next slot.
         latestTime = latestTime.AddHours(HOURS_TIL_TIME_EXPIRES);
         // This can be negative once the window has passed; the formatted string then shows
         // negative parts.
