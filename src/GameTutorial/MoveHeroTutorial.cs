@@ -19,7 +19,8 @@ namespace GameTutorial {
         /// </summary>
         private void OnEnable() {
             if (GameplayManager.Instance) {
-                m_hero = GameplayManager.Instance.PlayerCharacter.gameObject;
+                Character player = GameplayManager.Instance.PlayerCharacter;
+                m_hero = player != null ? player.gameObject : null;
                 if (m_hero) {
                     m_lastHeroPosition = m_hero.transform.position;
                 }
@@ -34,10 +35,10 @@ namespace GameTutorial {
                 return;
             }
 
-            // m_lastHeroPosition is never updated here, so each frame adds the full distance from
-            // the enable position, not the per-frame step.
+            // m_lastHeroPosition is updated each frame, so only the per-frame step is added.
             if (m_hero.transform.position != m_lastHeroPosition) {
                 m_distanceMoved += Mathf.Abs(Vector3.Distance(m_hero.transform.position, m_lastHeroPosition));
+                m_lastHeroPosition = m_hero.transform.position;
                 if (m_distanceMoved >= m_requiredMoveDistance) {
                     FireEventTutorialComplete();
                 }
