@@ -17,6 +17,7 @@ namespace GameTutorial {
         private int m_numUses;
         
         private void OnEnable() {
+            m_numUses = 0;
             Character.OnActivateSkill += OnActivateSkill;
         }
 
