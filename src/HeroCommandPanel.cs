@@ -60,8 +60,8 @@ public class HeroCommandPanel : MonoBehaviour {
 
 		UpdateHeroCommandAlert();
 
-		// Both events are subscribed once in Start and never removed, so they outlive this panel
-		// being disabled.
+		// Both events are subscribed once in Start and only removed in OnDestroy, so they outlive
+		// this panel being disabled.
 		HeroSelectPanel.HeroRecruitEvent += OnHeroRecruit;
 		HeroListItem.HeroRecruitEvent += OnHeroRecruit;
 	}
@@ -96,6 +96,12 @@ public class HeroCommandPanel : MonoBehaviour {
 		// covers teardown, when the object may already be destroyed.
 		if ( !m_keep3dUiEnabled && m_3dUi != null )
 			m_3dUi.SetActive(false);
+	}
+
+	void OnDestroy()
+	{
+		HeroSelectPanel.HeroRecruitEvent -= OnHeroRecruit;
+		HeroListItem.HeroRecruitEvent -= OnHeroRecruit;
 	}
 
 	void OnHeroRecruit()
