@@ -146,13 +146,18 @@ public class HotspotData
             if (index > m_missionData.Count - 1)
             {
                 // With no missions this is a modulo by zero and throws; if every mission is a
-                // story mission the loop below never ends.
+                // story mission the loop below stops back at the index it started from.
                 index %= m_missionData.Count;
+                int startIndex = index;
                 MissionData data = m_missionData[index];
                 while (data.IsStoryMission)
                 {
                     index = (index + 1) % m_missionData.Count;
                     data = m_missionData[index];
+                    if (index == startIndex)
+                    {
+                        break;
+                    }
                 }
             }
             return index;
