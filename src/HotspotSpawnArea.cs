@@ -17,11 +17,11 @@ public class HotspotSpawnArea : MonoBehaviour {
         if (m_widget == null) {
             m_widget = gameObject.GetComponent<UIWidget>();
         }
-        // Extents are half the size, so the random range spans only half the widget; e.g. 200 wide
-        // gives extent 100, x from local x-50 to x+49.
+        // Size is the full width and height, so the random range spans the whole widget; e.g. 200 wide
+        // gives x from local x-100 to x+99.
         Bounds bounds = m_widget.CalculateBounds();
-        float width = bounds.extents.x;
-        float height = bounds.extents.y;
+        float width = bounds.size.x;
+        float height = bounds.size.y;
 
         // random.Next has an exclusive upper bound, and a width under 1 always gives 0.
         float x = m_widget.transform.localPosition.x - width / 2f + random.Next(0, (int)width);
