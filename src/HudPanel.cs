@@ -328,7 +328,7 @@ public class HudPanel : MonoBehaviour
 	void OnCollectibleCollected(Collect collect, Collectible collectible)
 	{
 		// Only collections for the mission's primary objective get a progress label.
-		if (collect != (Collect)MissionManager.Instance.Mission.PrimaryObjective)
+		if (collect != (MissionManager.Instance.Mission.PrimaryObjective as Collect))
 		{
 			return;
 		}
