@@ -86,6 +86,8 @@ public class LaserTrap : MonoBehaviour {
     /// </summary>
     public void SpawnPointFinishedTrapOff(SpawnPoint spawnPoint)
     {
+        CancelInvoke("TrapOn");
+        CancelInvoke("TrapOff");
         Invoke("TrapOff", 1.5f);
     }
 
