@@ -103,7 +103,7 @@ public class LiteVersionManager
 		for (int i = 0; i < count; i++)
 		{
 			LiteVersionProgressData progressData = global::LiteVersionProgressData.Decode((Hashtable)liteVersionProgressTable[i]);
-			m_liteVersionProgressData.Add(progressData.character.ToString(), progressData);
+			m_liteVersionProgressData[progressData.character.ToString()] = progressData;
 		}
 	}
 }
