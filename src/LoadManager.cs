@@ -119,7 +119,7 @@ public class LoadManager : MonoBehaviour
 		Debug.Log("LoadStreamedLevelAsync");
 		
 		// Only one async load can run at a time; a second request is dropped.
-		if (m_asyncOperation != null)
+		if (m_asyncOperation != null || m_wwwDownload != null)
 		{
 			Debug.Log("Failed to start load for " + sceneName + ". An asynchronous load is already in progress");
 			yield break;
