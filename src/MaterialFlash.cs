@@ -22,6 +22,7 @@ public class MaterialFlash : MonoBehaviour
     private void Awake()
     {
         m_registeredGameObjects = new List<GameObject>();
+        m_materialLinks = new List<MaterialLink>();
     }
 
     private void Start()
@@ -31,6 +32,7 @@ public class MaterialFlash : MonoBehaviour
 	public void RegisterGameObject(GameObject gameObject)
 	{
 		m_registeredGameObjects.Add(gameObject);
+		m_materialLinks.Add(new MaterialLink(gameObject, new List<UnityEngine.Material>(gameObject.renderer.materials)));
 	}
 		
     private void Update()
