@@ -57,9 +57,9 @@ public class Mission
 
     public void AddSecondaryObjective(Objective objective)
     {
-        // Only completion is subscribed for secondary objectives, so their failures are not
-        // forwarded.
+        // Both completion and failure are subscribed for secondary objectives.
         objective.OnComplete += OnSecondaryObjectiveCompleteCallback;
+        objective.OnFail += OnSecondaryObjectiveFalieCallback;
 
         m_secondaryObjectives.Add(objective);
 
