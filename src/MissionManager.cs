@@ -285,7 +285,8 @@ public class MissionManager : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        m_instance = null;
+        if (m_instance == this)
+            m_instance = null;
     }
 
     void OnObjectivesPanelRemoved()
