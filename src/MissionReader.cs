@@ -246,7 +246,7 @@ public class MissionReader
 
 		// Expects one root element whose children are hero nodes, each with a name attribute
 		// matching a Characters enum name.
-		XmlNodeList heroRequirements = statRequirementsXmlDocument.ChildNodes[0].ChildNodes;
+		XmlNodeList heroRequirements = statRequirementsXmlDocument.DocumentElement.ChildNodes;
 		for (int heroIndex = 0, heroCount = heroRequirements.Count; heroIndex < heroCount; heroIndex++)
 		{
 			// The index counts only statRequirement elements per hero, from 0, and is what
@@ -254,6 +254,10 @@ public class MissionReader
 			int statRequirementIndex = 0;
 
 			XmlNode heroNode = heroRequirements[heroIndex];
+			if (heroNode.NodeType != XmlNodeType.Element)
+			{
+				continue;
+			}
 			XmlNodeList statRequirements = heroNode.ChildNodes;
 			string heroName = heroNode.Attributes["name"].Value;
 
