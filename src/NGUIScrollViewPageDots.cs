@@ -36,12 +36,15 @@ public class NGUIScrollViewPageDots : MonoBehaviour
 	
 	private void OnEnable()
 	{
-		if(m_parentTransform != null)
+		if(m_parentTransform == null)
 		{
 			m_parentTransform = m_centerOnChild.gameObject.transform;
 		}
 		
 		CreateDots();
+		
+		m_centerOnChild.onCenter -= new UICenterOnChild.OnCenterCallback(OnObjectCentered);
+		m_centerOnChild.onCenter += new UICenterOnChild.OnCenterCallback(OnObjectCentered);
 	}
 	
 	private void OnObjectCentered(GameObject centeredObject)
