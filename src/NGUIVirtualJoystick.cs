@@ -53,6 +53,7 @@ public class NGUIVirtualJoystick : MonoBehaviour
 				{
 					m_active = true;
 					m_activeFingerId = touch.fingerId;
+					m_joystickPosition = Vector2.zero;
 				
 					transform.position = m_camera.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y));
 					EnableSprites(true);

@@ -35,6 +35,13 @@ public class CombatTests : PlayerTest
         Drag(new Vector2(100f, 100f), new Vector2(100f, 200f));
         float afterJoystick = hero.transform.position.z;
         Assert.True(afterJoystick > afterKeys + 0.5f);
+        // A new touch held still does not carry on the last drag's direction.
+        Input.Touches.Add(new Touch { fingerId = 2, position = new Vector2(100f, 100f), phase = TouchPhase.Began });
+        Engine.Step();
+        Input.Touches[0] = new Touch { fingerId = 2, position = new Vector2(100f, 100f), phase = TouchPhase.Stationary };
+        Engine.RunFor(0.3f);
+        Input.Touches.Clear();
+        Assert.Equal(afterJoystick, hero.transform.position.z, 1);
         Play("hold UpArrow 0.3");
         Assert.True(hero.transform.position.z > afterJoystick + 0.5f);
         NoErrors();
