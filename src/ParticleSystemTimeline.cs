@@ -16,7 +16,7 @@ public class ParticleSystemTimeline : MonoBehaviour
         // Containers already active stay on; only the clock restarts.
         m_active = true;
         m_currentTime = 0f;
-        m_prevTime = 0f;
+        m_prevTime = float.NegativeInfinity;
     }
 
     public void Deactivate()
