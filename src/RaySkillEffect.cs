@@ -157,6 +157,11 @@ public class RaySkillEffect : SkillEffect
 			BoxCollider.size = new Vector3( m_colliderBoxSizeX, m_colliderBoxSizeY, range );
 			BoxCollider.center = new Vector3( 0.0f, 0.0f, range / 2 );
 		}
+		else
+		{
+			BoxCollider.size = new Vector3( m_colliderBoxSizeX, m_colliderBoxSizeY, m_range );
+			BoxCollider.center = new Vector3( 0.0f, 0.0f, m_range / 2 );
+		}
 		
 		//Update the line renderer
 		SetLineRendererPosition( 1, new Vector3( 0, 0, range ) );
