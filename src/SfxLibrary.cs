@@ -2074,9 +2074,9 @@ public class SfxLibrary : MonoBehaviour
 		// counted in setup. This can take the count below zero.
 		m_numEnemiesToDefeat--;
 		// Same 25% stepping as collectibles: with 12 enemies, the 3rd kill reaches 3/12 = 0.25. If
-		// no Minion or Villain spawn points were counted, m_totalEnemies is zero and the ratio is
-		// not a finite number.
-		if ( ( (float)( m_totalEnemies - m_numEnemiesToDefeat) / m_totalEnemies ) >= VOKILLPERECENT )
+		// no Minion or Villain spawn points were counted, m_totalEnemies is zero and no line
+		// plays.
+		if ( m_totalEnemies > 0 && ( (float)( m_totalEnemies - m_numEnemiesToDefeat) / m_totalEnemies ) >= VOKILLPERECENT )
 		{
 			aManager.PlayVO(VoStanRandomKill, 1.0f, false,false);
 			VOKILLPERECENT += 0.25f;
