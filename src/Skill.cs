@@ -22,6 +22,7 @@ public class Skill : MonoBehaviour
     protected List<SkillEffect> m_skillEffects = new List<SkillEffect>();
     private bool m_isAvailable = true;
     private float m_rechargeTime = 0f;
+    private float m_availableTime = 0f;
     private Vector3 m_activateTargetPosition = Vector3.zero;
     private int m_maxSummonedMinionCount = 0;
     private List<Character> m_summonedMinions = new List<Character>();
@@ -118,6 +119,7 @@ public class Skill : MonoBehaviour
         }
         
         m_isAvailable = false;
+        m_availableTime = Time.time + m_rechargeTime;
         m_targetCharacter = targetCharacter;
         // When there is no target, m_activateTargetPosition keeps the position from an earlier
         // activation, and projectiles later receive that stored position.
@@ -126,8 +128,8 @@ public class Skill : MonoBehaviour
             m_activateTargetPosition = m_targetCharacter.transform.position;
         }
         GameStateUpdater.Instance.StartCoroutine(ProcessEvent("OnActivate", this, m_skillDefinition.DefinitionData, m_controllingCharacter, m_targetCharacter, m_controllingCharacter.Transform, m_controllingCharacter.Transform.position));
-        // Invoke is tied to this MonoBehaviour, so Cleanup's CancelInvoke and ResetCooldown can
-        // stop the pending recharge.
+        // Invoke is tied to this MonoBehaviour, so ResetCooldown can stop the pending recharge and
+        // Cleanup can schedule it again.
         Invoke("OnSkillAvailable", m_rechargeTime);
         
         if (SkillActivatedEvent != null)
@@ -150,12 +152,16 @@ public class Skill : MonoBehaviour
 
     /// <summary>
     /// Stops invokes and coroutines started on this Skill, returns managed ray effects to their
-    /// pool and unhooks death handlers from the minions. It also cancels the pending recharge, so
-    /// m_isAvailable stays as it was.
+    /// pool and unhooks death handlers from the minions. A pending recharge is scheduled again for
+    /// the time that remains.
     /// </summary>
     public void Cleanup()
     {
         CancelInvoke();
+        if (m_isAvailable == false)
+        {
+            Invoke("OnSkillAvailable", Mathf.Max(0f, m_availableTime - Time.time));
+        }
         StopAllCoroutines();
         // The loop walks backward over the list while effects are recycled. Only RaySkillEffect
         // entries go back to a pool here; the list is then emptied whatever the types were.
@@ -561,9 +567,9 @@ public class Skill : MonoBehaviour
         for (int j=0; j<rotationsCount; j++)
         {            
             Vector3 localOffset = new Vector3(x, y, z);
-            // Unlike the other actions, this angle already includes the attacker's yaw, so
-            // unparented vortices spawn in the direction the attacker faces.
-            Vector3 localRotation = new Vector3(0.0f, (float)(double)rotations[j] + attackingCharacter.transform.rotation.eulerAngles.y, 0.0f);
+            // Unlike the other actions, for unparented vortices this angle includes the attacker's
+            // yaw, so they spawn in the direction the attacker faces.
+            Vector3 localRotation = new Vector3(0.0f, (float)(double)rotations[j] + (isParented ? 0.0f : attackingCharacter.transform.rotation.eulerAngles.y), 0.0f);
             localOffset = Quaternion.Euler(localRotation) * localOffset;
             // A world offset is added only for vortices that are neither parented nor spawned at a
             // target. For the other cases the local offset is turned into a world position below.

@@ -111,6 +111,24 @@ public class CombatTests : PlayerTest
     }
 
     [Fact]
+    public void AVortexOpensAheadOfTheHeroWhicheverWayItFaces()
+    {
+        Boot();
+        Play(ToHeroSelect);
+        UpgradeableDefinition vortex = CharacterManager.GetCharacterDefinition(CharacterManager.Characters.Seer).SkillDefinitions["ChaosVortex"];
+        vortex.Level = 1;
+        vortex.IsSelected = true;
+        Play("click SeerButton", "wait 2");
+        Play(AcceptPastDialogueAndBrief);
+        Play("click okayButton", "hold D 0.3", "key Alpha1");
+        Transform hero = GameplayManager.Instance.PlayerCharacter.transform;
+        Assert.True(hero.forward.x > 0.9f);
+        Vector3 offset = Object.FindObjectsOfType<VortexSkillEffect>().Single().transform.position - hero.position;
+        Assert.True(Vector3.Dot(offset.normalized, hero.forward) > 0.9f);
+        NoErrors();
+    }
+
+    [Fact]
     public void AnEnemysStatsFollowItsOwnRequirements()
     {
         StartSeerMission();
