@@ -66,8 +66,8 @@ public class SkillButton : MonoBehaviour
 	
 	private void Update() 
 	{
-		// Only a positive cooldown updates the fill. ResetCooldown leaves m_initialCooldown
-		// unchanged, so when it is 0 the division gives a non-finite fill.
+		// Only a positive cooldown updates the fill. ResetCooldown gives m_initialCooldown
+		// a positive value when it is 0, so the division stays finite.
 		if (m_cooldown > 0.0f)
 		{
 			// Update cooldown.
@@ -93,6 +93,10 @@ public class SkillButton : MonoBehaviour
 	{
 		// Set a small cooldown to help debouncing
 		m_cooldown = 0.15f;
+		if (m_initialCooldown <= 0.0f)
+		{
+			m_initialCooldown = m_cooldown;
+		}
 	}
 	
 	private void OnSkillActivated(Skill skill, float recharge) 
