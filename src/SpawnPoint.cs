@@ -326,8 +326,11 @@ public class SpawnPoint : MonoBehaviour
 				}
 				
 				// Spawns are staggered: 0, 0.15, 0.30, 0.45 seconds with the default delay.
-				MinionSpawnData spawnData = new MinionSpawnData(minionPrefab, position, enemySquad, m_spawnDelayPerCharacter * i, isWaveSpawn);
-				m_minionSpawnData.Add(spawnData);
+				if (minionPrefab != null)
+				{
+					MinionSpawnData spawnData = new MinionSpawnData(minionPrefab, position, enemySquad, m_spawnDelayPerCharacter * i, isWaveSpawn);
+					m_minionSpawnData.Add(spawnData);
+				}
 			}
 			
 			if (character != null)
