@@ -148,7 +148,7 @@ public class StatRequirementListItem : MonoBehaviour
 	private void OnStatFinishedUpgrading(UpgradeableDefinition upgradeDef, CharacterManager.Characters character)
 	{
 		// Matched by definition name; rows for other stats ignore the event.
-		if (upgradeDef.Name == m_definition.Name)
+		if (m_definition != null && upgradeDef.Name == m_definition.Name)
 		{
 			RemoveRotatingTween(true);
 			SetLevel(m_level, m_required);
