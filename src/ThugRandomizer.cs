@@ -27,13 +27,13 @@ public class ThugRandomizer : MonoBehaviour {
         
 
     /// <summary>
-    /// Random.Range with ints excludes the upper bound, so Length - 1 never picks the last weapon;
-    /// with 3 weapons the roll is 0 or 1.
+    /// Random.Range with ints excludes the upper bound, so the count is passed to reach every weapon;
+    /// with 3 weapons the roll is 0, 1 or 2.
     /// </summary>
     private void RollWeapon(int index = -1)
     {
         int count = m_weapons.Length;
-        int weaponIndex = Random.Range(0, count - 1);
+        int weaponIndex = Random.Range(0, count);
 
         // Manual override
         if (index >= 0)
@@ -57,9 +57,9 @@ public class ThugRandomizer : MonoBehaviour {
 
     private void RollOutfit(int index = -1)
     {
-        // Same exclusive upper bound as the weapon roll: the last outfit is only reachable through
-        // the index override.
-        int outfitIndex = Random.Range(0, m_outfitMaterials.Length - 1);
+        // Same exclusive upper bound as the weapon roll, so the length is passed to reach every
+        // outfit.
+        int outfitIndex = Random.Range(0, m_outfitMaterials.Length);
 
         // Manual override
         if (index >= 0)
@@ -82,6 +82,7 @@ public class ThugRandomizer : MonoBehaviour {
         // The hoodie outfit keeps its own hood and hides every other accessory.
         if (m_meshRenderer.sharedMaterial == m_hoodieMaterial)
         {
+            m_hoodieHeadAccessory.SetActive(true);
             for (int i = 0; i < count; ++i)
             {
                  m_headAccessories[i].SetActive(false);
