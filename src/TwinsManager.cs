@@ -51,14 +51,20 @@ public class TwinsManager : MonoBehaviour {
         m_rootCharacter.OnExecuteAttack += OnExecuteAttack;
         m_rootCharacter.OnClampToGround += OnClampToGround;
 
-        m_localPositionHomeOffsets = new List<Vector3>();
+        if (!m_unparentedTwins)
+        {
+            m_localPositionHomeOffsets = new List<Vector3>();
+        }
 
         for (int i = 0, iLen = m_twins.Length; i < iLen; ++i)
         {
             TwinCharacter twinCharacter = m_twins[i];
             // Home offsets are read from each twin's parent, not the twin itself, so they must be
             // captured here before LateUpdate detaches those parents from the hierarchy.
-            m_localPositionHomeOffsets.Add(twinCharacter.transform.parent.localPosition);
+            if (!m_unparentedTwins)
+            {
+                m_localPositionHomeOffsets.Add(twinCharacter.transform.parent.localPosition);
+            }
             twinCharacter.RootCharacter = m_rootCharacter;
         }
 
