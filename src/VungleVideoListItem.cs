@@ -116,6 +116,13 @@ public class VungleVideoListItem : MonoBehaviour
 	{
 		AudioMgr.Instance.UnPauseMixGroup(MixedAudioSource.ChannelType.Music);
 		
+		// No reward unless the video was watched to the end.
+		if (m_timeWatched < m_totalDuration)
+		{
+			UpdateDisplay();
+			return;
+		}
+		
 		GameStateUpdater.Instance.Energy += m_amount;
 		
 		F84VungleManager.SetRewardTime(DateTime.Now);
