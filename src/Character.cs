@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -1095,7 +1096,7 @@ public class Character : MonoBehaviour
     {
         string[] parts = arguments.Split(new char[] { ',' });
 
-        GameplayManager.Instance.CharacterCamera.Shake(float.Parse(parts[0]), float.Parse(parts[1]));
+        GameplayManager.Instance.CharacterCamera.Shake(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture));
     }
 
     public void OnTargetLastPosition(string eventName)
@@ -1116,10 +1117,10 @@ public class Character : MonoBehaviour
     public void ApplyDecayingVelocity(string arguments)
     {
         string[] parts = arguments.Split(new char[] { ',' });
-        float x = float.Parse(parts[0]);
-        float y = float.Parse(parts[1]);
-        float z = float.Parse(parts[2]);
-        float magnitude = float.Parse(parts[3]);
+        float x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+        float y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+        float z = float.Parse(parts[2], CultureInfo.InvariantCulture);
+        float magnitude = float.Parse(parts[3], CultureInfo.InvariantCulture);
 
         // The local direction is normalized first and then scaled, so only its direction matters.
         // For example, "0,0,2,5" adds 5 units per second straight forward.
@@ -1130,7 +1131,7 @@ public class Character : MonoBehaviour
     {
         string[] parts = arguments.Split(new char[] { ',' });
         int index = int.Parse(parts[0]);
-        float duration = float.Parse(parts[1]);
+        float duration = float.Parse(parts[1], CultureInfo.InvariantCulture);
         Debug.Log("HideMeshRenderer: " + index + " - " + duration);
         m_meshRenderersToModify[index].enabled = false;
 
@@ -1152,9 +1153,9 @@ public class Character : MonoBehaviour
     public void SetDecayingVelocity(string arguments)
     {
         string[] parts = arguments.Split(new char[] { ',' });
-        float x = float.Parse(parts[0]);
-        float y = float.Parse(parts[1]);
-        float z = float.Parse(parts[2]);
+        float x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+        float y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+        float z = float.Parse(parts[2], CultureInfo.InvariantCulture);
 
         DecayingVelocity = transform.rotation * new Vector3(x, y, z);
     }
