@@ -108,6 +108,12 @@ public class VungleMissionContinuePanel : MonoBehaviour
 	{
 		AudioMgr.Instance.UnPauseMixGroup(MixedAudioSource.ChannelType.Music);
 		
+		// No reward unless the video was watched to the end.
+		if (m_timeWatched < m_totalDuration)
+		{
+			return;
+		}
+		
 		Debug.Log("Watched video. Continuing!");
 		
 		F84VungleManager.SetRewardTime(DateTime.Now);

@@ -120,6 +120,13 @@ public class VungleRechargePrompt : MonoBehaviour
 	void HandleVungleComplete()
 	{
 		AudioMgr.Instance.UnPauseMixGroup(MixedAudioSource.ChannelType.Music);
+		
+		// No reward unless the video was watched to the end.
+		if (m_timeWatched < m_totalDuration)
+		{
+			return;
+		}
+		
 		GameStateUpdater.Instance.Energy += m_energyAmount;
 		F84VungleManager.SetRewardTime(DateTime.Now);
 		
