@@ -56,24 +56,24 @@ public class F84VungleManager : MonoBehaviour
             return TimeSpan.Zero;
         }
 
-        DateTime latestTime = DateTime.MinValue;
+        DateTime oldestTime = DateTime.MinValue;
 
         for(int i = 0; i < count; ++i)
         {
             DateTime time = rewardTimes[i];
 
             // The i == 0 check seeds the minimum so the MinValue start never wins.
-            if(i == 0 || time.CompareTo(latestTime) < 0)
+            if(i == 0 || time.CompareTo(oldestTime) < 0)
             {
-                latestTime = time;
+                oldestTime = time;
             }
         }
 
         // The wait is measured from the oldest reward, whose expiry frees the next slot.
-        latestTime = latestTime.AddHours(HOURS_TIL_TIME_EXPIRES);
+        oldestTime = oldestTime.AddHours(HOURS_TIL_TIME_EXPIRES);
         // This can be negative once the window has passed; the formatted string then shows
         // negative parts.
-        return latestTime - DateTime.Now;
+        return oldestTime - DateTime.Now;
     }
 
     public static List<DateTime> GetVungleRewardTimesFromString()
