@@ -65,7 +65,7 @@ public class NGUIScrollViewPageDots : MonoBehaviour
 			{
 				for(int i = 0; i < numDots; i++)
 				{
-					UISprite dot = m_dots[i].GetComponentInChildren<UISprite>() as UISprite;
+					UISprite dot = m_dots[i].GetComponentInChildren<UISprite>();
 					dot.spriteName = (i == 0) ? m_dotFocusedSpriteName : m_dotUnfocusedSpriteName;
 				}
 				return;
@@ -73,7 +73,7 @@ public class NGUIScrollViewPageDots : MonoBehaviour
 				
 			for(int i = 0; i < numDots; i++)
 			{
-				UISprite dot = m_dots[i].GetComponentInChildren<UISprite>() as UISprite;
+				UISprite dot = m_dots[i].GetComponentInChildren<UISprite>();
 				// Dot i matches child i of the centered parent, so dots must be built from the
 				// same child order.
 				if(m_parentTransform.GetChild(i).gameObject == centeredItem)

@@ -16,7 +16,7 @@ public class NGUISpriteButtonStateFollower : MonoBehaviour
 	
 	private void Awake()
 	{
-		m_sprite = GetComponent<UISprite>() as UISprite;
+		m_sprite = GetComponent<UISprite>();
 	}
 	
 	/// <summary>
