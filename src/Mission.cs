@@ -59,7 +59,7 @@ public class Mission
     {
         // Both completion and failure are subscribed for secondary objectives.
         objective.OnComplete += OnSecondaryObjectiveCompleteCallback;
-        objective.OnFail += OnSecondaryObjectiveFalieCallback;
+        objective.OnFail += OnSecondaryObjectiveFailCallback;
 
         m_secondaryObjectives.Add(objective);
 
@@ -96,7 +96,7 @@ public class Mission
         }
     }
 
-    private void OnSecondaryObjectiveFalieCallback(Objective objective)
+    private void OnSecondaryObjectiveFailCallback(Objective objective)
     {
         if (OnSecondaryObjectiveFail != null)
         {
