@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 16: achievements count progress in tiers, pay each tier, notify and list it.</summary>
+/// <summary>Achievements count progress in tiers, pay each tier, notify and list it.</summary>
 public class AchievementTests : PlayerTest
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 23: the attract reel and logo parade, skipped and advanced, and the menus driven by the arcade controller.</summary>
+/// <summary>The attract reel and logo parade, skipped and advanced, and the menus driven by the arcade controller.</summary>
 public class AttractTests : PlayerTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6 and 7: the hero moves by keys, joystick and controller, attacks and uses skills;
+/// <summary>The hero moves by keys, joystick and controller, attacks and uses skills;
 /// enemies spawn, wake, chase, fight, summon and die, in teams.</summary>
 public class CombatTests : PlayerTest
 {

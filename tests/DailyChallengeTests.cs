@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 17: a daily challenge a hero, counted in play, paid and announced when done, shown on the map.</summary>
+/// <summary>A daily challenge a hero, counted in play, paid and announced when done, shown on the map.</summary>
 public class DailyChallengeTests : PlayerTest
 {
     static Hashtable Saved(DateTime time, string type, int value, int goal, string enemy = null)

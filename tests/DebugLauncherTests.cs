@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 21: the debug launcher on the options panel starts any mission as the chosen hero, fully upgraded.</summary>
+/// <summary>The debug launcher on the options panel starts any mission as the chosen hero, fully upgraded.</summary>
 public class DebugLauncherTests : PlayerTest
 {
     [Fact]

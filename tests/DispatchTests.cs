@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 11: dispatching a hero on an auto-complete mission, finishing it now with gems and reading the report.</summary>
+/// <summary>Dispatching a hero on an auto-complete mission, finishing it now with gems and reading the report.</summary>
 public class DispatchTests : PlayerTest
 {
     static MissionMapHotspot Hotspot(string id)

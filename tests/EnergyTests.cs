@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 12: energy regains over time and is recharged with a gem or by watching an ad.</summary>
+/// <summary>Energy regains over time and is recharged with a gem or by watching an ad.</summary>
 public class EnergyTests : PlayerTest
 {
     [Fact]

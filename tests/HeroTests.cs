@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 4: picking a starting hero, browsing, recruiting with gems and selecting heroes.</summary>
+/// <summary>Picking a starting hero, browsing, recruiting with gems and selecting heroes.</summary>
 public class HeroTests : PlayerTest
 {
     static HeroListItem Item(CharacterManager.Characters hero)

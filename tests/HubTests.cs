@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 3: the hero command hub, reached at the end of a hero's campaign, and its tabs.</summary>
+/// <summary>The hero command hub, reached at the end of a hero's campaign, and its tabs.</summary>
 public class HubTests : PlayerTest
 {
     [Fact]

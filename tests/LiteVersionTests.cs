@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 24: the how-to-play panel before a hero's first mission, and each hero's progress on hero select.</summary>
+/// <summary>The how-to-play panel before a hero's first mission, and each hero's progress on hero select.</summary>
 public class LiteVersionTests : PlayerTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 25: the 3D model of the hero in view in the hub and on hero select.</summary>
+/// <summary>The 3D model of the hero in view in the hub and on hero select.</summary>
 public class MenuCharacterTests : PlayerTest
 {
     static MenuCharacter Shown3d() { return Object.FindObjectsOfType<MenuCharacter>().Single(); }

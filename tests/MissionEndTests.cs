@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9: mission complete with its rewards and story progress, failure, continue, pause and quit.</summary>
+/// <summary>Mission complete with its rewards and story progress, failure, continue, pause and quit.</summary>
 public class MissionEndTests : PlayerTest
 {
     static Character Hero { get { return GameplayManager.Instance.PlayerCharacter; } }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 5: the mission map, its pages, the confirm dialog and starting a mission.</summary>
+/// <summary>The mission map, its pages, the confirm dialog and starting a mission.</summary>
 public class MissionMapTests : PlayerTest
 {
     static MissionMapPage[] Pages(string hero)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 22: in-game notices show one at a time in arrival order; a new mission drops the rest.</summary>
+/// <summary>In-game notices show one at a time in arrival order; a new mission drops the rest.</summary>
 public class NotificationQueueTests : PlayerTest
 {
     [Fact]

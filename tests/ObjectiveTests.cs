@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 8: each objective type completes, and fails where it can.</summary>
+/// <summary>Each objective type completes, and fails where it can.</summary>
 public class ObjectiveTests : PlayerTest
 {
     static Character Hero { get { return GameplayManager.Instance.PlayerCharacter; } }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 19: the options panel: sound on and off through the mixer, recording mode and credits.</summary>
+/// <summary>The options panel: sound on and off through the mixer, recording mode and credits.</summary>
 public class OptionsTests : PlayerTest
 {
     static OptionsPanel Options { get { return Panel("OptionsPanel").GetComponent<OptionsPanel>(); } }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 10: pickups, traps and world objects placed in a mission as a level holds them.</summary>
+/// <summary>Pickups, traps and world objects placed in a mission as a level holds them.</summary>
 public class PickupTests : PlayerTest
 {
     static Character Hero { get { return GameplayManager.Instance.PlayerCharacter; } }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 20: a code typed into the redeem panel is checked by the code server.</summary>
+/// <summary>A code typed into the redeem panel is checked by the code server.</summary>
 public class RedeemCodeTests : PlayerTest
 {
     static string Response() { return Panel("RedeemCodePanel").GetComponent<RedeemCodePanel>().m_responseLabel.text; }

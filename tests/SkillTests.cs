@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 15: skills unlocked with gems and equipped into the hero's slots.</summary>
+/// <summary>Skills unlocked with gems and equipped into the hero's slots.</summary>
 public class SkillTests : PlayerTest
 {
     static CharacterSkillListItem Item(string skill)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 2, and the start path of Player: boot, play a mission, relaunch; the data read at boot.</summary>
+/// <summary>The start path of Player: boot, play a mission, relaunch; the data read at boot.</summary>
 public class StartTests : PlayerTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: the store: shields from the game's own debug store, experience for shields, the Facebook like.</summary>
+/// <summary>The store: shields from the game's own debug store, experience for shields, the Facebook like.</summary>
 public class StoreTests : PlayerTest
 {
     void OpenStore()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 18: story dialogue at a mission's start and in play, and cutscenes.</summary>
+/// <summary>Story dialogue at a mission's start and in play, and cutscenes.</summary>
 public class StoryTests : PlayerTest
 {
     static string Line() { return ((UILabel)Host.Get(Panel("DialoguePanel").GetComponent<DialoguePanel>(), "m_speakerDialogueLabel")).text; }

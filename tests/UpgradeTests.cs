@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14: stat upgrades bought with experience finish over time or at once for shields, with a notification.</summary>
+/// <summary>Stat upgrades bought with experience finish over time or at once for shields, with a notification.</summary>
 public class UpgradeTests : PlayerTest
 {
     static CharacterUpgradeListItem Item(string stat)
