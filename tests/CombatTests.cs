@@ -25,6 +25,19 @@ public class CombatTests : PlayerTest
         Engine.Step();
     }
 
+    /// <summary>Unlocks and selects one of the Seer's skills on hero select, then starts the first mission with it in slot 1.</summary>
+    void StartSeerMissionWithSkill(string skillName)
+    {
+        Boot();
+        Play(ToHeroSelect);
+        UpgradeableDefinition skill = CharacterManager.GetCharacterDefinition(CharacterManager.Characters.Seer).SkillDefinitions[skillName];
+        skill.Level = 1;
+        skill.IsSelected = true;
+        Play("click SeerButton", "wait 2");
+        Play(AcceptPastDialogueAndBrief);
+        Play("click okayButton");
+    }
+
     [Fact]
     public void KeysJoystickAndControllerEachMoveTheHero()
     {
@@ -82,14 +95,8 @@ public class CombatTests : PlayerTest
     [Fact]
     public void ASelectedSkillFiresAndEachAttackEndsItsHandlerOnce()
     {
-        Boot();
-        Play(ToHeroSelect);
-        UpgradeableDefinition orb = CharacterManager.GetCharacterDefinition(CharacterManager.Characters.Seer).SkillDefinitions["EnergyOrb"];
-        orb.Level = 1;
-        orb.IsSelected = true;
-        Play("click SeerButton", "wait 2");
-        Play(AcceptPastDialogueAndBrief);
-        Play("click okayButton", "hold W 0.8", "hold A 0.1");
+        StartSeerMissionWithSkill("EnergyOrb");
+        Play("hold W 0.8", "hold A 0.1");
         Character hero = GameplayManager.Instance.PlayerCharacter;
         Skill skill = hero.SkillMap["EnergyOrb"];
         Character scythe = Enemies().Single(e => e.CharacterClass == CharacterManager.Characters.ZombiScythe);
@@ -113,14 +120,8 @@ public class CombatTests : PlayerTest
     [Fact]
     public void AVortexOpensAheadOfTheHeroWhicheverWayItFaces()
     {
-        Boot();
-        Play(ToHeroSelect);
-        UpgradeableDefinition vortex = CharacterManager.GetCharacterDefinition(CharacterManager.Characters.Seer).SkillDefinitions["ChaosVortex"];
-        vortex.Level = 1;
-        vortex.IsSelected = true;
-        Play("click SeerButton", "wait 2");
-        Play(AcceptPastDialogueAndBrief);
-        Play("click okayButton", "hold D 0.3", "key Alpha1");
+        StartSeerMissionWithSkill("ChaosVortex");
+        Play("hold D 0.3", "key Alpha1");
         Transform hero = GameplayManager.Instance.PlayerCharacter.transform;
         Assert.True(hero.forward.x > 0.9f);
         Vector3 offset = Object.FindObjectsOfType<VortexSkillEffect>().Single().transform.position - hero.position;
