@@ -150,18 +150,13 @@ public class RaySkillEffect : SkillEffect
 		//By default the range is the max range
 		float range = m_range;
 
-		//If it hits, set the collider box lower and update the distance
+		//If it hits, shorten the distance, and with it the collider box
 		if( Physics.Raycast( position, direction, out hitInfo, m_range, 1 ) )
 		{
 			range = hitInfo.distance;
-			BoxCollider.size = new Vector3( m_colliderBoxSizeX, m_colliderBoxSizeY, range );
-			BoxCollider.center = new Vector3( 0.0f, 0.0f, range / 2 );
 		}
-		else
-		{
-			BoxCollider.size = new Vector3( m_colliderBoxSizeX, m_colliderBoxSizeY, m_range );
-			BoxCollider.center = new Vector3( 0.0f, 0.0f, m_range / 2 );
-		}
+		BoxCollider.size = new Vector3( m_colliderBoxSizeX, m_colliderBoxSizeY, range );
+		BoxCollider.center = new Vector3( 0.0f, 0.0f, range / 2 );
 		
 		//Update the line renderer
 		SetLineRendererPosition( 1, new Vector3( 0, 0, range ) );
