@@ -103,15 +103,14 @@ public class SkillSelectionWidget : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Selected skills first. Never returns 0 for equal values, so the comparison is not symmetric; the resulting order
-	/// among equal items is not defined.
+	/// Selected skills first; skills with the same selection state compare equal.
 	/// </summary>
 	private int SortBySelected(UpgradeableDefinition d1, UpgradeableDefinition d2)
 	{
 		int value = d2.IsSelected.CompareTo(d1.IsSelected);
 		if (value == 0)
 		{
-			return -1;
+			return 0;
 		}
 		return value;
 	}

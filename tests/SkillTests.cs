@@ -62,6 +62,7 @@ public class SkillTests : PlayerTest
         UIGrid selected = (UIGrid)Host.Get(widget, "m_selectedGrid"), unselected = (UIGrid)Host.Get(widget, "m_unselectedGrid");
         SkillSelectionButton dragged = selected.GetChild(0).GetComponent<SkillSelectionButton>();
         SkillSelectionButton first = unselected.GetChild(0).GetComponent<SkillSelectionButton>();
+        Assert.Equal("ThirdEye", first.Definition.UpgradeType); // unlocked before locked, as the level sort left them
         dragged.transform.parent = unselected.transform;
         UICamera.Notify(first.gameObject, "OnDrop", dragged.gameObject);
         Assert.False(dragged.Definition.IsSelected);
