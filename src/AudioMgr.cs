@@ -237,7 +237,8 @@ public class AudioMgr : MonoBehaviour
 
     #region Pause
     /// <summary>
-    /// Play() restarts clip-based sources, but one-shots that were paused are not resumed by this.
+    /// Play() resumes clip-based sources that were paused mid-clip; a clip that had ended, or was
+    /// stopped, stays silent. One-shots that were paused are not resumed by this.
     /// </summary>
     public void UnPauseMixGroup(MixedAudioSource.ChannelType cType)
     {
@@ -247,7 +248,7 @@ public class AudioMgr : MonoBehaviour
         
         for (int i = 0; i < SndSources.Count; i++)
         {
-            if (SndSources[i].Type == cType)
+            if (SndSources[i].Type == cType && SndSources[i].aSource.time > 0f)
                 SndSources[i].aSource.Play();
         }
     }

@@ -105,18 +105,38 @@ public class MissionEndTests : PlayerTest
     public void PauseStopsTimeUntilResumedAndQuitReturnsToTheMap()
     {
         Character hero = StartSeerMission();
+        // Two ambient sounds of the level: one played to its end, one still playing when the game pauses.
+        GameObject ambient = new GameObject("AmbientSound");
+        AudioSource finished = Ambient(ambient, 0.5f), playing = Ambient(ambient, 9f);
+        AudioMgr.Instance.AddAudioSourceToMixer(ambient);
+        Play("wait 1");
         Play("click pauseButton");
         Assert.True(Shown("PausePanel"));
         Assert.Equal(0f, Time.timeScale);
+        Assert.False(playing.isPlaying);
         Play("hold W 0.5");
         Assert.Equal(0f, hero.transform.position.z, 2);
         Play("click resumeButton");
         Assert.Equal(1f, Time.timeScale);
+        Assert.False(finished.isPlaying);
+        Assert.True(playing.isPlaying && playing.time >= 1f);
         Assert.True(Shown("GameplayPanel"));
         Play("click pauseButton", "click quitButton", "wait 2");
         Assert.True(Shown("MissionMapPanel"));
         Assert.Null(GameplayManager.Instance);
         Assert.Equal(1f, Time.timeScale);
         NoErrors();
+    }
+
+    static AudioSource Ambient(GameObject parent, float length)
+    {
+        GameObject child = new GameObject("Ambient");
+        child.transform.parent = parent.transform;
+        MixedAudioSource mixed = child.AddComponent<MixedAudioSource>();
+        mixed.Type = MixedAudioSource.ChannelType.Ambient;
+        mixed.aSource = child.AddComponent<AudioSource>();
+        mixed.aSource.clip = new AudioClip { length = length };
+        mixed.aSource.Play();
+        return mixed.aSource;
     }
 }

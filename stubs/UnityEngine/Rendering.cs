@@ -179,19 +179,20 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        float m_startTime = -1f;
+        float m_startTime = -1f, m_pausedTime;
         public AudioClip clip;
         public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f, panLevel = 1f, spatialBlend, priority = 128;
         public bool loop, mute, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause, bypassEffects, bypassListenerEffects;
         public AudioRolloffMode rolloffMode;
         public AudioClip LastOneShot { get; private set; }
         public bool isPlaying { get { return m_startTime >= 0f && clip != null && (loop || Time.time - m_startTime < clip.length); } }
-        public float time { get { return isPlaying ? Time.time - m_startTime : 0f; } set { m_startTime = Time.time - value; } }
-        public void Play() { m_startTime = Time.time; }
+        public float time { get { return isPlaying ? Time.time - m_startTime : m_pausedTime; } set { m_startTime = Time.time - value; } }
+        /// <summary>Resumes a paused clip where it was paused, else starts it.</summary>
+        public void Play() { m_startTime = Time.time - m_pausedTime; m_pausedTime = 0f; }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { m_startTime = Time.time + delay; }
-        public void Stop() { m_startTime = -1f; }
-        public void Pause() { m_startTime = -1f; }
+        public void Stop() { m_startTime = -1f; m_pausedTime = 0f; }
+        public void Pause() { m_pausedTime = time; m_startTime = -1f; }
         public void PlayOneShot(AudioClip oneShot) { LastOneShot = oneShot; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { LastOneShot = oneShot; }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
