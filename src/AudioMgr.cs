@@ -106,7 +106,7 @@ public class AudioMgr : MonoBehaviour
         if (!looped)
         {
             MixedAudioSource fc = FindFreeChannel(cType);
-            fc.aSource.PlayOneShot(musClip, fc.aSource.volume * vol);
+            fc.aSource.PlayOneShot(musClip, vol);
         }else
         {
             MixedAudioSource fcr = FindFreeChannelReverseOrder(cType);
@@ -140,7 +140,7 @@ public class AudioMgr : MonoBehaviour
         AudioClip musClip = music[UnityEngine.Random.Range(0, music.Length)];
         MixedAudioSource fc = FindFreeChannel(MixedAudioSource.ChannelType.Music);
         if (!looped)
-            fc.aSource.PlayOneShot(musClip, fc.aSource.volume * vol);
+            fc.aSource.PlayOneShot(musClip, vol);
         else
         {
             fc.aSource.clip = musClip;
