@@ -107,12 +107,7 @@ public class SkillSelectionWidget : MonoBehaviour {
 	/// </summary>
 	private int SortBySelected(UpgradeableDefinition d1, UpgradeableDefinition d2)
 	{
-		int value = d2.IsSelected.CompareTo(d1.IsSelected);
-		if (value == 0)
-		{
-			return 0;
-		}
-		return value;
+		return d2.IsSelected.CompareTo(d1.IsSelected);
 	}
 	
 	private void OnDisable()
